@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RunaRessurreicao : MonoBehaviour
+{
+    void Start()
+    {
+        GameManager.Instance.GetComponentUltimoJogador<VidaJogador>().AdicionarVida(1);
+    }
+
+}
