@@ -77,7 +77,7 @@ public class AtaqueArremesso : MonoBehaviour
         SoundManager.Instance.PlaySFXAt(46, transform.position, 1f, 1f, 0.1f, 1, 1);
 
         GameObject bombaObj = Instantiate(bomba, ataqueOrigem + bomba.transform.position + offset, ataqueRotacao);
-        bombaObj.GetComponent<Explosivo>().SetDano(dano);
+        bombaObj.GetComponent<Explosivo>().SetDano(dano, -2);
         bombaObj.GetComponent<Rigidbody>().AddForce(ataqueDiagonal.normalized * forca);
     }
 

@@ -75,7 +75,7 @@ public class AtaqueRanged : MonoBehaviour
         SoundManager.Instance.PlaySFXAt(clipIdAtaque, transform.position, 1f, 1f, 0.1f, 1, 3);
         // The prefab's own position acts as an offset from the cached origin.
         GameObject obj = Instantiate(projetil, ataqueOrigem + projetil.transform.position, ataqueRotacao);
-        obj.GetComponent<Projetil>().SetDano(dano, transform);
+        obj.GetComponent<Projetil>().SetDano(dano, transform, -2);
     }
 
     private void OnEnable()

@@ -16,7 +16,7 @@ public class LoadLevel : MonoBehaviour {
 	}
 
 	private void Start() {
-		transitionEffect.ToggleTransition(false);
+		transitionEffect.ToggleTransition(false, null);
 	}
 
 	public void CarregarLevel(string level) {

@@ -60,7 +60,7 @@ public class MenuPrincipal : MonoBehaviour {
 			yield return null;
 		}
 		
-		transitionEffect.ToggleTransition(false);
+		transitionEffect.ToggleTransition(false, null);
 		AdManager.Instance.RequestBanner();
 
 		if (AdManager.Instance.InterstitialRequested())

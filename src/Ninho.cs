@@ -67,7 +67,7 @@ public class Ninho : MonoBehaviour
             if (timerDano >= 0.5f)
             {
                 timerDano = 0f;
-                vida.LevarDanoSemEfeito(danoPorInteracao);
+                vida.LevarDanoSemEfeito(danoPorInteracao, -2);
             }
 
             AtualizarCanvas();

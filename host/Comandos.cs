@@ -1,0 +1,131 @@
+// The host's typed commands: one a line, each answers with what it did.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+namespace Host
+{
+    public static class Comandos
+    {
+        static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        public static string Executar(string linha)
+        {
+            string[] p = linha.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (p.Length == 0) return "";
+            try
+            {
+                switch (p[0])
+                {
+                    case "clicar":
+                        {
+                            GameObject alvo = Exigir(p[1]);
+                            EventSystem.Click(alvo);
+                            Engine.RunFrames(2);
+                            return "clicou " + p[1];
+                        }
+                    case "arrastar":
+                        {
+                            GameObject de = Exigir(p[1]), para = Exigir(p[2]);
+                            EventSystem.Drag(de, para, Tela(para));
+                            Engine.RunFrames(2);
+                            return "arrastou " + p[1] + " para " + p[2];
+                        }
+                    case "eixo":
+                        Input.SetAxis(p[1], Num(p[2]));
+                        return "eixo " + p[1] + " = " + p[2];
+                    case "botao":
+                        Input.SetButton(p[1], p[2] == "down");
+                        Engine.RunFrames(1);
+                        return "botao " + p[1] + " " + p[2];
+                    case "tecla":
+                        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1]));
+                        Engine.RunFrames(1);
+                        return "tecla " + p[1];
+                    case "tocar":
+                        Input.Touch(new Vector2(Num(p[1]), Num(p[2])));
+                        Engine.RunFrames(1);
+                        return "tocou " + p[1] + " " + p[2];
+                    case "frames":
+                        Engine.RunFrames(int.Parse(p[1]));
+                        return "frames " + p[1];
+                    case "segundos":
+                        Engine.RunSeconds(Num(p[1]));
+                        return "segundos " + p[1];
+                    case "ver":
+                        return Ver(Exigir(p[1]));
+                    case "estado":
+                        return Estado.Descrever();
+                    case "sair":
+                        Engine.QuitRequested = true;
+                        return "fim";
+                    default:
+                        return "comando desconhecido: " + p[0] + " (clicar, arrastar, eixo, botao, tecla, tocar, frames, segundos, ver, estado, sair)";
+                }
+            }
+            catch (Exception e)
+            {
+                return "erro: " + e.Message;
+            }
+        }
+
+        static Vector2 Tela(GameObject obj)
+        {
+            return obj.transform.position;
+        }
+
+        static GameObject Exigir(string caminho)
+        {
+            GameObject obj = Achar(caminho);
+            if (obj == null) throw new ArgumentException("nao achei " + caminho);
+            return obj;
+        }
+
+        /// <summary>A GameObject by its path from a root, active or not.</summary>
+        public static GameObject Achar(string caminho)
+        {
+            string[] partes = caminho.Split('/');
+            foreach (GameObject raiz in Engine.Roots())
+            {
+                if (raiz.name != partes[0]) continue;
+                Transform t = raiz.transform;
+                for (int i = 1; i < partes.Length && t != null; i++) t = t.Find(partes[i]);
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        public static string Ver(GameObject obj)
+        {
+            StringBuilder sb = new StringBuilder();
+            Ver(obj.transform, sb, 0);
+            return sb.ToString().TrimEnd();
+        }
+
+        static void Ver(Transform t, StringBuilder sb, int nivel)
+        {
+            GameObject o = t.gameObject;
+            sb.Append(new string(' ', nivel * 2)).Append(o.name).Append(o.activeSelf ? "" : " (inativo)");
+            Text texto = o.GetComponent<Text>();
+            if (texto != null) sb.Append(" texto=\"").Append(texto.text).Append('"');
+            Image imagem = o.GetComponent<Image>();
+            if (imagem != null && imagem.sprite != null) sb.Append(" imagem=").Append(imagem.sprite.name);
+            Slider slider = o.GetComponent<Slider>();
+            if (slider != null) sb.Append(" valor=").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append('/').Append(slider.maxValue.ToString(CultureInfo.InvariantCulture));
+            Toggle toggle = o.GetComponent<Toggle>();
+            if (toggle != null) sb.Append(" marcado=").Append(toggle.isOn);
+            Button botao = o.GetComponent<Button>();
+            if (botao != null) sb.Append(" [botao").Append(botao.interactable ? "" : ", inativo").Append(']');
+            sb.AppendLine();
+            if (nivel < 6)
+                foreach (Transform filho in t) Ver(filho, sb, nivel + 1);
+        }
+    }
+}

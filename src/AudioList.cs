@@ -1,0 +1,7 @@
+/// <summary>
+/// Named ids of the SoundManager bank.
+/// </summary>
+public class AudioList
+{
+    public enum NomeAudio { PauseIn = 13, PauseOut = 14 }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    public class MenuTests
+    {
+        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+
+        static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
+
+        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
+
+        [Fact]
+        public void OMenuAbreComOsTextosDoArquivoEASaldoSalvo()
+        {
+            NovosDados();
+            Host.Jogo.Iniciar();
+            SaveManager.Instance.SalvarMoedas(1234, true);
+
+            Host.Jogo.Iniciar();
+            Host.Comandos.Executar("segundos 1");
+
+            Assert.True(Idioma.Instance.isReady);
+            Assert.Equal("Play", Texto("Canvas/Menu/Jogar/Text"));
+            Assert.Equal("1234", Texto("Canvas/Moedas/Saldo"));
+            Assert.True(SoundManager.Instance.bgm.isPlaying);
+            Assert.False(Host.Comandos.Achar("Canvas/Transicao").activeSelf);
+        }
+
+        [Fact]
+        public void DesbloquearUmPersonagemGastaAsMoedasEGrava()
+        {
+            NovosDados();
+            Host.Jogo.Iniciar();
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Proximo");
+            Clicar("Canvas/SelecaoPersonagem/Desbloquear");
+            Assert.False(SaveManager.Instance.GetDesbloqueavelPersonagem("Personagem02"));
+
+            SaveManager.Instance.SalvarMoedas(6000, true);
+            Host.Jogo.Iniciar();
+            Clicar("Canvas/Menu/Jogar");
+            while (SelecaoPersonagem.Instance.GetPersonagemSelecionado() != 1) Clicar("Canvas/SelecaoPersonagem/Proximo");
+            Clicar("Canvas/SelecaoPersonagem/Desbloquear");
+            Assert.True(Host.Comandos.Achar("Canvas/SelecaoPersonagem/Confirmar").activeSelf);
+
+            Host.Jogo.Iniciar();
+            Assert.True(SaveManager.Instance.GetDesbloqueavelPersonagem("Personagem02"));
+            Assert.Equal("1000", Texto("Canvas/Moedas/Saldo"));
+        }
+    }
+}
