@@ -27,9 +27,9 @@ namespace Host
                     case "clicar":
                         {
                             GameObject alvo = Exigir(p[1]);
-                            EventSystem.Click(alvo);
+                            bool clicou = EventSystem.Click(alvo);
                             Engine.RunFrames(2);
-                            return "clicou " + p[1];
+                            return (clicou ? "clicou " : "nao clicou (inativo) ") + p[1];
                         }
                     case "arrastar":
                         {
@@ -59,6 +59,10 @@ namespace Host
                     case "segundos":
                         Engine.RunSeconds(Num(p[1]));
                         return "segundos " + p[1];
+                    case "deslizar":
+                        Exigir(p[1]).GetComponent<Slider>().value = Num(p[2]);
+                        Engine.RunFrames(2);
+                        return "deslizou " + p[1] + " para " + p[2];
                     case "ver":
                         return Ver(Exigir(p[1]));
                     case "estado":
@@ -67,7 +71,7 @@ namespace Host
                         Engine.QuitRequested = true;
                         return "fim";
                     default:
-                        return "comando desconhecido: " + p[0] + " (clicar, arrastar, eixo, botao, tecla, tocar, frames, segundos, ver, estado, sair)";
+                        return "comando desconhecido: " + p[0] + " (clicar, arrastar, deslizar, eixo, botao, tecla, tocar, frames, segundos, ver, estado, sair)";
                 }
             }
             catch (Exception e)
@@ -88,7 +92,7 @@ namespace Host
             return obj;
         }
 
-        /// <summary>A GameObject by its path from a root, active or not.</summary>
+        /// <summary>A GameObject by its path from a root, active or not; "#n" picks the n-th child.</summary>
         public static GameObject Achar(string caminho)
         {
             string[] partes = caminho.Split('/');
@@ -96,10 +100,18 @@ namespace Host
             {
                 if (raiz.name != partes[0]) continue;
                 Transform t = raiz.transform;
-                for (int i = 1; i < partes.Length && t != null; i++) t = t.Find(partes[i]);
+                for (int i = 1; i < partes.Length && t != null; i++) t = Filho(t, partes[i]);
                 if (t != null) return t.gameObject;
             }
             return null;
+        }
+
+        // A child by name, or by its order with "#n" (objects the scripts make at run time share one name).
+        static Transform Filho(Transform t, string parte)
+        {
+            if (!parte.StartsWith("#")) return t.Find(parte);
+            int n = int.Parse(parte.Substring(1));
+            return n < t.childCount ? t.GetChild(n) : null;
         }
 
         public static string Ver(GameObject obj)

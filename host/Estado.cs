@@ -18,6 +18,9 @@ namespace Host
             sb.AppendLine("cena " + SceneManager.GetActiveScene().name + " (" + SceneManager.GetActiveScene().buildIndex + ")");
             if (MoedaManager.Instance != null)
                 sb.AppendLine("moedas " + MoedaManager.Instance.saldoJogador + ", na partida " + MoedaManager.Instance.saldoPartida);
+            if (SaveManager.Instance != null)
+                sb.AppendLine("runas " + string.Join(" ", SaveManager.Instance.GetInventario().Select(r => r.Runa.Referencia + "x" + r.Quantidade))
+                    + ", equipadas " + string.Join(" ", SaveManager.Instance.GetRunasSelecionadas().Where(r => r.ID != -1).Select(r => r.Referencia)) + " (gravadas)");
             if (RoundManager.Instance != null)
                 sb.AppendLine("round " + RoundManager.Instance.roundAtual);
             if (Score.Instance != null)

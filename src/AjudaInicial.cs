@@ -10,11 +10,17 @@ public class AjudaInicial : MonoBehaviour
     public GameObject botaoDispensarAjuda;
     
     /// <summary>
-    /// Never assigned here, so Dispensar needs it set before being called.
+    /// Found on the "UI" object in Start, as Arma finds it.
     /// </summary>
     private ToggleCursor cursor;
 
     private string KEY = "TutorialExibido";
+
+    private void Start() {
+        cursor = GameObject.Find("UI").GetComponent<ToggleCursor>();
+        // Once dismissed, later plays start as Dispensar left it: help closed, default close button.
+        if (PlayerPrefs.HasKey(KEY) && PlayerPrefs.GetInt(KEY) == 1) { botaoDispensarAjuda.SetActive(false); botaoFecharDefault.SetActive(true); ajudaControles.SetActive(false); }
+    }
 
     public void Dispensar()
     {

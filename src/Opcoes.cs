@@ -104,6 +104,7 @@ public class Opcoes : MonoBehaviour
                 case SystemLanguage.ChineseTraditional: idioma = GameLanguage.ChineseTraditional; break;
                 case SystemLanguage.Russian: idioma = GameLanguage.Russian; break;
                 case SystemLanguage.Japanese: idioma = GameLanguage.Japanese; break;
+                case SystemLanguage.Spanish: idioma = GameLanguage.Spanish; break;
                 default: idioma = GameLanguage.English; break;
             }
         } else

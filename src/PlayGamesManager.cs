@@ -59,6 +59,7 @@ public class PlayGamesManager : MonoBehaviour
                 {
                     LoadData();
                 }
+                else isCloudDataLoaded = true; // a local save is kept as it is: later saves go up
 
                 SyncHighScore();
             }

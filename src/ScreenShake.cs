@@ -13,14 +13,15 @@ public class ScreenShake {
     public float fadeOutTime = 0.2f;
 
     public CameraShakeInstance ShakeOnce () {
-        // The method returns null when magnitude is 0, so callers must handle a missing instance.
-        if (magnitude == 0)
+        // The method returns null when magnitude is 0 or the player turned shaking off, so callers
+        // must handle a missing instance.
+        if (magnitude == 0 || (Opcoes.Instance != null && Opcoes.Instance.screenShake == 0))
             return null;
         return CameraShaker.Instance.ShakeOnce (magnitude, roughness, fadeInTime, fadeOutTime);
     }
 
     public CameraShakeInstance StartShake() {
-        if (magnitude == 0)
+        if (magnitude == 0 || (Opcoes.Instance != null && Opcoes.Instance.screenShake == 0))
             return null;
         // The shake sustains until StopShake fades it out over fadeOutTime.
         return CameraShaker.Instance.StartShake(magnitude, roughness, fadeInTime);

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class Menu
+    public static partial class Menu
     {
         // The entries of MenuPrincipal.transformNavegacoes.
         public const int NavPrincipal = 0, NavOpcoes = 1, NavRunas = 2, NavLoja = 3, NavMapas = 4, NavCarregando = 5, NavPersonagens = 6;
@@ -51,9 +51,10 @@ namespace Host
             Lobby(c);
             BotoesMenu(c);
             Transicao(c);
-            // Later issues add here: the daily reward (DailyRewardManager with the Niobium
-            // DailyRewards), the record panel (HighScoreInfo), the loading dialogues
-            // (MenuPrincipal.dialogosCarregando).
+            Progresso();
+            LojaERecompensas(c); // MenuLoja.cs: the store's product buttons, the daily reward and the menu ad
+            RunasJanelas(c); // MenuRunas.cs: the rune inventory window, its buttons, the scrolling and the tooltip
+            OpcoesEDialogos(c); // MenuOpcoes.cs: language labels, loading dialogues, the pigeon's balloon
         }
 
         /// <summary>The services the other scripts find in Awake/Start: Opcoes before Idioma, which reads the language from it.</summary>
@@ -331,7 +332,7 @@ namespace Host
         static void Mapas(Cena c)
         {
             Transform mapasParent = C.Obj("Mapas", null, new Vector3(-20, 0, 0)).transform;
-            Mapa[] mapas = new Mapa[4];
+            global::Mapa[] mapas = new global::Mapa[4];
             int[] precos = { 0, 3000, 6000, 10000 };
             for (int i = 0; i < mapas.Length; i++)
             {
@@ -339,7 +340,7 @@ namespace Host
                 GameObject go = C.Obj(chave, mapasParent, mapasParent.position);
                 MeshRenderer terreno = C.Obj("Terreno", go.transform).Add<MeshRenderer>();
                 terreno.sharedMaterial = new Material(Shader.Find("Standard")) { name = chave };
-                Mapa mapa = go.Add<Mapa>();
+                global::Mapa mapa = go.Add<global::Mapa>();
                 mapa.meshRenderers = new[] { terreno };
                 Desbloqueavel(mapa, go, chave, "CENARIO0" + (i + 1), i == 0, precos[i], i >= 2 ? "mapa_0" + (i + 1) : null);
                 mapas[i] = mapa;
@@ -518,7 +519,7 @@ namespace Host
             loja.buttonCloseError = fecharErro;
         }
 
-        /// <summary>The online lobby's panel; the coop issue adds the entry prefab.</summary>
+        /// <summary>The online lobby's panel, with the entry each player in the room gets.</summary>
         static void Lobby(Cena c)
         {
             GameObject painel = C.Ui("Lobby", c.canvas);
@@ -536,6 +537,7 @@ namespace Host
             lobby.textTotalPlayers = C.Texto("Jogadores", painel.transform);
             lobby.entriesScrollView = C.Ui("Entradas", painel.transform);
             lobby.entriesContent = C.Ui("Conteudo", lobby.entriesScrollView.transform).transform;
+            lobby.lobbyEntryPrefab = PrefabEntrada();
             lobby.panelMapSelection = C.Ui("Mapas", painel.transform);
             lobby.maps = c.selecaoMapa.mapas;
             lobby.toggleMaps = new Toggle[lobby.maps.Length];
@@ -549,6 +551,24 @@ namespace Host
             c.network.lobby = lobby;
             c.menuPrincipal.lobby = lobby;
             c.lobby = lobby;
+        }
+
+        static LobbyEntry PrefabEntrada()
+        {
+            GameObject go = Engine.Prefab("Entrada");
+            go.Add<RectTransform>();
+            LobbyEntry entrada = go.Add<LobbyEntry>();
+            entrada.textNickname = C.Texto("Nome", go.transform);
+            entrada.colorLocalNickname = Color.yellow;
+            entrada.characters = new GameObject[3];
+            entrada.runeSlots = new Image[3];
+            for (int i = 0; i < 3; i++)
+            {
+                entrada.characters[i] = C.Imagem("Personagem0" + (i + 1), go.transform).gameObject;
+                entrada.characters[i].SetActive(false);
+                entrada.runeSlots[i] = C.Imagem("Runa" + (i + 1), go.transform);
+            }
+            return entrada;
         }
 
         /// <summary>The main menu's buttons; the store, leaderboard, quit and link buttons are wired by their own scripts above.</summary>

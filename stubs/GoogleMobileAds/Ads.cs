@@ -207,7 +207,7 @@ namespace GoogleMobileAds.Api
             {
                 // As in Unity, an exception thrown by a handler is logged and the loop goes on.
                 try { p.Value(); }
-                catch (Exception e) { Debug.Log("Ad: exception in an ad event handler: " + e); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
     }

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Jogo.Tests
 {
+    [Collection("Jogo")]
     public class MenuTests
     {
         static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);

@@ -49,6 +49,7 @@ namespace UnityEngine
             {
                 if (busy && i >= curIndex) break;
                 var s = states[i];
+                if (s.from != null && s.from != current.name) continue;
                 if (s.trigger != null && Triggers.Remove(s.trigger)) { Enter(s); break; }
                 if (s != current && Holds(s)) { Enter(s); break; }
             }
@@ -127,10 +128,12 @@ namespace UnityEngine
             public bool floatAbove = true;
             public float length;              // seconds; 0 = no end of its own
             public string next;               // state to return to at its end; null = the first state
+            public string from;               // entered only from this state (a transition out of it); null = from any
             public List<StateEvent> events = new List<StateEvent>();
 
             public State OnTrigger(string t) { trigger = t; return this; }
             public State WhenBool(string p, bool value = true) { boolParam = p; boolValue = value; return this; }
+            public State From(string state) { from = state; return this; }
             public State WhenFloat(string p, float threshold, bool above = true) { floatParam = p; floatThreshold = threshold; floatAbove = above; return this; }
             public State Event(float time, string method, object argument = null) { events.Add(new StateEvent { time = time, method = method, argument = argument }); return this; }
         }

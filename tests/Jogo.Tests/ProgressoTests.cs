@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using GooglePlayGames;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class ProgressoTests
+    {
+        static string NovosDados()
+        {
+            string dados = Directory.CreateTempSubdirectory("jogo").FullName;
+            Environment.SetEnvironmentVariable("JOGO_DADOS", dados);
+            return dados;
+        }
+
+        static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
+
+        static bool Ativo(string caminho) => Host.Comandos.Achar(caminho).activeInHierarchy;
+
+        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
+
+        static void ExcluirProgresso()
+        {
+            Clicar("Canvas/Menu/Opcoes");
+            Clicar("Canvas/Opcoes/ExcluirProgresso");
+            Host.Comandos.Executar("segundos 2");
+        }
+
+        [Fact]
+        public void OProgressoVoltaDepoisDeReiniciarESomeAoExcluir()
+        {
+            string dados = NovosDados();
+            string arquivo = Path.Combine(dados, "save.data");
+            Host.Jogo.Iniciar();
+            Assert.False(Ativo("Canvas/Menu/Recorde"));
+            ExcluirProgresso(); // nothing saved yet
+            MoedaManager.Instance.AddSaldoJogador(700, true);
+            SaveManager.Instance.SalvarDesbloqueavelMapa("Cenario02", true, true);
+            SaveManager.Instance.SalvarHighscore(new HighScore(1, 12, 2, 3400), true);
+
+            Host.Jogo.Iniciar();
+            Assert.DoesNotContain("moedas", File.ReadAllText(arquivo));
+            Assert.Equal("700", Texto("Canvas/Moedas/Saldo"));
+            Assert.True(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
+            Assert.Equal("Round 12", Texto("Canvas/Menu/Recorde/Round"));
+            Assert.True(Ativo("Canvas/Menu/Recorde/Avatares/Personagem02"));
+            Assert.False(Ativo("Canvas/Menu/Leaderboard"));
+            Clicar("Canvas/Menu/Recorde/Leaderboard");
+            Assert.Contains("PlayGames: leaderboard LEADERBOARD_ID_MAPA_2: 1. Jogador 12", UnityEngine.Engine.Log);
+
+            ExcluirProgresso();
+            Assert.False(File.Exists(arquivo));
+            Assert.Equal("0", Texto("Canvas/Moedas/Saldo"));
+            Assert.False(Ativo("Canvas/Menu/Recorde"));
+            Host.Jogo.Iniciar();
+            Assert.Equal("0", Texto("Canvas/Moedas/Saldo"));
+            Assert.False(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
+        }
+
+        [Fact]
+        public void SemOSaveLocalOSaveMaisAvancadoDaNuvemVolta()
+        {
+            string dados = NovosDados();
+            Host.Jogo.Iniciar();
+            // A copy with more coins but fewer unlocks than the cloud one, met as a conflict.
+            Save outro = new Save { moedas = 9000 };
+            outro.mapas["Cenario03"] = true;
+            SaveManager.Instance.SalvarMoedas(300, true);
+            SaveManager.Instance.SalvarDesbloqueavelMapa("Cenario02", true, true);
+
+            Host.Jogo.Iniciar(); // the save made after a restart reaches the cloud too
+            SaveManager.Instance.SalvarDesbloqueavelPersonagem("Personagem02", true, true);
+
+            File.Delete(Path.Combine(dados, "save.data"));
+            PlayGamesPlatform.SimulateConflict(System.Text.Encoding.UTF8.GetBytes(SaveManager.Instance.SaveToJson(outro)));
+            Host.Jogo.Iniciar();
+            Host.Comandos.Executar("segundos 2");
+            Assert.Equal("300", Texto("Canvas/Moedas/Saldo"));
+            Assert.True(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
+            Assert.True(SaveManager.Instance.GetDesbloqueavelPersonagem("Personagem02"));
+        }
+    }
+}
