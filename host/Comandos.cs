@@ -15,6 +15,7 @@ namespace Host
     public static class Comandos
     {
         static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+        static Vector2? dedo; // where a held drag's finger is
 
         public static string Executar(string linha)
         {
@@ -33,11 +34,21 @@ namespace Host
                         }
                     case "arrastar":
                         {
-                            GameObject de = Exigir(p[1]), para = Exigir(p[2]);
-                            EventSystem.Drag(de, para, Tela(para));
+                            // <para>: an object, or a screen point "x,y"; with "segurar" the finger stays down there until "soltar".
+                            GameObject de = Exigir(p[1]), para = p[2].Contains(',') ? null : Exigir(p[2]);
+                            Vector2 ponto = para != null ? Tela(para) : new Vector2(Num(p[2].Split(',')[0]), Num(p[2].Split(',')[1]));
+                            bool segurar = p.Length > 3 && p[3] == "segurar";
+                            EventSystem.Drag(de, para, ponto, !segurar);
+                            dedo = segurar ? ponto : (Vector2?)null;
                             Engine.RunFrames(2);
-                            return "arrastou " + p[1] + " para " + p[2];
+                            return "arrastou " + p[1] + " para " + p[2] + (segurar ? " (segurando)" : "");
                         }
+                    case "soltar":
+                        if (dedo == null) return "nada seguro";
+                        EventSystem.Drag(null, null, dedo.Value);
+                        dedo = null;
+                        Engine.RunFrames(1);
+                        return "soltou";
                     case "eixo":
                         Input.SetAxis(p[1], Num(p[2]));
                         return "eixo " + p[1] + " = " + p[2];
@@ -71,7 +82,7 @@ namespace Host
                         Engine.QuitRequested = true;
                         return "fim";
                     default:
-                        return "comando desconhecido: " + p[0] + " (clicar, arrastar, deslizar, eixo, botao, tecla, tocar, frames, segundos, ver, estado, sair)";
+                        return "comando desconhecido: " + p[0] + " (clicar, arrastar, soltar, deslizar, eixo, botao, tecla, tocar, frames, segundos, ver, estado, sair)";
                 }
             }
             catch (Exception e)
@@ -133,6 +144,8 @@ namespace Host
             if (slider != null) sb.Append(" valor=").Append(slider.value.ToString(CultureInfo.InvariantCulture)).Append('/').Append(slider.maxValue.ToString(CultureInfo.InvariantCulture));
             Toggle toggle = o.GetComponent<Toggle>();
             if (toggle != null) sb.Append(" marcado=").Append(toggle.isOn);
+            Renderer malha = o.GetComponent<Renderer>();
+            if (malha != null && malha.sharedMaterial != null) sb.Append(" material=").Append(malha.sharedMaterial.name);
             Button botao = o.GetComponent<Button>();
             if (botao != null) sb.Append(" [botao").Append(botao.interactable ? "" : ", inativo").Append(']');
             sb.AppendLine();

@@ -51,6 +51,8 @@ namespace Host
                 Zerar(t, true);
         }
 
+        static readonly System.Collections.Generic.Dictionary<FieldInfo, object> Iniciais = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+
         static void Zerar(Type t, bool inicializar)
         {
             if (t.ContainsGenericParameters) return;
@@ -58,9 +60,11 @@ namespace Host
             foreach (FieldInfo f in campos.Where(f => !f.IsLiteral))
             {
                 object valor = f.GetValue(null);
+                // The initializer's value, kept at the first start (invoking a type initializer again does not rerun it).
+                if (!Iniciais.ContainsKey(f)) Iniciais[f] = f.FieldType.IsValueType || valor is string ? valor : null;
                 MethodInfo limpar = valor?.GetType().GetMethod("Clear", Type.EmptyTypes);
                 if (valor is IEnumerable && !(valor is string) && limpar != null) limpar.Invoke(valor, null);
-                else if (!f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                else if (!f.IsInitOnly) f.SetValue(null, Iniciais[f]);
             }
             if (inicializar && t.TypeInitializer != null && !campos.Any(f => f.IsInitOnly))
                 t.TypeInitializer.Invoke(null, null);

@@ -186,10 +186,8 @@ public class InventarioRunas : MonoBehaviour {
 	}
 
     public void SalvarInventario(bool gravar) {
-		// The current rune selection is saved first whenever it holds any runes.
-		if(selecao.TotalRunas() > 0) {
-			selecao.SalvarRunasSelecionadas(false);
-		}
+		// The current rune selection is saved first, even when empty, so an unequipped rune is not kept in both.
+		selecao.SalvarRunasSelecionadas(false);
 		SaveManager.Instance.SalvarInventario(runaDataList, gravar);
     }
 

@@ -48,8 +48,11 @@ namespace Host
             Inimigos(c);
             Loot(c);
             Controles(c);
+            ControlesEntrada(c); // MapaControles.cs: screen places, the joystick's release, the dash input, a wall
             Menus(c);
+            Fim(c); // MapaFim.cs: the game over menu's title and the captions of the results
             Ajuda(c); // MapaAjuda.cs: the first-play help and the pause menu's help button
+            Perigos(c); // MapaPerigos.cs: the fire, the river's kill zone, the fall-out zone, the fading wall, the test bot's key
             Transicao(c);
         }
 
@@ -211,8 +214,7 @@ namespace Host
             C.Imagem("Fill", fillMana).color = new Color(0.2f, 0.5f, 1f, 1f);
             C.Texto("ManaInfo", fillMana, "");
             GameObject botaoGrp = C.Ui("BotaoGrp", ultimate.transform);
-            Button usar = C.Botao("Ultimate", botaoGrp.transform, null, "ULTIMATE_USAR");
-            if (id == 1) usar.onClick.AddListener(() => PlayerManager.Instance.UsarUltimate());
+            C.Botao("Ultimate", botaoGrp.transform, null, "ULTIMATE_USAR");
             C.Texto("Mensagem", ultimate.transform, "", "ULTIMATE_SEM_MANA");
 
             GameObject runas = C.Ui("Runas", stats.transform);
@@ -319,7 +321,6 @@ namespace Host
 
             ControleManager controle = C.Obj("ControleManager").Add<ControleManager>();
             controle.movimentoJoystick = movimento;
-            joystick.onRelease.AddListener(() => controle.SetUsandoJoystickMobile(false));
             controle.botaoAtaque = C.Botao("Ataque", layout.transform).gameObject;
             controle.botaoDash = C.Botao("Dash", layout.transform).gameObject;
             controle.botaoDash.SetActive(false);

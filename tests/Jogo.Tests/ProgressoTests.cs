@@ -65,7 +65,7 @@ namespace Jogo.Tests
         {
             string dados = NovosDados();
             Host.Jogo.Iniciar();
-            // A copy with more coins but fewer unlocks than the cloud one, met as a conflict.
+            // Another copy, met as a conflict: more coins, fewer unlocks than the cloud one.
             Save outro = new Save { moedas = 9000 };
             outro.mapas["Cenario03"] = true;
             SaveManager.Instance.SalvarMoedas(300, true);
@@ -75,9 +75,17 @@ namespace Jogo.Tests
             SaveManager.Instance.SalvarDesbloqueavelPersonagem("Personagem02", true, true);
 
             File.Delete(Path.Combine(dados, "save.data"));
-            PlayGamesPlatform.SimulateConflict(System.Text.Encoding.UTF8.GetBytes(SaveManager.Instance.SaveToJson(outro)));
+            Host.Jogo.Iniciar(); // the start restores the cloud copy (not written to the local file)
+            Assert.Equal("300", Texto("Canvas/Moedas/Saldo"));
+            Assert.True(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
+
+            UnityEngine.PlayerPrefs.SetInt("cancelouLoginPlayGames", 1); // no sign-in at start
             Host.Jogo.Iniciar();
+            Assert.Equal("0", Texto("Canvas/Moedas/Saldo"));
+            PlayGamesPlatform.SimulateConflict(System.Text.Encoding.UTF8.GetBytes(SaveManager.Instance.SaveToJson(outro)));
+            Clicar("Canvas/Menu/Leaderboard"); // signs in first
             Host.Comandos.Executar("segundos 2");
+            Assert.Contains("PlayGames: conflict resolved with the cloud copy", UnityEngine.Engine.Log);
             Assert.Equal("300", Texto("Canvas/Moedas/Saldo"));
             Assert.True(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
             Assert.True(SaveManager.Instance.GetDesbloqueavelPersonagem("Personagem02"));

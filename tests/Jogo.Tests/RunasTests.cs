@@ -22,6 +22,18 @@ namespace Jogo.Tests
             Executar("segundos 1", "segundos");
         }
 
+        static void ComprarPrimeiraRuna()
+        {
+            Clicar("Canvas/Menu/Loja");
+            StandardPurchasingModule.ApproveNextPurchaseForTest();
+            Clicar("Canvas/Loja/Produtos/moedas_1000");
+            Clicar("Canvas/Compra/Fechar");
+            Clicar("Canvas/Loja/Fechar");
+            Clicar("Canvas/Menu/Runas");
+            Clicar("Canvas/Runas/Loja/Slots/#0");
+            Clicar("Canvas/Runas/Voltar");
+        }
+
         static Runa NoInventario(int slot) => GameObject.FindGameObjectWithTag("RunaManager").GetComponent<InventarioRunas>().runas[slot];
 
         [Fact]
@@ -40,13 +52,7 @@ namespace Jogo.Tests
 
             // With coins from the store the rune goes to the inventory and stays after a restart.
             Clicar("Canvas/Runas/Voltar");
-            Clicar("Canvas/Menu/Loja");
-            StandardPurchasingModule.ApproveNextPurchaseForTest();
-            Clicar("Canvas/Loja/Produtos/moedas_1000");
-            Clicar("Canvas/Compra/Fechar");
-            Clicar("Canvas/Loja/Fechar");
-            Clicar("Canvas/Menu/Runas");
-            Clicar("Canvas/Runas/Loja/Slots/#0");
+            ComprarPrimeiraRuna();
             Assert.Equal(500, MoedaManager.Instance.saldoJogador);
             Assert.Equal("RunaVida", NoInventario(0).Referencia);
 
@@ -69,6 +75,25 @@ namespace Jogo.Tests
             VidaJogador vida = GameObject.FindGameObjectWithTag("Player").GetComponent<VidaJogador>();
             Assert.Equal(110, vida.vidaMaxima);
             Assert.Equal("RunaVida", Host.Comandos.Achar("HUDCanvas/1_PlayerStats/Runas/Runa1").GetComponent<Image>().sprite.name);
+        }
+
+        [Fact]
+        public void UmaRunaDesequipadaSaiDaSelecaoGravada()
+        {
+            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Iniciar();
+            ComprarPrimeiraRuna();
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Runas/Inventario");
+            Clicar("Canvas/Inventario/Slots/#0");
+            Clicar("Canvas/Inventario/Fechar");
+            Clicar("Canvas/SelecaoPersonagem/Runas/Inventario");
+            Clicar("Canvas/SelecaoPersonagem/Runas/Slots/Slot1");
+            Clicar("Canvas/Inventario/Fechar");
+
+            Iniciar();
+            Assert.Equal("RunaVida", NoInventario(0).Referencia);
+            Assert.All(SaveManager.Instance.GetRunasSelecionadas(), r => Assert.Equal(-1, r.ID));
         }
     }
 }

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class FimTests
+    {
+        static string Executar(string comando) => Host.Comandos.Executar(comando);
+        static GameObject Achar(string caminho) => Host.Comandos.Achar(caminho);
+        static string Texto(string caminho) => Achar(caminho).GetComponent<Text>().text;
+
+        [Fact]
+        public void DaMorteAoSaldoEAoRecordeGravados()
+        {
+            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Host.Jogo.Iniciar();
+            Executar("clicar Canvas/Menu/Jogar");
+            Executar("clicar Canvas/SelecaoPersonagem/Confirmar");
+            Executar("clicar Canvas/SelecaoMapa/Confirmar");
+            Executar("segundos 5");
+            Executar("clicar UI/Ajuda/Controles/Dispensar");
+
+            // Pause stops the clock, continue starts it again.
+            Executar("clicar HUDCanvas/ControlesMobile/Pause");
+            float pausado = Time.time;
+            Executar("segundos 1");
+            Assert.Equal(pausado, Time.time);
+            Executar("clicar UI/MenuPause/Continuar");
+            Executar("segundos 1");
+            Assert.True(Time.time > pausado + 0.9f);
+
+            // The match's points and coins, as kills and pickups add them; then a deadly hit.
+            Score.Instance.AddScore(5230, 1);
+            MoedaManager.Instance.AddSaldoPartida(37);
+            VidaJogador vida = GameManager.Instance.vidaJogadores[0];
+            vida.LevarDano(1000);
+            Executar("segundos 2.5");
+            Assert.True(Achar("UI/DialogoAnuncio").activeSelf);
+            Executar("clicar UI/DialogoAnuncio/Sim");
+            Executar("segundos 6");
+            Assert.False(vida.estaMorto);
+            Assert.Equal(vida.vidaMaxima, vida.vidaAtual);
+
+            // Once the invulnerability ends, the next death offers no ad: the results.
+            for (int i = 0; i < 100 && vida.invencivel; i++) Executar("frames 10");
+            vida.LevarDano(1000);
+            Executar("segundos 2.5");
+            Assert.False(Achar("UI/DialogoAnuncio").activeSelf);
+            Assert.True(Achar("UI/MenuGameOver").activeSelf);
+            Executar("tecla Mouse0");
+            Assert.Equal("5230", Texto("UI/MenuGameOver/Pontos"));
+            Assert.Equal("1", Texto("UI/MenuGameOver/Rounds"));
+            Assert.Equal("37", Texto("UI/MenuGameOver/Moedas"));
+            Assert.Equal("52", Texto("UI/MenuGameOver/Bonus"));
+            Assert.Equal("89", Texto("UI/MenuGameOver/MoedasTotal"));
+
+            Executar("clicar UI/MenuGameOver/MenuPrincipal");
+            Executar("segundos 3");
+            Assert.Equal("89", Texto("Canvas/Moedas/Saldo"));
+
+            Host.Jogo.Iniciar();
+            Assert.Equal("89", Texto("Canvas/Moedas/Saldo"));
+            HighScore recorde = SaveManager.Instance.GetHighScore();
+            Assert.Equal((1, 1, 5230), (recorde.Round, recorde.Mapa, recorde.Pontuacao));
+        }
+    }
+}
