@@ -52,6 +52,7 @@ namespace Host
             Menus(c);
             Fim(c); // MapaFim.cs: the game over menu's title and the captions of the results
             Ajuda(c); // MapaAjuda.cs: the first-play help and the pause menu's help button
+            Barracas(c); // MapaBarracas.cs: the weapon, upgrade and character-only stalls, the barrier and its region, the touch to buy
             Perigos(c); // MapaPerigos.cs: the fire, the river's kill zone, the fall-out zone, the fading wall, the test bot's key
             Transicao(c);
         }
@@ -245,7 +246,7 @@ namespace Host
             // The throwing charge bar sits on the third slot.
             GameObject forca = C.Ui("ForcaUI", armas.transform.Find("SlotArma03"));
             C.Slider("Slider", forca.transform, 1, 0);
-            forca.SetActive(false);
+            forca.transform.localScale = Vector3.zero; // hidden by its scale (ArmaArremesso.AtivarUI); kept active so its Slider is found
 
             GameObject detalhes = C.Ui("Detalhes", inventario.transform);
             DetalhesArma detalhesArma = detalhes.Add<DetalhesArma>();

@@ -22,6 +22,7 @@ namespace Host
             Inimigos();
             Loot();
             PrefabsRunas(); // PrefabsRunas.cs: the rune prefabs and icons
+            ArmasDistancia(); // PrefabsArmasDistancia.cs: the guns, launcher, throwables and consumables
         }
 
         /// <summary>A prefab as the scenes reference it (Resources/&lt;nome&gt;).</summary>

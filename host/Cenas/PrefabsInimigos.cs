@@ -16,14 +16,14 @@ namespace Host
     public static partial class Prefabs
     {
         public const string PombaBazooka = "PombaBazooka", PombaBomba = "PombaBomba", PombaGigante = "PombaGigante",
-            PombaExplosiva = "PombaExplosiva", PombaCagona = "PombaCagona", PombaFilhote = "PombaFilhote", Coco = "Coco";
+            PombaExplosiva = "PombaExplosiva", PombaCagona = "PombaCagona", PombaFilhote = "PombaFilhote", NomeCoco = "Coco";
 
         static void PrefabsInimigos()
         {
             GameObject coco = CocoPrefab();
             Carregar(Pomba).GetComponent<VidaInimigo>().coco = coco;
 
-            GameObject bazooka = Inimigo(PombaBazooka, 30, 1f, 4f);
+            GameObject bazooka = NovoInimigo(PombaBazooka, 30, 1f, Tipo.Atira);
             bazooka.GetComponent<VidaInimigo>().coco = coco;
             MovimentoRanged mr = Movimento<MovimentoRanged>(bazooka);
             mr.distanciaParada = 10f;
@@ -34,7 +34,7 @@ namespace Host
             ar.dano = 15;
             Registrar(bazooka);
 
-            GameObject bomba = Inimigo(PombaBomba, 30, 1f, 4f);
+            GameObject bomba = NovoInimigo(PombaBomba, 30, 1f, Tipo.Atira);
             bomba.GetComponent<VidaInimigo>().coco = coco;
             MovimentoRanged mb = Movimento<MovimentoRanged>(bomba);
             mb.distanciaParada = 8f;
@@ -45,7 +45,7 @@ namespace Host
             aa.forca = 400f;
             Registrar(bomba);
 
-            GameObject gigante = Inimigo(PombaGigante, 100, 4f, 3f);
+            GameObject gigante = NovoInimigo(PombaGigante, 100, 4f, Tipo.Bica);
             gigante.transform.localScale = new Vector3(2f, 2f, 2f);
             gigante.GetComponent<VidaInimigo>().inimigoHUDOffset = new Vector3(0f, 5f, 0.56f);
             MovimentoGuarda mg = Movimento<MovimentoGuarda>(gigante);
@@ -54,19 +54,19 @@ namespace Host
             Bicada(gigante, 25);
             Registrar(gigante);
 
-            GameObject explosiva = Inimigo(PombaExplosiva, 25, 0.6f, 0f);
+            GameObject explosiva = NovoInimigo(PombaExplosiva, 25, 0.6f, Tipo.Explode);
             Movimento<MovimentoInimigo>(explosiva).velocidadeMult = 1.2f;
             Explosao(explosiva.Add<InimigoExplosivo>(), "ExplosaoPomba", 30);
             Registrar(explosiva);
 
-            GameObject cagona = Inimigo(PombaCagona, 25, 0.6f, 0f);
+            GameObject cagona = NovoInimigo(PombaCagona, 25, 0.6f, Tipo.Explode);
             Movimento<MovimentoInimigo>(cagona);
             InimigoCagao cagao = cagona.Add<InimigoCagao>();
             Explosao(cagao, "ExplosaoCoco", 10);
             cagao.duracaoImagemSuja = 5f;
             Registrar(cagona);
 
-            GameObject filhote = Inimigo(PombaFilhote, 5, 0.2f, 4f);
+            GameObject filhote = NovoInimigo(PombaFilhote, 5, 0.2f, Tipo.Bica);
             filhote.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             VidaInimigo vf = filhote.GetComponent<VidaInimigo>();
             vf.pombaFilhote = true;
@@ -83,10 +83,11 @@ namespace Host
         /// <summary>
         /// An enemy's body as the chasing pigeon's (tag Inimigo, layer Atiravel, body capsule, kinematic
         /// rigidbody, agent, health, loot table), with the animator whose Ataque state calls Atacar
-        /// (when ataque &gt; 0) and whose Die state returns it to its pool; for an exploding one
-        /// (ataque 0) the death waits (usarDelay) and the Die state calls Explodir first.
+        /// (a shooter) and whose Die state returns it to its pool; for an exploding one the death waits (usarDelay) and the Die state calls Explodir first.
         /// </summary>
-        static GameObject Inimigo(string nome, int pontuacao, float vidaMult, float ataque)
+        enum Tipo { Bica, Atira, Explode }
+
+        static GameObject NovoInimigo(string nome, int pontuacao, float vidaMult, Tipo tipo)
         {
             GameObject go = Engine.Prefab(nome);
             go.tag = "Inimigo";
@@ -113,10 +114,10 @@ namespace Host
             AnimatorController a = new AnimatorController(nome);
             a.AddState("Idle");
             AnimatorController.State morte = a.AddState("Morte", 1f).OnTrigger("Die");
-            if (ataque <= 0f) morte.Event(0.05f, "Explodir");
+            if (tipo == Tipo.Explode) morte.Event(0.05f, "Explodir");
             morte.Event(0.4f, "EfeitosMorte").Event(0.9f, "Destruir");
             AnimatorController.State at = a.AddState("Ataque", 0.6f).OnTrigger("Ataque");
-            if (ataque > 0f) at.Event(0.3f, "Atacar");
+            if (tipo == Tipo.Atira) at.Event(0.3f, "Atacar");
             a.AddState("Correndo").WhenBool("IsRunning");
             go.Add<Animator>().controller = a;
             go.Add<PhotonView>();
@@ -134,7 +135,7 @@ namespace Host
             vida.particulasMorto = Particula("PenasPomba");
             vida.altura = 0.75f;
             vida.shakeTransform = modelo.transform;
-            if (ataque <= 0f)
+            if (tipo == Tipo.Explode)
             {
                 vida.usarDelay = true;
                 vida.delayDestruicao = 1f;
@@ -228,11 +229,11 @@ namespace Host
         /// <summary>The droppings a dying pigeon may leave (PhotonNetwork.InstantiateSceneObject by name): a trigger hurting who stands in it.</summary>
         static GameObject CocoPrefab()
         {
-            GameObject go = Engine.Prefab(Coco);
+            GameObject go = Engine.Prefab(NomeCoco);
             SphereCollider area = go.Add<SphereCollider>();
             area.isTrigger = true;
             area.radius = 0.8f;
-            Filho("Modelo", go).Add<MeshRenderer>().sharedMaterial = Material(Coco);
+            Filho("Modelo", go).Add<MeshRenderer>().sharedMaterial = Material(NomeCoco);
             Coco coco = go.Add<Coco>();
             coco.tempoPermanencia = 5f;
             return Registrar(go);

@@ -40,32 +40,23 @@ namespace Jogo.Tests
             E("segundos 2");
             E("clicar UI/Ajuda/Controles/Dispensar");
             Transform j = GameObject.FindGameObjectWithTag("Player").transform;
-            Console.WriteLine("DBG dashHab " + j.GetComponent<MovimentoJogador>().dashHabilitado + " botao " + Host.Comandos.Achar("HUDCanvas/ControlesMobile/Dash").activeSelf);
-            Console.WriteLine("DBG pos " + j.position);
-            E("clicar HUDCanvas/ControlesMobile/Dash");
-            Console.WriteLine("DBG pos after dash click " + j.position);
-            E("frames 10");
-            Console.WriteLine("DBG pos +10 " + j.position);
-            E("botao 1_Dash down"); E("botao 1_Dash up");
-            Console.WriteLine("DBG pos second dash during cooldown " + j.position);
-            E("segundos 1");
-            E("botao 1_Dash down"); E("botao 1_Dash up");
-            E("frames 10");
-            Console.WriteLine("DBG pos third dash after cooldown " + j.position + " sfx " + string.Join(",", AudioSource.Played.TakeLast(5)));
-            // wall: walk north past the wall
             E("eixo Horizontal 1"); E("segundos 1.7"); E("eixo Horizontal 0");
             E("eixo Vertical 1"); E("segundos 2.6"); E("eixo Vertical 0");
-            E("eixo Horizontal -1");
-            Transform arma = j.GetComponentsInChildren<Arma>().First(a => a.gameObject.activeInHierarchy).transform;
-            for (int k = 0; k < 80; k++)
-            {
-                E("frames 5");
-                if (k == 6) E("eixo Horizontal 0");
-                Transform pick = InimigoManager.Instance.GetInimigoMaisProximo(arma, LayerMask.GetMask("Atiravel"), 15f);
-                var perto = GameObject.FindGameObjectsWithTag("Inimigo").Select(x => x.transform).Where(x => Vector3.Distance(x.position, j.position) < 15f).ToArray();
-                Console.WriteLine("DBG k" + k + " player " + j.position + " fwd " + j.forward + " pick " + (pick == null ? "none" : pick.position.ToString())
-                    + " inrange " + string.Join(" ", perto.Select(x => x.position + (x.position.z < 11.5f ? "[atras do muro]" : "") + " ang " + Vector3.Angle(j.forward, new Vector3(x.position.x - j.position.x, 0, x.position.z - j.position.z)).ToString("0"))));
-            }
+            E("eixo Horizontal -1"); E("segundos 1.7"); E("eixo Horizontal 0");
+            E("segundos 3");
+            var ins = GameObject.FindGameObjectsWithTag("Inimigo").Select(x => x.transform).ToArray();
+            Console.WriteLine("DBG n inimigos " + ins.Length + " player " + j.position);
+            Transform atras = ins[0], visivel = ins[1];
+            foreach (var x in ins.Skip(2)) x.position = new Vector3(60, 0, -60);
+            atras.position = new Vector3(j.position.x, 0, 6f); visivel.position = new Vector3(j.position.x + 9f, 0, 20f);
+            E("frames 8");
+            Vector3 da = atras.position - j.position, dv = visivel.position - j.position; da.y = 0; dv.y = 0;
+            Console.WriteLine("DBG com muro: atras " + atras.position + " dist " + da.magnitude + " ang " + Vector3.Angle(j.forward, da) + " | visivel " + visivel.position + " dist " + dv.magnitude + " ang " + Vector3.Angle(j.forward, dv));
+            GameObject.Find("Muro").GetComponent<BoxCollider>().enabled = false;
+            atras.position = new Vector3(j.position.x, 0, 6f); visivel.position = new Vector3(j.position.x + 9f, 0, 20f);
+            E("frames 8");
+            da = atras.position - j.position; dv = visivel.position - j.position; da.y = 0; dv.y = 0;
+            Console.WriteLine("DBG sem muro: atras " + atras.position + " dist " + da.magnitude + " ang " + Vector3.Angle(j.forward, da) + " | visivel " + visivel.position + " dist " + dv.magnitude + " ang " + Vector3.Angle(j.forward, dv));
             Console.WriteLine("DBG pos north " + j.position);
             for (int i = 0; i < 30; i++)
             {

@@ -1,0 +1,142 @@
+// The match's stalls, bought by touching them (CameraTouch on the main camera casts the touch on
+// layer ItemPartida) while the player stands in their trigger: a weapon stall selling the
+// TriShotgun west of the spawn, a stall selling +50 maximum health north-east of it, one weapon
+// stall per character shown only for the chosen one (GameManager.exclusivosArmamentos) and, north
+// of them, a barrier whose opening adds the region behind it (spawn points and guard posts) to
+// InimigoManager. Each stall holds its price canvas (off until the player walks in).
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Mapa
+    {
+        public static readonly Vector3 PosicaoBarracaArma = new Vector3(-10f, 0f, 0f), PosicaoBarracaVida = new Vector3(4f, 0f, 6f),
+            PosicaoBloqueio = new Vector3(4f, 0f, 14f), PosicaoRegiaoNorte = new Vector3(4f, 0f, 26f);
+        public const int ClipSemDinheiro = 24, ClipCompra = 25;
+
+        static void Barracas(Cena c)
+        {
+            GameObject.FindWithTag("MainCamera").Add<CameraTouch>();
+            GameObject shotgun = Prefabs.Carregar(Prefabs.TriShotgun) ?? Prefabs.NovaTriShotgun();
+
+            Armamento arma = Barraca<Armamento>("BarracaArma", PosicaoBarracaArma, "ARMA_TRISHOTGUN", 500, 5, new Vector3(4f, 3f, 4f));
+            arma.armamento = shotgun;
+            arma.avatarPersonagem = C.Imagem("Avatar", arma.canvasUI.transform).gameObject;
+
+            BarracaFeira vida = Barraca<BarracaFeira>("BarracaVida", PosicaoBarracaVida, "BARRACA_VIDA", 1000, 5, new Vector3(4f, 3f, 4f));
+            vida.upgrade = BarracaFeira.PowerUp.VidaMaxima;
+            GameObject incompativel = C.Ui("CanvasIncompativel", vida.transform);
+            incompativel.Add<Canvas>();
+            C.Texto("Texto", incompativel.transform, "", "BARRACA_INCOMPATIVEL");
+            incompativel.SetActive(false);
+            vida.canvasIncompativel = incompativel;
+
+            // The character-only stalls, each selling a weapon its character does not start with.
+            string[] exclusivas = { "Pistola", "Espada", "Cajado" };
+            c.gameManager.exclusivosArmamentos = new GameObject[Prefabs.NomesPersonagens.Length];
+            for (int i = 0; i < exclusivas.Length; i++)
+            {
+                Armamento exclusivo = Barraca<Armamento>("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-10f, 0f, -6f),
+                    "ARMA_" + exclusivas[i].ToUpperInvariant(), 800, 1, new Vector3(4f, 3f, 4f));
+                exclusivo.armamento = Prefabs.Carregar(exclusivas[i]);
+                exclusivo.idPersonagem = i;
+                exclusivo.avatarPersonagem = C.Imagem("Avatar", exclusivo.canvasUI.transform).gameObject;
+                exclusivo.avatarPersonagem.GetComponent<Image>().sprite = C.Sprite("avatar_" + Prefabs.NomesPersonagens[i]);
+                c.gameManager.exclusivosArmamentos[i] = exclusivo.gameObject;
+            }
+
+            Bloqueio(c);
+        }
+
+        /// <summary>A stall: tag Item on layer ItemPartida, the trigger the player stands in, its world-space price canvas.</summary>
+        static T Barraca<T>(string nome, Vector3 posicao, string key, int preco, int quantidade, Vector3 area) where T : ItemPartida
+        {
+            GameObject go = C.Obj(nome, null, "Item");
+            go.transform.position = posicao;
+            go.layer = LayerMask.NameToLayer("ItemPartida");
+            BoxCollider trigger = go.Add<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.center = new Vector3(0f, area.y / 2f, 0f);
+            trigger.size = area;
+            C.Obj("Modelo", go.transform).Add<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = nome };
+
+            GameObject canvas = C.Ui("CanvasPreco", go.transform);
+            canvas.transform.localPosition = new Vector3(0f, area.y + 0.5f, 0f);
+            canvas.Add<Canvas>();
+            canvas.SetActive(false);
+
+            T item = go.Add<T>();
+            item.NOME_KEY = key;
+            item.preco = preco;
+            item.quantidade = quantidade;
+            item.clipIdSemDinheiro = ClipSemDinheiro;
+            item.clipIdComDinheiro = ClipCompra;
+            item.canvasUI = canvas;
+            item.nomeTexto = C.Texto("Nome", canvas.transform);
+            item.precoTexto = C.Texto("Preco", canvas.transform);
+            return item;
+        }
+
+        /// <summary>
+        /// The barrier north of the stalls: its animator opens on Liberar; behind it, the north
+        /// region (child 0 its centre, then its spawn points) and two guard posts.
+        /// </summary>
+        static void Bloqueio(Cena c)
+        {
+            Bloqueio bloqueio = Barraca<Bloqueio>("Bloqueio", PosicaoBloqueio, "BLOQUEIO_NOME", 500, 1, new Vector3(6f, 3f, 4f));
+            GameObject go = bloqueio.gameObject;
+            go.Add<PhotonView>();
+            go.Add<NavMeshObstacle>();
+            AnimatorController a = new AnimatorController("Bloqueio");
+            a.AddState("Fechado");
+            a.AddState("Aberto", 3600f, "Aberto").OnTrigger("Liberar");
+            go.Add<Animator>().controller = a;
+            bloqueio.bloqueioAnimado = true;
+            bloqueio.bloqueioScreenShake = new ScreenShake { magnitude = 2f, roughness = 4f, fadeInTime = 0.1f, fadeOutTime = 1f };
+            bloqueio.toggleAoDesbloquear = new GameObject[0];
+            bloqueio.toggleAoDesbloquearAlt = new GameObject[0];
+
+            Transform regiao = C.Obj("RegiaoNorte", null, PosicaoRegiaoNorte).transform;
+            C.Obj("Centro", regiao, PosicaoRegiaoNorte);
+            Vector3[] pontos = { new Vector3(-8f, 0f, 32f), new Vector3(4f, 0f, 36f), new Vector3(16f, 0f, 32f) };
+            for (int i = 0; i < pontos.Length; i++) C.Obj("Spawn" + (i + 1), regiao, pontos[i]);
+            bloqueio.regiao = regiao;
+
+            Transform postos = C.Obj("PosicionamentosNorte").transform;
+            C.Obj("Posto1", postos, new Vector3(0f, 0f, 20f)).Add<Posicionamento>();
+            C.Obj("Posto2", postos, new Vector3(8f, 0f, 20f)).Add<Posicionamento>();
+            bloqueio.parentPosicionamentos = postos;
+        }
+    }
+
+    public static partial class Prefabs
+    {
+        public const string TriShotgun = "TriShotgun";
+
+        /// <summary>The stall's shotgun: three rays from the centre and two side muzzles, with the pistol's effects.</summary>
+        public static GameObject NovaTriShotgun()
+        {
+            GameObject go = NovaArma(TriShotgun);
+            Transform cano = Filho("Cano", go, new Vector3(0f, 0.1f, 0.5f)).transform;
+            global::TriShotgun arma = go.Add<global::TriShotgun>();
+            Campos(arma, "ARMA_TRISHOTGUN", 15, 0.6f);
+            arma.municaoPente = 6;
+            arma.municaoMaxima = 48;
+            arma.alcance = 20f;
+            arma.muzzlePoint = cano;
+            arma.pontaArma2 = Filho("Cano2", go, new Vector3(0.15f, 0.1f, 0.5f)).transform;
+            arma.pontaArma3 = Filho("Cano3", go, new Vector3(-0.15f, 0.1f, 0.5f)).transform;
+            Pistola pistola = Carregar("Pistola").GetComponent<Pistola>();
+            arma.hitParticle = pistola.hitParticle;
+            arma.muzzleParticle = pistola.muzzleParticle;
+            arma.tracerParticle = pistola.tracerParticle;
+            arma.tiroScreenShake = Shake(0.4f);
+            arma.clipIdAtaque = 40;
+            arma.clipIdHit = 42;
+            return Registrar(go);
+        }
+    }
+}

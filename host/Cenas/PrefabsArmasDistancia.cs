@@ -1,0 +1,159 @@
+// The ranged weapons a stall or rune puts in the inventory (Inventario.SetNovaArma / armasObj, by
+// PhotonNetwork.Instantiate of the prefab's name): the hitscan guns with their muzzles, tracer,
+// flash and impact pools, the crossbow's explosive dart, the launcher and its projectile, the
+// throwables and the consumables.
+using Photon.Pun;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Prefabs
+    {
+        public const string Besta = "Besta", BestaComum = "BestaComum", Lancador = "Lancador",
+            Bomba = "Bomba", PocaoVida = "PocaoVida", PocaoMana = "PocaoMana";
+
+        static void ArmasDistancia()
+        {
+            ArmaTriShotgun(); // MapaBarracas.cs makes its own only when this one is missing
+            ArmaBesta();
+            ArmaBestaComum();
+            ArmaLancador();
+            ArmaBomba();
+            Consumivel<ConsumivelVida>(PocaoVida, "ARMA_POCAO_VIDA").quantidade = 50;
+            Consumivel<ConsumivelMana>(PocaoMana, "ARMA_POCAO_MANA").quantidade = 250;
+
+            // The launcher's pose: the trigger "atacar" plays the shot whose event makes the held
+            // weapon fire (Inventario.UsarArmaAtual), then ends the attack. The mage's staff
+            // already owns "atacar".
+            foreach (string nome in new[] { NomesPersonagens[0], NomesPersonagens[2] })
+                Carregar(nome).GetComponent<Animator>().controller.AddState("atacar", 0.4f).OnTrigger("atacar")
+                    .Event(0.15f, "UsarArmaAtual").Event(0.35f, "FinalizarAtaque");
+        }
+
+        /// <summary>A gun's muzzle and its tracer / flash / impact particles (pooled by ArmaFogo.InitPools).</summary>
+        static T Fogo<T>(string nome, string key, int dano, float tempoAtaque, int pente, int maxima, float alcance) where T : ArmaFogo
+        {
+            GameObject go = NovaArma(nome);
+            T arma = go.Add<T>();
+            Campos(arma, key, dano, tempoAtaque);
+            arma.municaoPente = pente;
+            arma.municaoMaxima = maxima;
+            arma.alcance = alcance;
+            arma.muzzlePoint = Filho("Cano", go, new Vector3(0f, 0.1f, 0.4f)).transform;
+            arma.hitParticle = Particula("Impacto" + nome);
+            arma.muzzleParticle = Particula("Flash" + nome);
+            GameObject tracer = Particula("Tracer" + nome);
+            tracer.Add<EffectTracer>().particle = tracer.GetComponent<ParticleSystem>();
+            arma.tracerParticle = tracer;
+            arma.tiroScreenShake = Shake(0.3f);
+            arma.clipIdAtaque = 40;
+            arma.clipIdHit = 42;
+            return arma;
+        }
+
+        static void ArmaTriShotgun()
+        {
+            TriShotgun arma = Fogo<TriShotgun>(TriShotgun, "ARMA_TRISHOTGUN", 15, 0.5f, 6, 48, 20f);
+            arma.pontaArma2 = Filho("Ponta2", arma.gameObject, new Vector3(0.15f, 0.1f, 0.4f)).transform;
+            arma.pontaArma3 = Filho("Ponta3", arma.gameObject, new Vector3(-0.15f, 0.1f, 0.4f)).transform;
+            Registrar(arma.gameObject);
+        }
+
+        /// <summary>The crossbow: 20 % on the hit, then a dart stuck in the target that explodes after its fuse.</summary>
+        static void ArmaBesta()
+        {
+            Besta arma = Fogo<Besta>(Besta, "ARMA_BESTA", 50, 0.8f, 1, 20, 40f);
+            GameObject dardo = Engine.Prefab("DardoExplosivo");
+            dardo.Add<PhotonView>();
+            dardo.Add<MeshRenderer>().sharedMaterial = Material("Dardo");
+            DardoExplosivo exp = dardo.Add<DardoExplosivo>();
+            exp.efeitoExplosao = Particula("ExplosaoDardo");
+            exp.alcanceExplosao = 3f;
+            exp.afetarInimigo = true;
+            exp.autoDestruicao = true;
+            exp.screenShake = Shake(0.8f);
+            exp.delayExplosao = 3f;
+            arma.dardo = Registrar(dardo);
+            Registrar(arma.gameObject);
+        }
+
+        /// <summary>The plain crossbow; a miss on a wall leaves an arrow (the pool of "Flecha").</summary>
+        static void ArmaBestaComum()
+        {
+            BestaComum arma = Fogo<BestaComum>(BestaComum, "ARMA_BESTA_COMUM", 35, 0.6f, 1, 30, 40f);
+            GameObject flecha = Engine.Prefab("Flecha");
+            flecha.Add<MeshRenderer>().sharedMaterial = Material("Flecha");
+            arma.capsulaObject = flecha;
+            Registrar(arma.gameObject);
+        }
+
+        /// <summary>The launcher: the "atacar" animation fires a projectile flying straight at the enemies.</summary>
+        static void ArmaLancador()
+        {
+            GameObject go = NovaArma(Lancador);
+            ArmaProjetil arma = go.Add<ArmaProjetil>();
+            Campos(arma, "ARMA_LANCADOR", 40, 0.6f);
+            arma.municaoPente = 4;
+            arma.municaoMaxima = 24;
+            arma.muzzlePoint = Filho("Cano", go, new Vector3(0f, 0.1f, 0.5f)).transform;
+            arma.tiroScreenShake = Shake(0.4f);
+            arma.clipIdAtaque = 40;
+
+            GameObject p = Engine.Prefab("ProjetilLancador");
+            Rigidbody rb = p.Add<Rigidbody>();
+            rb.useGravity = false;
+            SphereCollider esfera = p.Add<SphereCollider>();
+            esfera.isTrigger = true;
+            esfera.radius = 0.3f;
+            Projetil projetil = p.Add<Projetil>();
+            projetil.velocidade = 25f;
+            projetil.permanenciaMaxima = 3f;
+            projetil.alvo = Projetil.Alvo.Inimigo;
+            projetil.hitParticle = Particula("HitProjetilLancador");
+            projetil.hitShake = Shake(0.2f);
+            projetil.clipIdImpacto = 42;
+            arma.projetil = p;
+            Registrar(go);
+        }
+
+        /// <summary>The bomb thrower: one bomb a use, five in all; the bomb explodes on contact or at the end of its fuse.</summary>
+        static void ArmaBomba()
+        {
+            GameObject b = Engine.Prefab("BombaArremesso");
+            b.Add<MeshRenderer>().sharedMaterial = Material("Bomba");
+            b.Add<AudioSource>().playOnAwake = false;
+            Rigidbody rb = b.Add<Rigidbody>();
+            rb.mass = 1f;
+            b.Add<SphereCollider>().radius = 0.25f;
+            Bomba bomba = b.Add<Bomba>();
+            bomba.efeitoExplosao = Particula("ExplosaoBomba");
+            bomba.danoExplosao = 60;
+            bomba.alcanceExplosao = 4f;
+            bomba.afetarInimigo = true;
+            bomba.autoDestruicao = true;
+            bomba.screenShake = Shake(1f);
+            bomba.matPiscando = Material("BombaPiscando");
+            bomba.tempoExplodir = 4f;
+
+            GameObject go = NovaArma(Bomba);
+            ArmaArremesso arma = go.Add<ArmaArremesso>();
+            arma.armamento = b; // read in Awake: set before the weapon is registered and cloned
+            Campos(arma, "ARMA_BOMBA", 0, 0.5f);
+            arma.utilizaPente = false;
+            arma.municaoMaxima = 5;
+            Registrar(go);
+        }
+
+        static T Consumivel<T>(string nome, string key) where T : Consumivel
+        {
+            GameObject go = NovaArma(nome);
+            T item = go.Add<T>();
+            Campos(item, key, 0, 0.5f);
+            item.utilizaPente = false;
+            item.municaoMaxima = 1;
+            item.permiteUpgrade = false;
+            Registrar(go);
+            return item;
+        }
+    }
+}
