@@ -43,7 +43,8 @@ public class PlayerManager : MonoBehaviour
 
     public void UsarUltimate()
     {
-        ultimateJogador.UsarUltimate();
+        // Same rule as the ultimate's own input: the whole bar is spent first.
+        if (ultimateJogador.UsarPontos(ultimateJogador.maximo)) ultimateJogador.UsarUltimate();
     }
 
     public IdentificadorPlayer AddPlayer(int indexNovoPersonagem)

@@ -46,14 +46,17 @@ namespace Host
             Hud(c);
             Jogador(c);
             Inimigos(c);
+            InimigosRounds(c); // PrefabsInimigos.cs: the other enemy types by round, the screen dirt, the guard posts
             Loot(c);
+            LootRounds(c); // PrefabsLoot.cs: the potions, ammo box, rune, gift bomb and nest in LootManager
             Controles(c);
-            ControlesEntrada(c); // MapaControles.cs: screen places, the joystick's release, the dash input, a wall
+            ControlesEntrada(c); // MapaControles.cs: screen places, the joystick's release, the dash input
             Menus(c);
             Fim(c); // MapaFim.cs: the game over menu's title and the captions of the results
             Ajuda(c); // MapaAjuda.cs: the first-play help and the pause menu's help button
             Barracas(c); // MapaBarracas.cs: the weapon, upgrade and character-only stalls, the barrier and its region, the touch to buy
             Perigos(c); // MapaPerigos.cs: the fire, the river's kill zone, the fall-out zone, the fading wall, the test bot's key
+            UltimateBotoes(c); // PrefabsUltimates.cs: the HUD ultimate buttons
             Transicao(c);
         }
 

@@ -13,14 +13,14 @@ namespace Host
 {
     public static partial class Mapa
     {
-        public static readonly Vector3 PosicaoBarracaArma = new Vector3(-10f, 0f, 0f), PosicaoBarracaVida = new Vector3(4f, 0f, 6f),
-            PosicaoBloqueio = new Vector3(4f, 0f, 14f), PosicaoRegiaoNorte = new Vector3(4f, 0f, 26f);
+        public static readonly Vector3 PosicaoBarracaArma = new Vector3(-8f, 0f, 0f), PosicaoBarracaVida = new Vector3(3f, 0f, 4f),
+            PosicaoBloqueio = new Vector3(3f, 0f, 10f), PosicaoRegiaoNorte = new Vector3(3f, 0f, 24f);
         public const int ClipSemDinheiro = 24, ClipCompra = 25;
 
         static void Barracas(Cena c)
         {
             GameObject.FindWithTag("MainCamera").Add<CameraTouch>();
-            GameObject shotgun = Prefabs.Carregar(Prefabs.TriShotgun) ?? Prefabs.NovaTriShotgun();
+            GameObject shotgun = Prefabs.Carregar(Prefabs.ArmaBarraca) ?? Prefabs.NovaArmaBarraca();
 
             Armamento arma = Barraca<Armamento>("BarracaArma", PosicaoBarracaArma, "ARMA_TRISHOTGUN", 500, 5, new Vector3(4f, 3f, 4f));
             arma.armamento = shotgun;
@@ -39,7 +39,7 @@ namespace Host
             c.gameManager.exclusivosArmamentos = new GameObject[Prefabs.NomesPersonagens.Length];
             for (int i = 0; i < exclusivas.Length; i++)
             {
-                Armamento exclusivo = Barraca<Armamento>("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-10f, 0f, -6f),
+                Armamento exclusivo = Barraca<Armamento>("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f),
                     "ARMA_" + exclusivas[i].ToUpperInvariant(), 800, 1, new Vector3(4f, 3f, 4f));
                 exclusivo.armamento = Prefabs.Carregar(exclusivas[i]);
                 exclusivo.idPersonagem = i;
@@ -101,25 +101,25 @@ namespace Host
 
             Transform regiao = C.Obj("RegiaoNorte", null, PosicaoRegiaoNorte).transform;
             C.Obj("Centro", regiao, PosicaoRegiaoNorte);
-            Vector3[] pontos = { new Vector3(-8f, 0f, 32f), new Vector3(4f, 0f, 36f), new Vector3(16f, 0f, 32f) };
+            Vector3[] pontos = { new Vector3(-9f, 0f, 30f), new Vector3(3f, 0f, 34f), new Vector3(15f, 0f, 30f) };
             for (int i = 0; i < pontos.Length; i++) C.Obj("Spawn" + (i + 1), regiao, pontos[i]);
             bloqueio.regiao = regiao;
 
             Transform postos = C.Obj("PosicionamentosNorte").transform;
-            C.Obj("Posto1", postos, new Vector3(0f, 0f, 20f)).Add<Posicionamento>();
-            C.Obj("Posto2", postos, new Vector3(8f, 0f, 20f)).Add<Posicionamento>();
+            C.Obj("Posto1", postos, new Vector3(-1f, 0f, 17f)).Add<Posicionamento>();
+            C.Obj("Posto2", postos, new Vector3(7f, 0f, 17f)).Add<Posicionamento>();
             bloqueio.parentPosicionamentos = postos;
         }
     }
 
     public static partial class Prefabs
     {
-        public const string TriShotgun = "TriShotgun";
+        public const string ArmaBarraca = "TriShotgun";
 
         /// <summary>The stall's shotgun: three rays from the centre and two side muzzles, with the pistol's effects.</summary>
-        public static GameObject NovaTriShotgun()
+        public static GameObject NovaArmaBarraca()
         {
-            GameObject go = NovaArma(TriShotgun);
+            GameObject go = NovaArma(ArmaBarraca);
             Transform cano = Filho("Cano", go, new Vector3(0f, 0.1f, 0.5f)).transform;
             global::TriShotgun arma = go.Add<global::TriShotgun>();
             Campos(arma, "ARMA_TRISHOTGUN", 15, 0.6f);

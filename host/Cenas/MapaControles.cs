@@ -3,8 +3,7 @@
 // screen, the joystick's EventTrigger that hands it back to ControleManager when the finger lifts
 // (PosicionarJoystick ignores new drags until SetUsandoJoystickMobile(false), and nothing in the
 // scripts calls it), and the dash button pressing the "1_Dash" input MovimentoJogador reads, the
-// way CrossPlatformInput's button handler does (the local player's controls are slot 1). Also a
-// wall of the stage on the shootable layer Atiravel, which the aim's line of sight stops at.
+// way CrossPlatformInput's button handler does (the local player's controls are slot 1).
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -19,7 +18,6 @@ namespace Host
 
         static void ControlesEntrada(Cena c)
         {
-            Muro();
             ControleManager controle = c.controleManager;
             controle.movimentoJoystick.transform.parent.Find("JoystickZone").position = CentroZonaJoystick;
             controle.movimentoJoystick.transform.position = RepousoJoystick;
@@ -29,17 +27,6 @@ namespace Host
 
             Gatilho(controle.botaoDash, EventTriggerType.PointerDown, _ => CrossPlatformInputManager.SetButtonDown("1_Dash"));
             Gatilho(controle.botaoDash, EventTriggerType.PointerUp, _ => CrossPlatformInputManager.SetButtonUp("1_Dash"));
-        }
-
-        /// <summary>A wall north of the players' spawn, off the enemies' ways in to it: the aim ray (mask Atiravel) hits it before an enemy behind it.</summary>
-        static void Muro()
-        {
-            GameObject muro = C.Obj("Muro", null, new Vector3(-3f, 0f, 12f));
-            muro.layer = LayerMask.NameToLayer("Atiravel");
-            BoxCollider box = muro.Add<BoxCollider>();
-            box.center = new Vector3(0f, 1.5f, 0f);
-            box.size = new Vector3(16f, 3f, 1f);
-            muro.Add<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = "Muro" };
         }
 
         static void Gatilho(GameObject go, EventTriggerType tipo, UnityAction<BaseEventData> acao)

@@ -21,8 +21,11 @@ namespace Host
             Personagens();
             Inimigos();
             Loot();
+            PrefabsInimigos(); // PrefabsInimigos.cs: the other enemies, their shots, bombs and droppings
+            PrefabsLoot(); // PrefabsLoot.cs: the other loot, the nest, the pigeons' loot table
             PrefabsRunas(); // PrefabsRunas.cs: the rune prefabs and icons
             ArmasDistancia(); // PrefabsArmasDistancia.cs: the guns, launcher, throwables and consumables
+            PrefabsUltimates(); // PrefabsUltimates.cs: the ultimates' daggers, ice and bombs
         }
 
         /// <summary>A prefab as the scenes reference it (Resources/&lt;nome&gt;).</summary>

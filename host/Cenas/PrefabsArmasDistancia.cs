@@ -9,8 +9,8 @@ namespace Host
 {
     public static partial class Prefabs
     {
-        public const string Besta = "Besta", BestaComum = "BestaComum", Lancador = "Lancador",
-            Bomba = "Bomba", PocaoVida = "PocaoVida", PocaoMana = "PocaoMana";
+        public const string Shotgun = "TriShotgun", Arco = "Besta", ArcoComum = "BestaComum", Lancador = "Lancador",
+            Bombas = "Bomba", FrascoVida = "FrascoVida", FrascoMana = "FrascoMana";
 
         static void ArmasDistancia()
         {
@@ -19,8 +19,8 @@ namespace Host
             ArmaBestaComum();
             ArmaLancador();
             ArmaBomba();
-            Consumivel<ConsumivelVida>(PocaoVida, "ARMA_POCAO_VIDA").quantidade = 50;
-            Consumivel<ConsumivelMana>(PocaoMana, "ARMA_POCAO_MANA").quantidade = 250;
+            Consumivel<ConsumivelVida>(FrascoVida, "ARMA_POCAO_VIDA").quantidade = 50;
+            Consumivel<ConsumivelMana>(FrascoMana, "ARMA_POCAO_MANA").quantidade = 250;
 
             // The launcher's pose: the trigger "atacar" plays the shot whose event makes the held
             // weapon fire (Inventario.UsarArmaAtual), then ends the attack. The mage's staff
@@ -53,7 +53,7 @@ namespace Host
 
         static void ArmaTriShotgun()
         {
-            TriShotgun arma = Fogo<TriShotgun>(TriShotgun, "ARMA_TRISHOTGUN", 15, 0.5f, 6, 48, 20f);
+            TriShotgun arma = Fogo<TriShotgun>(Shotgun, "ARMA_TRISHOTGUN", 15, 0.5f, 6, 48, 20f);
             arma.pontaArma2 = Filho("Ponta2", arma.gameObject, new Vector3(0.15f, 0.1f, 0.4f)).transform;
             arma.pontaArma3 = Filho("Ponta3", arma.gameObject, new Vector3(-0.15f, 0.1f, 0.4f)).transform;
             Registrar(arma.gameObject);
@@ -62,7 +62,7 @@ namespace Host
         /// <summary>The crossbow: 20 % on the hit, then a dart stuck in the target that explodes after its fuse.</summary>
         static void ArmaBesta()
         {
-            Besta arma = Fogo<Besta>(Besta, "ARMA_BESTA", 50, 0.8f, 1, 20, 40f);
+            Besta arma = Fogo<Besta>(Arco, "ARMA_BESTA", 50, 0.8f, 1, 20, 40f);
             GameObject dardo = Engine.Prefab("DardoExplosivo");
             dardo.Add<PhotonView>();
             dardo.Add<MeshRenderer>().sharedMaterial = Material("Dardo");
@@ -80,7 +80,7 @@ namespace Host
         /// <summary>The plain crossbow; a miss on a wall leaves an arrow (the pool of "Flecha").</summary>
         static void ArmaBestaComum()
         {
-            BestaComum arma = Fogo<BestaComum>(BestaComum, "ARMA_BESTA_COMUM", 35, 0.6f, 1, 30, 40f);
+            BestaComum arma = Fogo<BestaComum>(ArcoComum, "ARMA_BESTA_COMUM", 35, 0.6f, 1, 30, 40f);
             GameObject flecha = Engine.Prefab("Flecha");
             flecha.Add<MeshRenderer>().sharedMaterial = Material("Flecha");
             arma.capsulaObject = flecha;
@@ -135,7 +135,7 @@ namespace Host
             bomba.matPiscando = Material("BombaPiscando");
             bomba.tempoExplodir = 4f;
 
-            GameObject go = NovaArma(Bomba);
+            GameObject go = NovaArma(Bombas);
             ArmaArremesso arma = go.Add<ArmaArremesso>();
             arma.armamento = b; // read in Awake: set before the weapon is registered and cloned
             Campos(arma, "ARMA_BOMBA", 0, 0.5f);

@@ -240,3 +240,47 @@ namespace Host
         }
     }
 }
+
+namespace Host
+{
+    public static partial class Mapa
+    {
+        /// <summary>
+        /// The other enemy types in InimigoManager's list after the pigeon, with their weights by
+        /// round (Inimigo: the round each appears, its base and maximum weight), the screen dirt the
+        /// dirtying pigeon splashes (tag VisaoSuja, FadeImage) and the giants' guard posts, which a
+        /// region's barrier hands to InimigoManager when it opens (Bloqueio.parentPosicionamentos).
+        /// </summary>
+        static void InimigosRounds(Cena c)
+        {
+            Inimigo Tipo(string nome, int pool, int round, float baseP, float maxP)
+            {
+                Inimigo i = C.Obj(nome, c.inimigoManager.transform).Add<Inimigo>();
+                i.prefab = Prefabs.Carregar(nome);
+                i.poolSize = pool;
+                i.round = round;
+                i.probabilidadeBase = baseP;
+                i.probabilidadeMaxima = maxP;
+                return i;
+            }
+            c.inimigoManager.inimigos = new[]
+            {
+                c.inimigoManager.inimigos[0],
+                Tipo(Prefabs.PombaBazooka, 8, 2, 10f, 35f),
+                Tipo(Prefabs.PombaExplosiva, 8, 2, 8f, 25f),
+                Tipo(Prefabs.PombaBomba, 8, 3, 8f, 30f),
+                Tipo(Prefabs.PombaCagona, 6, 4, 6f, 20f),
+                Tipo(Prefabs.PombaGigante, 4, 5, 3f, 10f),
+            };
+
+            Image suja = C.Imagem("VisaoSuja", c.hud, "VisaoSuja");
+            suja.sprite = C.Sprite("visao_suja");
+            suja.color = new Color(0.45f, 0.35f, 0.2f, 0f);
+            suja.gameObject.Add<FadeImage>();
+
+            Transform postos = C.Obj("Posicionamentos", null, new Vector3(0f, 0f, 30f)).transform;
+            for (int i = 0; i < 3; i++)
+                C.Obj("Posicionamento" + (i + 1), postos, new Vector3(-10f + 10f * i, 0f, 30f)).Add<Posicionamento>();
+        }
+    }
+}

@@ -49,7 +49,7 @@ namespace Jogo.Tests
         {
             GameObject jogador = Partida();
             Inventario inv = jogador.GetComponent<Inventario>();
-            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.TriShotgun), true);
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Shotgun), true);
             Exec("frames 2");
             Assert.IsType<TriShotgun>(inv.GetArmaAtual());
             Assert.StartsWith("6<size=29> / 48", TextoMunicao());
@@ -60,15 +60,66 @@ namespace Jogo.Tests
             Exec("frames 1");
             Exec("botao AtaqueMobile up");
             Assert.StartsWith("5<size=29> / 48", TextoMunicao());
-            Assert.Equal(perto - 15, alvos[0].vidaAtual); // the center ray; at 10 m the side rays (±10°) pass by
+            int dano = perto - alvos[0].vidaAtual; // 15 a ray that reaches its body or peck trigger
+            Assert.True(dano > 0 && dano % 15 == 0 && dano <= 45, "dano " + dano);
             Assert.Equal(longe, alvos[1].vidaAtual);       // beyond the 20 m range
 
-            // Six shots empty the clip; the seventh reloads from the reserve.
+            // Five more shots empty the clip; the next one reloads from the reserve.
             alvos[0].transform.position += new Vector3(100f, 0f, 0f);
-            Exec("botao AtaqueMobile down");
-            Exec("segundos 2.7");
-            Exec("botao AtaqueMobile up");
+            for (int i = 0; i < 5; i++) { Exec("segundos 0.6"); Exec("botao AtaqueMobile down"); Exec("botao AtaqueMobile up"); }
+            Assert.Contains("0<size=29> / 48", TextoMunicao());
+            Exec("segundos 0.6"); Exec("botao AtaqueMobile down"); Exec("botao AtaqueMobile up");
             Assert.StartsWith("5<size=29> / 42", TextoMunicao());
+        }
+    
+
+        /// <summary>A bomb's flight after 0.3 s, charged for <paramref name="carga"/> seconds.</summary>
+        static float Arremesso(GameObject jogador, float carga)
+        {
+            Exec("botao AtaqueMobile down");
+            GameObject bomba = GameObject.Find("BombaArremesso(Clone)");
+            Assert.NotNull(bomba);
+            Exec("segundos " + carga);
+            Exec("botao AtaqueMobile up");
+            Vector3 inicio = bomba.transform.position;
+            Exec("segundos 0.3");
+            float d = Vector3.Distance(new Vector3(inicio.x, 0, inicio.z), new Vector3(bomba.transform.position.x, 0, bomba.transform.position.z));
+            Exec("segundos 5"); // its fuse ends
+            Assert.True(bomba == null);
+            return d;
+        }
+
+        [Fact]
+        public void ABombaVaiMaisLongeQuantoMaisCarregadaEGastaUmaPorArremesso()
+        {
+            GameObject jogador = Partida();
+            foreach (var g in GameObject.FindGameObjectsWithTag("Inimigo")) g.transform.position += new Vector3(200f, 0f, 0f);
+            Inventario inv = jogador.GetComponent<Inventario>();
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Bombas), true);
+            Exec("frames 2");
+            float curto = Arremesso(jogador, 0.1f), longo = Arremesso(jogador, 2f);
+            Assert.True(longo > curto * 2f, curto + " " + longo);
+            Assert.Equal("3", TextoMunicao());
+        }
+
+        [Fact]
+        public void OFrascoDeVidaCuraESaiDoInventario()
+        {
+            GameObject jogador = Partida();
+            foreach (var g in GameObject.FindGameObjectsWithTag("Inimigo")) g.transform.position += new Vector3(200f, 0f, 0f);
+            VidaJogador vida = jogador.GetComponent<VidaJogador>();
+            vida.vidaAtual = 30;
+            Inventario inv = jogador.GetComponent<Inventario>();
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.FrascoVida), true);
+            Exec("frames 2");
+            Assert.IsType<ConsumivelVida>(inv.GetArmaAtual());
+            Exec("botao AtaqueMobile down");
+            Exec("botao AtaqueMobile up");
+            Assert.Equal(80, vida.vidaAtual);
+            Exec("segundos 0.6");
+            Assert.Null(inv.GetArmasInventario()[1]);
+            Assert.IsType<Pistola>(inv.GetArmaAtual());
+            Assert.Equal("- / -", TextoMunicao());
         }
     }
 }

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class BarracasTests
+    {
+        static void Executar(string comando, string resposta) => Assert.StartsWith(resposta, Host.Comandos.Executar(comando));
+
+        // Touches the stall where the camera shows it.
+        static void Tocar(string barraca)
+        {
+            Vector3 tela = Camera.main.WorldToScreenPoint(Host.Comandos.Achar(barraca).transform.position + Vector3.up * 1.5f);
+            Executar(FormattableString.Invariant($"tocar {tela.x} {tela.y}"), "tocou");
+        }
+
+        // Walks along one axis until the condition holds (a few steps more to stand well inside), then stops.
+        static void Andar(string eixo, float sentido, Func<bool> chegou)
+        {
+            Executar("eixo " + eixo + " " + sentido, "eixo");
+            for (int i = 0; i < 300 && !chegou(); i++) Executar("frames 1", "frames");
+            Executar("frames 5", "frames");
+            Executar("eixo " + eixo + " 0", "eixo");
+        }
+
+        static Func<bool> PrecoVisivel(string barraca) => () => Host.Comandos.Achar(barraca + "/CanvasPreco").activeSelf;
+
+        static string Preco(string barraca) => Host.Comandos.Achar(barraca + "/CanvasPreco/Preco").GetComponent<Text>().text;
+
+        [Fact]
+        public void TocarAsBarracasDeDentroComPontosCompraArmaVidaEAbreOBloqueio()
+        {
+            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Host.Jogo.Iniciar();
+            Executar("clicar Canvas/Menu/Jogar", "clicou");
+            Executar("clicar Canvas/SelecaoPersonagem/Confirmar", "clicou");
+            Executar("clicar Canvas/SelecaoMapa/Confirmar", "clicou");
+            Executar("segundos 1", "segundos");
+            Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
+            GameObject jogador = GameObject.FindGameObjectWithTag("Player");
+            Inventario inventario = jogador.GetComponent<Inventario>();
+            Score.Instance.AddScore(3000, 1);
+
+            // From outside the trigger a touch buys nothing, not even the no-money sound.
+            Tocar("BarracaArma");
+            Assert.False(Host.Comandos.Achar("BarracaArma/CanvasPreco").activeSelf);
+            Assert.IsNotType<TriShotgun>(inventario.GetArmaAtual());
+            Assert.DoesNotContain("sfx_24", AudioSource.Played);
+
+            // Inside: 3000 points buy the 500 shotgun and the 1000 health upgrade, whose next price is 2000.
+            Andar("Horizontal", -1, PrecoVisivel("BarracaArma"));
+            Assert.Equal("500 pts", Preco("BarracaArma"));
+            Tocar("BarracaArma");
+            Executar("frames 2", "frames");
+            Assert.IsType<TriShotgun>(inventario.GetArmaAtual());
+            Assert.Contains("sfx_25", AudioSource.Played);
+
+            Andar("Horizontal", 1, () => jogador.transform.position.x >= Host.Mapa.PosicaoBarracaVida.x);
+            Andar("Vertical", 1, PrecoVisivel("BarracaVida"));
+            Tocar("BarracaVida");
+            Assert.Equal(150, jogador.GetComponent<VidaJogador>().vidaMaxima);
+            Assert.Equal("2000 pts", Preco("BarracaVida"));
+
+            // 1500 points left: too few for the next upgrade (no-money sound), enough for the barrier (500, doubled).
+            Tocar("BarracaVida");
+            Assert.Equal(150, jogador.GetComponent<VidaJogador>().vidaMaxima);
+            Assert.Contains("sfx_24", AudioSource.Played);
+            Andar("Vertical", 1, PrecoVisivel("Bloqueio"));
+            Assert.Equal("1000 pts", Preco("Bloqueio"));
+            Tocar("Bloqueio");
+            Executar("frames 2", "frames");
+            Assert.True(Host.Comandos.Achar("Bloqueio").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Aberto"));
+            Assert.Equal(2, InimigoManager.Instance.posicionamentos.Count);
+            var spawns = (List<Transform>)typeof(InimigoManager).GetField("listaSpawn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(InimigoManager.Instance);
+            Assert.Contains(Host.Comandos.Achar("RegiaoNorte/Spawn1").transform, spawns);
+            Executar("segundos 0.5", "segundos");
+            Assert.Equal("500", Score.Instance.textoPontos[0].text);
+        }
+    }
+}

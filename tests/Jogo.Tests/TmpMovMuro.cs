@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class TmpMovMuro
+    {
+        static string E(string c) { string r = Host.Comandos.Executar(c); return r; }
+
+        [Fact]
+        public void Muro()
+        {
+            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Host.Jogo.Iniciar();
+            E("clicar Canvas/Menu/Jogar"); E("clicar Canvas/SelecaoPersonagem/Confirmar"); E("clicar Canvas/SelecaoMapa/Confirmar");
+            E("segundos 2"); E("clicar UI/Ajuda/Controles/Dispensar");
+            Transform j = GameObject.FindGameObjectWithTag("Player").transform;
+            E("eixo Vertical -1"); E("segundos 1"); E("eixo Vertical 0");
+            E("eixo Horizontal 1"); E("segundos 2.5"); E("eixo Horizontal 0");
+            E("segundos 2");
+            var ins = GameObject.FindGameObjectsWithTag("Inimigo").Select(x => x.transform).ToArray();
+            Console.WriteLine("DBG n inimigos " + ins.Length + " player " + j.position);
+            Transform atras = ins[0], visivel = ins[1];
+            foreach (var x in ins.Skip(2)) x.position = new Vector3(60, 0, -60);
+            for (int pass = 0; pass < 2; pass++)
+            {
+                if (pass == 1) GameObject.Find("Casa/Parede").GetComponent<BoxCollider>().enabled = false;
+                atras.position = new Vector3(j.position.x, 0, 2f); visivel.position = new Vector3(j.position.x - 9f, 0, j.position.z - 4f);
+                E("frames 8");
+                Vector3 da = atras.position - j.position, dv = visivel.position - j.position; da.y = 0; dv.y = 0;
+                Console.WriteLine("DBG parede " + (pass == 0) + ": atras " + atras.position + " dist " + da.magnitude + " ang " + Vector3.Angle(j.forward, da) + " | visivel " + visivel.position + " dist " + dv.magnitude + " ang " + Vector3.Angle(j.forward, dv));
+            }
+        }
+    }
+}

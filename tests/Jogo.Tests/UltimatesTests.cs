@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.PostProcessing;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class UltimatesTests
+    {
+        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
+
+        [Fact]
+        public void ComABarraCheiaOUltimateDaGuerreiraLancaAdagasQueMatamEEsvaziaABarra()
+        {
+            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Host.Jogo.Iniciar();
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Confirmar");
+            Clicar("Canvas/SelecaoMapa/Confirmar");
+            Host.Comandos.Executar("segundos 1");
+            GameObject jogador = GameObject.FindGameObjectWithTag("Player");
+            Ultimate ultimate = Assert.IsType<UltimateGuerreira>(jogador.GetComponent<Ultimate>());
+            VidaJogador vida = jogador.GetComponent<VidaJogador>();
+            PostProcessingProfile perfil = UnityEngine.Camera.main.GetComponent<PostProcessingBehaviour>().profile;
+            const string botao = "HUDCanvas/1_PlayerStats/UltimateSlider/BotaoGrp/Ultimate";
+
+            // Not full: the input and the HUD button do nothing.
+            Host.Comandos.Executar("botao 1_Ultimate down");
+            Host.Comandos.Executar("botao 1_Ultimate up");
+            Assert.StartsWith("nao clicou", Host.Comandos.Executar("clicar " + botao));
+            Assert.False(vida.invencivel);
+
+            // The pigeons come; kills fill the bar, the HUD button fires it.
+            Host.Comandos.Executar("segundos 3.5");
+            while (ultimate.progresso < ultimate.maximo) ultimate.InimigoMorto(20);
+            int vidaAntes = vida.vidaAtual;
+            Clicar(botao);
+            Assert.Equal(0, ultimate.progresso);
+            Assert.True(vida.invencivel);
+            Assert.True(perfil.colorGrading.enabled);
+
+            Host.Comandos.Executar("segundos 5.5");
+            Assert.Equal(vidaAntes, vida.vidaAtual); // the pigeons' pecks are ignored
+            Assert.True(ultimate.progresso > 0); // the daggers' kills fill it again
+            Assert.False(perfil.colorGrading.enabled);
+            Host.Comandos.Executar("segundos 1");
+            Assert.False(vida.invencivel);
+        }
+    }
+}
