@@ -20,10 +20,9 @@ namespace Host
         static void Barracas(Cena c)
         {
             GameObject.FindWithTag("MainCamera").Add<CameraTouch>();
-            GameObject shotgun = Prefabs.Carregar(Prefabs.ArmaBarraca) ?? Prefabs.NovaArmaBarraca();
 
             Armamento arma = Barraca<Armamento>("BarracaArma", PosicaoBarracaArma, "ARMA_TRISHOTGUN", 500, 5, new Vector3(4f, 3f, 4f));
-            arma.armamento = shotgun;
+            arma.armamento = Prefabs.Carregar(Prefabs.Shotgun);
             arma.avatarPersonagem = C.Imagem("Avatar", arma.canvasUI.transform).gameObject;
 
             BarracaFeira vida = Barraca<BarracaFeira>("BarracaVida", PosicaoBarracaVida, "BARRACA_VIDA", 1000, 5, new Vector3(4f, 3f, 4f));
@@ -48,7 +47,7 @@ namespace Host
                 c.gameManager.exclusivosArmamentos[i] = exclusivo.gameObject;
             }
 
-            Bloqueio(c);
+            BloqueioNorte();
         }
 
         /// <summary>A stall: tag Item on layer ItemPartida, the trigger the player stands in, its world-space price canvas.</summary>
@@ -84,7 +83,7 @@ namespace Host
         /// The barrier north of the stalls: its animator opens on Liberar; behind it, the north
         /// region (child 0 its centre, then its spawn points) and two guard posts.
         /// </summary>
-        static void Bloqueio(Cena c)
+        static void BloqueioNorte()
         {
             Bloqueio bloqueio = Barraca<Bloqueio>("Bloqueio", PosicaoBloqueio, "BLOQUEIO_NOME", 500, 1, new Vector3(6f, 3f, 4f));
             GameObject go = bloqueio.gameObject;
@@ -109,34 +108,6 @@ namespace Host
             C.Obj("Posto1", postos, new Vector3(-1f, 0f, 17f)).Add<Posicionamento>();
             C.Obj("Posto2", postos, new Vector3(7f, 0f, 17f)).Add<Posicionamento>();
             bloqueio.parentPosicionamentos = postos;
-        }
-    }
-
-    public static partial class Prefabs
-    {
-        public const string ArmaBarraca = "TriShotgun";
-
-        /// <summary>The stall's shotgun: three rays from the centre and two side muzzles, with the pistol's effects.</summary>
-        public static GameObject NovaArmaBarraca()
-        {
-            GameObject go = NovaArma(ArmaBarraca);
-            Transform cano = Filho("Cano", go, new Vector3(0f, 0.1f, 0.5f)).transform;
-            global::TriShotgun arma = go.Add<global::TriShotgun>();
-            Campos(arma, "ARMA_TRISHOTGUN", 15, 0.6f);
-            arma.municaoPente = 6;
-            arma.municaoMaxima = 48;
-            arma.alcance = 20f;
-            arma.muzzlePoint = cano;
-            arma.pontaArma2 = Filho("Cano2", go, new Vector3(0.15f, 0.1f, 0.5f)).transform;
-            arma.pontaArma3 = Filho("Cano3", go, new Vector3(-0.15f, 0.1f, 0.5f)).transform;
-            Pistola pistola = Carregar("Pistola").GetComponent<Pistola>();
-            arma.hitParticle = pistola.hitParticle;
-            arma.muzzleParticle = pistola.muzzleParticle;
-            arma.tracerParticle = pistola.tracerParticle;
-            arma.tiroScreenShake = Shake(0.4f);
-            arma.clipIdAtaque = 40;
-            arma.clipIdHit = 42;
-            return Registrar(go);
         }
     }
 }

@@ -98,10 +98,11 @@ namespace Host
             malha.sharedMaterial = Material(nome);
             Filho("SombraMobile", go);
 
+            // The body reaches a little under the feet, where the players' aim (a ray at the enemy's pivot) ends.
             CapsuleCollider corpo = go.Add<CapsuleCollider>();
-            corpo.center = new Vector3(0f, 0.75f, 0f);
+            corpo.center = new Vector3(0f, 0.7f, 0f);
             corpo.radius = 0.4f;
-            corpo.height = 1.5f;
+            corpo.height = 1.8f;
             Rigidbody rb = go.Add<Rigidbody>();
             rb.isKinematic = true;
             rb.useGravity = false;

@@ -40,11 +40,11 @@ namespace Jogo.Tests
             alvo.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 0f;
             alvo.transform.position = jogador.transform.position + jogador.transform.forward * 1.5f;
             Exec("frames 3");
-            saida.WriteLine("vida " + alvo.vidaAtual + " anim " );
+            saida.WriteLine("vida " + alvo.vidaAtual);
             for (int i = 0; i < 4; i++)
             {
                 Exec("botao AtaqueMobile down"); Exec("botao AtaqueMobile up");
-                for (int f = 0; f < 20; f++) { Exec("frames 1"); }
+                for (int f = 0; f < 20; f++) { Exec("frames 1"); var e = jogador.GetComponentInChildren<Espada>(); saida.WriteLine(f + " " + jogador.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime + " " + e.estaAtacando + " " + e.transform.position + " " + e.transform.forward + " al " + alvo.transform.position + " v " + alvo.vidaAtual); }
                 saida.WriteLine(i + ": vida " + alvo.vidaAtual);
             }
             saida.WriteLine(string.Join("\n", Engine.Log.TakeLast(20)));

@@ -27,7 +27,7 @@ namespace Jogo.Tests
             Host.Comandos.Executar("clicar Canvas/SelecaoMapa/Confirmar");
             Host.Comandos.Executar("segundos 2");
             Host.Comandos.Executar("clicar UI/Ajuda/Controles/Dispensar");
-            Engine.Log.Clear();
+
             Host.Comandos.Executar("botao AtaqueMobile down");
             var vida = GameObject.FindGameObjectWithTag("Player").GetComponent<VidaJogador>();
             for (int s = 0; s < 240; s++)
