@@ -203,6 +203,14 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
             interstitialFechado = false;
             OnInterstitialFechado();
         }
+
+        // Coop local: o botão <n>_Fire1 do próximo slot livre abre a seleção de personagem para ele
+        int slotLivre = PlayerManager.Instance.TotalPlayers;
+        if (PhotonNetwork.OfflineMode && !jogoPausado && !PlayerManager.Instance.IsFull
+            && UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown((slotLivre + 1) + "_Fire1"))
+        {
+            MostrarSelecaoPersonagem(slotLivre);
+        }
     }
 
     public void TogglePause()

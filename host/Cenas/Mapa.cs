@@ -57,6 +57,7 @@ namespace Host
             Barracas(c); // MapaBarracas.cs: the weapon, upgrade and character-only stalls, the barrier and its region, the touch to buy
             Perigos(c); // MapaPerigos.cs: the fire, the river's kill zone, the fall-out zone, the fading wall, the test bot's key
             UltimateBotoes(c); // PrefabsUltimates.cs: the HUD ultimate buttons
+            Coop(c); // MapaCoop.cs: the local coop character picker
             Transicao(c);
         }
 

@@ -56,6 +56,7 @@ namespace Host
             RunasJanelas(c); // MenuRunas.cs: the rune inventory window, its buttons, the scrolling and the tooltip
             OpcoesEDialogos(c); // MenuOpcoes.cs: language labels, loading dialogues, the pigeon's balloon
             Partes(c); // MenuPartes.cs: Submit/Cancel navigation, button and toggle effects, the turning characters, the console
+            LobbyPing(c); // MenuLobby.cs: the lobby's ping label
         }
 
         /// <summary>The services the other scripts find in Awake/Start: Opcoes before Idioma, which reads the language from it.</summary>

@@ -76,7 +76,7 @@ namespace Host
             filhote.GetComponent<LootDrop>().probabilidades = new[] { 1f };
             filhote.GetComponent<LootDrop>().nomeItens = new[] { "" };
             Movimento<MovimentoInimigo>(filhote).velocidadeMult = 1.3f;
-            Bicada(filhote, 5);
+            Bicada(filhote, 1);
             Registrar(filhote);
         }
 

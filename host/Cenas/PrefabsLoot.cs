@@ -19,7 +19,7 @@ namespace Host
 
         // What a dying pigeon drops: nothing, a coin, or one of the items above.
         static readonly string[] TabelaLoot = { "", Moeda, PocaoVida, PocaoMana, CaixaMunicao, RunaLoot, BombaPresente, Ninho };
-        static readonly float[] PesosLoot = { 45f, 35f, 6f, 5f, 4f, 1f, 2f, 2f };
+        static readonly float[] PesosLoot = { 45f, 35f, 6f, 5f, 4f, 1f, 2f, 1f };
 
         static void PrefabsLoot()
         {

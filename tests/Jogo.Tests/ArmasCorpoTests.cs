@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -14,40 +15,87 @@ namespace Jogo.Tests
         public ArmasCorpoTests(ITestOutputHelper s) { saida = s; }
         static string Exec(string c) => Host.Comandos.Executar(c);
 
+        /// <summary>A match with the character <paramref name="personagem"/>; returns the player after the first enemies came.</summary>
         static GameObject Partida(int personagem)
         {
             Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
             Host.Jogo.Iniciar();
-            SaveManager.Instance.SalvarMoedas(12000, true);
-            Host.Jogo.Iniciar();
             Exec("clicar Canvas/Menu/Jogar");
             while (SelecaoPersonagem.Instance.GetPersonagemSelecionado() != personagem) Exec("clicar Canvas/SelecaoPersonagem/Proximo");
-            Exec("clicar Canvas/SelecaoPersonagem/DesbloquearMoeda");
             Exec("clicar Canvas/SelecaoPersonagem/Confirmar");
             Exec("clicar Canvas/SelecaoMapa/Confirmar");
             Exec("segundos 4.5");
             return GameObject.FindGameObjectWithTag("Player");
         }
 
+        /// <summary>The spawned enemies, standing still with 500 health at the given distances ahead of the player (+z).</summary>
+        static VidaInimigo[] Alvos(GameObject jogador, params float[] distancias)
+        {
+            var inimigos = GameObject.FindGameObjectsWithTag("Inimigo").Select(g => g.GetComponent<VidaInimigo>()).ToArray();
+            Assert.True(inimigos.Length >= distancias.Length);
+            for (int i = 0; i < inimigos.Length; i++)
+            {
+                inimigos[i].GetComponent<NavMeshAgent>().speed = 0f;
+                inimigos[i].vidaAtual = 500;
+                inimigos[i].transform.position = jogador.transform.position + new Vector3(0f, 0f, i < distancias.Length ? distancias[i] : 100f + i);
+            }
+            Exec("frames 2");
+            return inimigos.Take(distancias.Length).ToArray();
+        }
+
+        static void Golpe(string segundos)
+        {
+            Exec("botao AtaqueMobile down");
+            Exec("botao AtaqueMobile up");
+            Exec("segundos " + segundos);
+        }
+
         [Fact]
-        public void Explorar()
+        public void OComboDaEspadaFereACadaGolpeEOQuartoDeixaUmaFendaQueFereQuemEntra()
         {
             GameObject jogador = Partida(0);
-            saida.WriteLine(Exec("estado"));
-            var inimigos = GameObject.FindGameObjectsWithTag("Inimigo");
-            VidaInimigo alvo = inimigos[0].GetComponent<VidaInimigo>();
-            foreach (var g in inimigos.Skip(1)) g.transform.position += new Vector3(200f, 0f, 0f);
-            alvo.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 0f;
-            alvo.transform.position = jogador.transform.position + jogador.transform.forward * 1.5f;
-            Exec("frames 3");
-            saida.WriteLine("vida " + alvo.vidaAtual);
-            for (int i = 0; i < 4; i++)
+            VidaInimigo[] alvos = Alvos(jogador, 1.5f, 12f);
+            VidaInimigo alvo = alvos[0], outro = alvos[1];
+
+            for (int golpe = 1; golpe <= 3; golpe++)
             {
-                Exec("botao AtaqueMobile down"); Exec("botao AtaqueMobile up");
-                for (int f = 0; f < 20; f++) { Exec("frames 1"); var e = jogador.GetComponentInChildren<Espada>(); saida.WriteLine(f + " " + jogador.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime + " " + e.estaAtacando + " " + e.transform.position + " " + e.transform.forward + " al " + alvo.transform.position + " v " + alvo.vidaAtual); }
-                saida.WriteLine(i + ": vida " + alvo.vidaAtual);
+                Golpe("0.4");
+                Assert.Equal(500 - 20 * golpe, alvo.vidaAtual);
             }
-            saida.WriteLine(string.Join("\n", Engine.Log.TakeLast(20)));
+            Golpe("0.6"); // the fourth: its swing (20) and the rift it leaves (20 x 1.5)
+            Assert.Equal(500 - 60 - 20 - 30, alvo.vidaAtual);
+            GameObject fenda = GameObject.Find("Fenda(Clone)");
+            Assert.NotNull(fenda);
+
+            Assert.Equal(500, outro.vidaAtual);
+            outro.transform.position = fenda.transform.TransformPoint(new Vector3(0f, -1.1f, 3.5f));
+            Exec("frames 2");
+            Assert.Equal(470, outro.vidaAtual);
+        }
+
+        [Fact]
+        public void OCajadoGastaManaELancaAMagiaQueFere()
+        {
+            GameObject jogador = Partida(1);
+            Ultimate mana = jogador.GetComponent<Ultimate>();
+            VidaInimigo alvo = Alvos(jogador, 6f)[0];
+
+            int antes = mana.progresso;
+            Exec("botao AtaqueMobile down");
+            Exec("botao AtaqueMobile up");
+            Assert.Equal(antes - 10, mana.progresso);
+            Exec("segundos 0.5");
+            Assert.Equal(475, alvo.vidaAtual);
+
+            // Cast until the mana runs short: then a press casts nothing and spends nothing.
+            while (mana.progresso >= 10) Golpe("0.45");
+            Exec("segundos 0.5");
+            int vida = alvo.vidaAtual, resto = mana.progresso;
+            Exec("botao AtaqueMobile down");
+            Exec("botao AtaqueMobile up");
+            Exec("segundos 0.5");
+            Assert.Equal(resto, mana.progresso);
+            Assert.Equal(vida, alvo.vidaAtual);
         }
     }
 }

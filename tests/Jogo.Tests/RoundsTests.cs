@@ -48,5 +48,45 @@ namespace Jogo.Tests
             Assert.Equal(pontos + 200, Score.Instance.PontosAcumulados);
             Assert.Equal("2", Host.Comandos.Achar("HUDCanvas/Round/Numero").GetComponent<UnityEngine.UI.Text>().text);
         }
+
+        [Fact]
+        public void UmaMortePontuaEOLootColetadoDaMoedasECuraAteOMaximo()
+        {
+            GameObject jogador = Partida();
+            VidaJogador vida = jogador.GetComponent<VidaJogador>();
+            Executar("botao AtaqueMobile down");
+            for (int f = 0; f < 1000 && Score.Instance.PontosAcumulados < 40; f++) Executar("frames 1");
+            // Round 1's pigeon has 51 health: two pistol hits of 20 (+10 each) and the kill (+20).
+            Assert.Equal(40, Score.Instance.PontosAcumulados);
+            Assert.Equal(20, jogador.GetComponent<Ultimate>().progresso);
+
+            // Keep shooting until a coin lies on the ground, then walk over it.
+            Func<GameObject> moeda = () => GameObject.Find("ObjectPool: Moeda")?.GetComponentsInChildren<Dinheiro>().Select(d => d.gameObject).FirstOrDefault();
+            for (int f = 0; f < 3000 && moeda() == null; f++) Executar("frames 1");
+            Executar("botao AtaqueMobile up");
+            Transform alvo = moeda().transform;
+            int pontos = Score.Instance.PontosAcumulados;
+            for (int f = 0; f < 500 && alvo.gameObject.activeSelf; f++)
+            {
+                Vector3 d = alvo.position - jogador.transform.position;
+                d.y = 0;
+                d.Normalize();
+                Executar("eixo Horizontal " + d.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Executar("eixo Vertical " + d.z.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Executar("frames 1");
+            }
+            Executar("eixo Horizontal 0");
+            Executar("eixo Vertical 0");
+            Assert.False(alvo.gameObject.activeSelf);
+            Assert.Equal(5, MoedaManager.Instance.saldoPartida);
+            Assert.True(Score.Instance.PontosAcumulados >= pontos + 10);
+
+            // A health potion dropped at the hurt player's feet heals 25, but not past the maximum.
+            for (int f = 0; f < 1000 && vida.vidaAtual == vida.vidaMaxima; f++) Executar("frames 1");
+            Assert.InRange(vida.vidaAtual, 76, 99);
+            LootManager.Instance.DropItem(Host.Prefabs.PocaoVida, jogador.transform.position, Quaternion.identity);
+            Executar("frames 2");
+            Assert.Equal(vida.vidaMaxima, vida.vidaAtual);
+        }
     }
 }

@@ -36,6 +36,8 @@ namespace Jogo.Tests
                 Host.Comandos.Executar("segundos 1");
                 if (s % 10 == 0) o.WriteLine(s + ": " + Host.Comandos.Executar("estado").Replace("\n", " | "));
                 var tipos = GameObject.FindGameObjectsWithTag("Inimigo").Where(g => g.activeInHierarchy).GroupBy(g => g.name).Select(g => g.Key + "x" + g.Count());
+                var ninho = GameObject.FindGameObjectsWithTag("Inimigo").FirstOrDefault(g => g.name == "Ninho");
+                if (ninho != null && s % 5 == 0) { var vn = ninho.GetComponent<VidaInimigo>(); o.WriteLine("   ninho vida " + vn.vidaAtual + " morto " + vn.estaMorto + " ativo " + ninho.activeInHierarchy + " pos " + ninho.transform.position + " jm " + GameManager.jogadorMorto + " pausado " + GameManager.jogoPausado); }
                 if (s % 10 == 0) o.WriteLine("   tipos " + string.Join(" ", tipos) + " loot " + string.Join(" ", Host.Comandos.Achar("LootManager") == null ? "" : string.Join(" ", Engine.Roots().Where(r => r.name.StartsWith("ObjectPool")).SelectMany(r => r.GetComponentsInChildren<Loot>()).Select(l => l.name))));
             }
             foreach (var l in Engine.Log.Distinct().Take(30)) o.WriteLine("LOG " + l);
