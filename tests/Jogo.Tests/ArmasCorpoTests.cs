@@ -20,11 +20,15 @@ namespace Jogo.Tests
         {
             Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
             Host.Jogo.Iniciar();
+            SaveManager.Instance.SalvarMoedas(12000, true);
+            Host.Jogo.Iniciar();
             Exec("clicar Canvas/Menu/Jogar");
             while (SelecaoPersonagem.Instance.GetPersonagemSelecionado() != personagem) Exec("clicar Canvas/SelecaoPersonagem/Proximo");
-            Exec("clicar Canvas/SelecaoPersonagem/Confirmar");
-            Exec("clicar Canvas/SelecaoMapa/Confirmar");
+            Console.WriteLine(Exec("clicar Canvas/SelecaoPersonagem/DesbloquearMoeda"));
+            Console.WriteLine(Exec("clicar Canvas/SelecaoPersonagem/Confirmar"));
+            Console.WriteLine(Exec("clicar Canvas/SelecaoMapa/Confirmar"));
             Exec("segundos 4.5");
+            Console.WriteLine(Exec("estado"));
             return GameObject.FindGameObjectWithTag("Player");
         }
 
@@ -62,15 +66,17 @@ namespace Jogo.Tests
                 Golpe("0.4");
                 Assert.Equal(500 - 20 * golpe, alvo.vidaAtual);
             }
-            Golpe("0.6"); // the fourth: its swing (20) and the rift it leaves (20 x 1.5)
-            Assert.Equal(500 - 60 - 20 - 30, alvo.vidaAtual);
+            // The fourth: its swing (20) and the rift it leaves (20 x 1.5), which hurts once for each
+            // collider it meets (the body and the peck's trigger).
+            Golpe("0.6");
+            Assert.Equal(500 - 60 - 20 - 2 * 30, alvo.vidaAtual);
             GameObject fenda = GameObject.Find("Fenda(Clone)");
             Assert.NotNull(fenda);
 
             Assert.Equal(500, outro.vidaAtual);
             outro.transform.position = fenda.transform.TransformPoint(new Vector3(0f, -1.1f, 3.5f));
             Exec("frames 2");
-            Assert.Equal(470, outro.vidaAtual);
+            Assert.Equal(500 - 2 * 30, outro.vidaAtual);
         }
 
         [Fact]

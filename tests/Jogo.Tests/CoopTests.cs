@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using Photon.Pun;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Jogo.Tests
+{
+    [Collection("Jogo")]
+    public class CoopTests
+    {
+        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+
+        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
+
+        static GameObject Achar(string caminho) => Host.Comandos.Achar(caminho);
+
+        [Fact]
+        public void OSegundoJogadorEntraPeloSeuBotaoEscolheUmPersonagemLivreENasceNoSlot2()
+        {
+            NovosDados();
+            Host.Jogo.Iniciar();
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Confirmar");
+            Clicar("Canvas/SelecaoMapa/Confirmar");
+            Host.Comandos.Executar("segundos 1");
+
+            Host.Comandos.Executar("botao 2_Fire1 down");
+            Host.Comandos.Executar("botao 2_Fire1 up");
+            Assert.True(Achar("UI/SelecaoPersonagemCoop").activeSelf);
+            Assert.True(GameManager.jogoPausado);
+
+            Clicar("UI/SelecaoPersonagemCoop/Personagem02"); // locked
+            Assert.True(Achar("UI/SelecaoPersonagemCoop").activeSelf);
+            Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
+
+            Clicar("UI/SelecaoPersonagemCoop/Personagem01");
+            GameManager gm = GameManager.Instance;
+            Assert.False(Achar("UI/SelecaoPersonagemCoop").activeSelf);
+            Assert.Equal(2, GameObject.FindGameObjectsWithTag("Player").Length);
+            Assert.Equal(2, gm.idJogadores[1].IdJogador);
+            Assert.True(Vector3.Distance(gm.jogadores[1].transform.position, PlayerManager.Instance.pontosSpawnJogador[1].position) < 0.01f);
+            Assert.NotSame(gm.jogadores[0], gm.jogadores[1]);
+            Assert.Equal(1.5f, gm.FatorCoop);
+            Assert.True(Achar("HUDCanvas/2_PlayerStats").activeSelf);
+            Assert.True(Achar("HUDCanvas/MsgPlayerJoin").activeSelf);
+
+            Host.Comandos.Executar("segundos 12");
+            Assert.NotEqual(gm.vidaJogadores[0].vidaAtual, gm.vidaJogadores[1].vidaAtual);
+            Host.Comandos.Executar("botao AtaqueMobile down");
+            Host.Comandos.Executar("segundos 3");
+            Host.Comandos.Executar("botao AtaqueMobile up");
+            Host.Comandos.Executar("segundos 2");
+            Assert.True(int.Parse(Score.Instance.textoPontos[1].text) > 0);
+        }
+
+        [Fact]
+        public void OMultiplayerConectaCriaASalaEMostraAEsperaECancelarVoltaAoMenu()
+        {
+            NovosDados();
+            Host.Jogo.Iniciar();
+            Clicar("Canvas/Menu/Multiplayer");
+            Host.Comandos.Executar("segundos 2");
+
+            Assert.True(PhotonNetwork.InRoom);
+            Assert.Single(PhotonNetwork.PlayerList);
+            Assert.Equal("Waiting for other players...", Achar("Canvas/Lobby/Partida").GetComponent<Text>().text);
+            Assert.Equal(PhotonNetwork.NickName, Achar("Canvas/Lobby/Entradas/Conteudo/#0/Nome").GetComponent<Text>().text);
+            Assert.True(Achar("Canvas/Lobby/Entradas/Conteudo/#0/Personagem01").activeSelf);
+            Assert.True(Achar("Canvas/Lobby/Mapas/Cenario01").GetComponent<Toggle>().interactable);
+            Assert.False(Achar("Canvas/Lobby/Mapas/Cenario03").GetComponent<Toggle>().interactable);
+            Assert.Equal("40 ms", Achar("Canvas/Lobby/Ping").GetComponent<Text>().text);
+
+            Clicar("Canvas/Lobby/Cancelar");
+            Assert.False(PhotonNetwork.IsConnected);
+            Assert.False(Achar("Canvas/Lobby").activeSelf);
+            Assert.True(Achar("Canvas/Menu").activeSelf);
+        }
+    }
+}
