@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
             OnInterstitialFechado();
         }
 
-        // Coop local: o botão <n>_Fire1 do próximo slot livre abre a seleção de personagem para ele
+        // Local co-op: the <n>_Fire1 button of the next free slot opens the character choice for it.
         int slotLivre = PlayerManager.Instance.TotalPlayers;
         if (PhotonNetwork.OfflineMode && !jogoPausado && !PlayerManager.Instance.IsFull
             && UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown((slotLivre + 1) + "_Fire1"))

@@ -13,9 +13,16 @@ namespace Host
         public const string CajadoExplosivo = "CajadoExplosivo", CajadoFogo = "CajadoFogo", CajadoGelo = "CajadoGelo",
             CajadoEsferas = "CajadoEsferas";
 
+        // The spells' and spheres' layer, which does not meet itself (Project Settings > Physics): a
+        // sphere's spell starts inside the sphere, the staff's passes by the spheres.
+        static int CamadaMagia => LayerMask.NameToLayer("Magia");
+
         static void ArmasCorpo()
         {
+            Physics.IgnoreLayerCollision(CamadaMagia, CamadaMagia);
             EspadaCorpo();
+            Carregar("Cajado").GetComponent<Cajado>().magiaProjetil.layer = CamadaMagia;
+            Carregar("Cajado").GetComponent<Cajado>().magiaEspecialProjetil.layer = CamadaMagia;
 
             NovoCajado<Cajado>(CajadoExplosivo, "ARMA_CAJADO_EXPLOSIVO", "MagiaExplosiva", nome =>
             {
@@ -97,6 +104,7 @@ namespace Host
         static T NovaMagia<T>(string nome) where T : Magia
         {
             GameObject go = Engine.Prefab(nome);
+            go.layer = CamadaMagia;
             T magia = go.Add<T>(); // brings its Rigidbody and SphereCollider
             go.GetComponent<Rigidbody>().useGravity = false;
             SphereCollider esfera = go.GetComponent<SphereCollider>();
@@ -157,6 +165,7 @@ namespace Host
             {
                 Vector3 lado = Quaternion.Euler(0f, i * 120f, 0f) * Vector3.forward;
                 GameObject go = Filho("Esfera" + i, pivot, lado * 1.5f);
+                go.layer = CamadaMagia;
                 go.transform.localRotation = Quaternion.LookRotation(lado); // fires outward
                 go.Add<PhotonView>();
                 MagiaEsfera esfera = go.Add<MagiaEsfera>(); // brings its Rigidbody and SphereCollider

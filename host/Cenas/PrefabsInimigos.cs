@@ -67,7 +67,6 @@ namespace Host
             Registrar(cagona);
 
             GameObject filhote = NovoInimigo(PombaFilhote, 5, 0.2f, Tipo.Bica);
-            filhote.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             VidaInimigo vf = filhote.GetComponent<VidaInimigo>();
             vf.pombaFilhote = true;
             vf.comunicarInimigoMorto = false; // not part of the round's count

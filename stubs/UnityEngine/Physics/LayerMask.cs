@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             var n = new string[32];
             n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
-            n[8] = "Chao"; n[9] = "Atiravel"; n[10] = "Jogador"; n[11] = "ItemPartida"; n[12] = "Inimigo";
+            n[8] = "Chao"; n[9] = "Atiravel"; n[10] = "Jogador"; n[11] = "ItemPartida"; n[12] = "Inimigo"; n[13] = "Magia";
             return n;
         }
 

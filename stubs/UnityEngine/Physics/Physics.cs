@@ -15,6 +15,15 @@ namespace UnityEngine
 
         internal static void Register(Collider c) { s_All.Add(c); }
 
+        // The project's layer collision matrix (Project Settings > Physics): pairs of layers that never meet.
+        static readonly bool[,] s_IgnoreLayers = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) // host
+        {
+            s_IgnoreLayers[layer1, layer2] = ignore;
+            s_IgnoreLayers[layer2, layer1] = ignore;
+        }
+
         // ---------------- queries ----------------
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
@@ -93,6 +102,7 @@ namespace UnityEngine
                     Entry A = live[i], B = live[j];
                     if (ReferenceEquals(A.col.go, B.col.go)) continue;
                     if (A.rb != null && ReferenceEquals(A.rb, B.rb)) continue;
+                    if (s_IgnoreLayers[A.col.go.m_Layer, B.col.go.m_Layer]) continue;
                     bool trig = A.col.isTrigger || B.col.isTrigger;
                     if (!trig && !A.dynamic && !B.dynamic) continue;
                     float skin = trig ? 0f : Skin;
