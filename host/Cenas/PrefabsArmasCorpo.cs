@@ -63,7 +63,6 @@ namespace Host
             espada.custoEspecial = 100;
             espada.tempoEspecialSegurando = 1.5f;
             espada.multiplicadorDanoEspecial = 2.5f;
-            espada.clipIdEspecialCarregando = 53;
             Explosivo explosivo = espada.GetComponent<Explosivo>();
             explosivo.danoExplosao = Mathf.RoundToInt(espada.dano * espada.multiplicadorDanoEspecial);
             explosivo.alcanceExplosao = 5f;
