@@ -170,21 +170,10 @@ namespace Host
 
         static GameObject Magia(string nome, bool atravessar, float multiplicador)
         {
-            GameObject go = Engine.Prefab(nome);
-            Magia magia = go.Add<Magia>(); // brings its Rigidbody and SphereCollider
-            go.GetComponent<Rigidbody>().useGravity = false;
-            SphereCollider esfera = go.GetComponent<SphereCollider>();
-            esfera.isTrigger = true;
-            esfera.radius = 0.3f;
-            magia.velocidade = 20f;
-            magia.permanenciaMaxima = 3f;
-            magia.alvo = Projetil.Alvo.Inimigo;
-            magia.hitParticle = Particula("Hit" + nome);
-            magia.hitShake = Shake(0.2f);
-            magia.clipIdImpacto = 63;
+            Magia magia = NovaMagia<Magia>(nome);
             magia.atravessarInimigos = atravessar;
             magia.multiplicadorDano = multiplicador;
-            return go;
+            return magia.gameObject;
         }
 
         /// <summary>The messenger's pistol: a hitscan gun with tracer, muzzle flash and impact pools; the starting one never runs dry.</summary>

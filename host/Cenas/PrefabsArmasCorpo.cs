@@ -21,8 +21,6 @@ namespace Host
         {
             Physics.IgnoreLayerCollision(CamadaMagia, CamadaMagia);
             EspadaCorpo();
-            Carregar("Cajado").GetComponent<Cajado>().magiaProjetil.layer = CamadaMagia;
-            Carregar("Cajado").GetComponent<Cajado>().magiaEspecialProjetil.layer = CamadaMagia;
 
             NovoCajado<Cajado>(CajadoExplosivo, "ARMA_CAJADO_EXPLOSIVO", "MagiaExplosiva", nome =>
             {

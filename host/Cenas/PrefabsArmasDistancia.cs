@@ -116,24 +116,31 @@ namespace Host
             Registrar(go);
         }
 
-        /// <summary>The bomb thrower: one bomb a use, five in all; the bomb explodes on contact or at the end of its fuse.</summary>
-        static void ArmaBomba()
+        /// <summary>A thrown bomb: a solid body that explodes on contact or at the end of its fuse.</summary>
+        static GameObject NovaBomba(string nome, string aparencia, int dano, float alcance, float pavio)
         {
-            GameObject b = Engine.Prefab("BombaArremesso");
-            b.Add<MeshRenderer>().sharedMaterial = Material("Bomba");
-            b.Add<AudioSource>().playOnAwake = false;
-            Rigidbody rb = b.Add<Rigidbody>();
+            GameObject go = Engine.Prefab(nome);
+            go.Add<MeshRenderer>().sharedMaterial = Material(aparencia);
+            go.Add<AudioSource>().playOnAwake = false;
+            Rigidbody rb = go.Add<Rigidbody>();
             rb.mass = 1f;
-            b.Add<SphereCollider>().radius = 0.25f;
-            Bomba bomba = b.Add<Bomba>();
-            bomba.efeitoExplosao = Particula("ExplosaoBomba");
-            bomba.danoExplosao = 60;
-            bomba.alcanceExplosao = 4f;
+            go.Add<SphereCollider>().radius = 0.25f;
+            Bomba bomba = go.Add<Bomba>();
+            bomba.efeitoExplosao = Particula("Explosao" + aparencia);
+            bomba.danoExplosao = dano;
+            bomba.alcanceExplosao = alcance;
             bomba.afetarInimigo = true;
             bomba.autoDestruicao = true;
             bomba.screenShake = Shake(1f);
-            bomba.matPiscando = Material("BombaPiscando");
-            bomba.tempoExplodir = 4f;
+            bomba.matPiscando = Material(aparencia + "Piscando");
+            bomba.tempoExplodir = pavio;
+            return go;
+        }
+
+        /// <summary>The bomb thrower: one bomb a use, five in all; the bomb explodes on contact or at the end of its fuse.</summary>
+        static void ArmaBomba()
+        {
+            GameObject b = NovaBomba("BombaArremesso", "Bomba", 60, 4f, 4f);
 
             GameObject go = NovaArma(Bombas);
             ArmaArremesso arma = go.Add<ArmaArremesso>();

@@ -64,22 +64,7 @@ namespace Host
         /// <summary>The messenger's lobbed bomb: a solid body that explodes on its first non-player contact.</summary>
         static GameObject BombaUltimate()
         {
-            GameObject go = Engine.Prefab("BombaUltimate");
-            go.Add<MeshRenderer>().sharedMaterial = Material("BombaUltimate");
-            go.Add<AudioSource>().playOnAwake = false;
-            Rigidbody rb = go.Add<Rigidbody>();
-            rb.mass = 1f;
-            go.Add<SphereCollider>().radius = 0.25f;
-            Bomba bomba = go.Add<Bomba>();
-            bomba.efeitoExplosao = Particula("ExplosaoBombaUltimate");
-            bomba.danoExplosao = 80;
-            bomba.alcanceExplosao = 5f;
-            bomba.afetarInimigo = true;
-            bomba.autoDestruicao = true;
-            bomba.screenShake = Shake(1f);
-            bomba.matPiscando = Material("BombaUltimatePiscando");
-            bomba.tempoExplodir = 3f;
-            return go;
+            return NovaBomba("BombaUltimate", "BombaUltimate", 80, 5f, 3f);
         }
     }
 
