@@ -15,16 +15,7 @@ namespace Jogo.Tests
         /// <summary>A match with the character <paramref name="personagem"/>; returns the player after the first enemies came.</summary>
         static GameObject Partida(int personagem)
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            SaveManager.Instance.SalvarMoedas(12000, true);
-            Host.Jogo.Iniciar();
-            Exec("clicar Canvas/Menu/Jogar");
-            while (SelecaoPersonagem.Instance.GetPersonagemSelecionado() != personagem) Exec("clicar Canvas/SelecaoPersonagem/Proximo");
-            Exec("clicar Canvas/SelecaoPersonagem/Desbloquear");
-            Exec("clicar Canvas/SelecaoPersonagem/DesbloquearMoeda");
-            Exec("clicar Canvas/SelecaoPersonagem/Confirmar");
-            Exec("clicar Canvas/SelecaoMapa/Confirmar");
+            Roteiro.Partida(personagem);
             Exec("segundos 4.5");
             return GameObject.FindGameObjectWithTag("Player");
         }

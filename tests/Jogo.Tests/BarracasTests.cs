@@ -36,11 +36,7 @@ namespace Jogo.Tests
         [Fact]
         public void TocarAsBarracasDeDentroComPontosCompraArmaVidaEAbreOBloqueio()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            Executar("clicar Canvas/Menu/Jogar", "clicou");
-            Executar("clicar Canvas/SelecaoPersonagem/Confirmar", "clicou");
-            Executar("clicar Canvas/SelecaoMapa/Confirmar", "clicou");
+            Roteiro.Partida();
             Executar("segundos 1", "segundos");
             Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");

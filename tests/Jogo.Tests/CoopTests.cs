@@ -5,15 +5,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class CoopTests
     {
-        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
-
         static GameObject Achar(string caminho) => Host.Comandos.Achar(caminho);
 
         [Fact]

@@ -16,11 +16,7 @@ namespace Jogo.Tests
         [Fact]
         public void DaMorteAoSaldoEAoRecordeGravados()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            Executar("clicar Canvas/Menu/Jogar");
-            Executar("clicar Canvas/SelecaoPersonagem/Confirmar");
-            Executar("clicar Canvas/SelecaoMapa/Confirmar");
+            Roteiro.Partida();
             Executar("segundos 5");
             Executar("clicar UI/Ajuda/Controles/Dispensar");
 

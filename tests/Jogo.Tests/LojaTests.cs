@@ -5,18 +5,16 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class LojaTests
     {
-        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-
         static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
 
         static bool Ativo(string caminho) => Host.Comandos.Achar(caminho).activeSelf;
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
 
         static void Iniciar()
         {

@@ -3,16 +3,14 @@ using System.IO;
 using UnityEngine.UI;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class MenuTests
     {
-        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-
         static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
 
         [Fact]
         public void OMenuAbreComOsTextosDoArquivoEASaldoSalvo()

@@ -15,11 +15,7 @@ namespace Jogo.Tests
         [Fact]
         public void OEixoMoveOJogadorEAMiraViraParaOInimigoMaisProximo()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            Executar("clicar Canvas/Menu/Jogar", "clicou");
-            Executar("clicar Canvas/SelecaoPersonagem/Confirmar", "clicou");
-            Executar("clicar Canvas/SelecaoMapa/Confirmar", "clicou");
+            Roteiro.Partida();
             Executar("segundos 2", "segundos");
             Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
             Transform jogador = GameObject.FindGameObjectWithTag("Player").transform;

@@ -5,16 +5,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class OpcoesTests
     {
-        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-
         static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
 
         [Fact]
         public void OIdiomaEscolhidoTrocaOsTextosESobreviveAoReinicio()

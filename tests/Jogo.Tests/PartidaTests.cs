@@ -5,15 +5,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class PartidaTests
     {
-        static void NovosDados() => Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
-
         static float Distancia(Transform a, Transform b) => Vector3.Distance(new Vector3(a.position.x, 0, a.position.z), new Vector3(b.position.x, 0, b.position.z));
 
         [Fact]

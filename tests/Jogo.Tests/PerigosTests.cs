@@ -14,7 +14,7 @@ namespace Jogo.Tests
         [Fact]
         public void AFogueiraFereQuemEstaNelaEORioMataOInimigoQueEntra()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Roteiro.NovosDados();
             Host.Jogo.Iniciar();
             foreach (string botao in new[] { "Canvas/Menu/Jogar", "Canvas/SelecaoPersonagem/Confirmar", "Canvas/SelecaoMapa/Confirmar" })
                 Assert.StartsWith("clicou", X("clicar " + botao));

@@ -4,6 +4,8 @@ using GooglePlayGames;
 using UnityEngine.UI;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
@@ -19,8 +21,6 @@ namespace Jogo.Tests
         static string Texto(string caminho) => Host.Comandos.Achar(caminho).GetComponent<Text>().text;
 
         static bool Ativo(string caminho) => Host.Comandos.Achar(caminho).activeInHierarchy;
-
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
 
         static void ExcluirProgresso()
         {

@@ -14,15 +14,7 @@ namespace Jogo.Tests
         // A fresh match with the messenger (pistol), unlocked with coins, the help dismissed.
         static GameObject Partida()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            SaveManager.Instance.SalvarMoedas(12000, true);
-            Host.Jogo.Iniciar();
-            Executar("clicar Canvas/Menu/Jogar");
-            while (SelecaoPersonagem.Instance.GetPersonagemSelecionado() != 2) Executar("clicar Canvas/SelecaoPersonagem/Proximo");
-            Executar("clicar Canvas/SelecaoPersonagem/DesbloquearMoeda");
-            Executar("clicar Canvas/SelecaoPersonagem/Confirmar");
-            Executar("clicar Canvas/SelecaoMapa/Confirmar");
+            Roteiro.Partida(2);
             Executar("segundos 2");
             Executar("clicar UI/Ajuda/Controles/Dispensar");
             return GameObject.FindGameObjectWithTag("Player");

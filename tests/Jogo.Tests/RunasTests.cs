@@ -39,7 +39,7 @@ namespace Jogo.Tests
         [Fact]
         public void UmaRunaCompradaEEquipadaAgeNaPartida()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Roteiro.NovosDados();
             Iniciar();
 
             // Without coins the purchase changes nothing.
@@ -80,7 +80,7 @@ namespace Jogo.Tests
         [Fact]
         public void UmaRunaDesequipadaSaiDaSelecaoGravada()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
+            Roteiro.NovosDados();
             Iniciar();
             ComprarPrimeiraRuna();
             Clicar("Canvas/Menu/Jogar");

@@ -4,21 +4,17 @@ using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
 
+using static Jogo.Tests.Roteiro;
+
 namespace Jogo.Tests
 {
     [Collection("Jogo")]
     public class UltimatesTests
     {
-        static void Clicar(string caminho) => Assert.StartsWith("clicou", Host.Comandos.Executar("clicar " + caminho));
-
         [Fact]
         public void ComABarraCheiaOUltimateDaGuerreiraLancaAdagasQueMatamEEsvaziaABarra()
         {
-            Environment.SetEnvironmentVariable("JOGO_DADOS", Directory.CreateTempSubdirectory("jogo").FullName);
-            Host.Jogo.Iniciar();
-            Clicar("Canvas/Menu/Jogar");
-            Clicar("Canvas/SelecaoPersonagem/Confirmar");
-            Clicar("Canvas/SelecaoMapa/Confirmar");
+            Roteiro.Partida();
             Host.Comandos.Executar("segundos 1");
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");
             Ultimate ultimate = Assert.IsType<UltimateGuerreira>(jogador.GetComponent<Ultimate>());
