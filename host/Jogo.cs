@@ -45,29 +45,27 @@ namespace Host
                 "GoogleMobileAds.Api.RewardBasedVideoAd", "GoogleMobileAds.Api.AdRunner", "DG.Tweening.DOTween",
                 "DG.Tweening.Tween", "EZCameraShake.CameraShaker", "EZObjectPools.EZObjectPool" };
             foreach (Type t in stubs.GetTypes().Where(t => bibliotecas.Contains(t.FullName) || t.Namespace == "DG.Tweening"))
-                Zerar(t, false);
-            Zerar(typeof(NiobiumStudios.DailyRewardsCore<NiobiumStudios.DailyRewards>), false);
+                Zerar(t);
+            Zerar(typeof(NiobiumStudios.DailyRewardsCore<NiobiumStudios.DailyRewards>));
             foreach (Type t in typeof(MenuPrincipal).Assembly.GetTypes())
-                Zerar(t, true);
+                Zerar(t);
         }
 
         static readonly System.Collections.Generic.Dictionary<FieldInfo, object> Iniciais = new System.Collections.Generic.Dictionary<FieldInfo, object>();
 
-        static void Zerar(Type t, bool inicializar)
+        static void Zerar(Type t)
         {
             if (t.ContainsGenericParameters) return;
             FieldInfo[] campos = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
             foreach (FieldInfo f in campos.Where(f => !f.IsLiteral))
             {
                 object valor = f.GetValue(null);
-                // The initializer's value, kept at the first start (invoking a type initializer again does not rerun it).
+                // The initializer's value, kept at the first start: a type initializer runs once a process.
                 if (!Iniciais.ContainsKey(f)) Iniciais[f] = f.FieldType.IsValueType || valor is string ? valor : null;
                 MethodInfo limpar = valor?.GetType().GetMethod("Clear", Type.EmptyTypes);
                 if (valor is IEnumerable && !(valor is string) && limpar != null) limpar.Invoke(valor, null);
                 else if (!f.IsInitOnly) f.SetValue(null, Iniciais[f]);
             }
-            if (inicializar && t.TypeInitializer != null && !campos.Any(f => f.IsInitOnly))
-                t.TypeInitializer.Invoke(null, null);
         }
     }
 }
