@@ -342,6 +342,12 @@ namespace Host
             GameObject pause = C.Ui("MenuPause", c.ui);
             C.Texto("Titulo", pause.transform, "", "PAUSE_TITULO");
             gm.botaoContinuar = C.Botao("Continuar", pause.transform, gm.DespausarJogo, "PAUSE_CONTINUAR").gameObject;
+            // Each scene holds its Opcoes: the match reads the saved options (shake, joystick lock) from it.
+            Opcoes opcoes = C.Obj("Opcoes").Add<Opcoes>();
+            GameObject painelOpcoes = Menu.PainelOpcoes(opcoes, pause.transform);
+            C.Botao("AbrirOpcoes", pause.transform, () => painelOpcoes.SetActive(true), "MENU_OPCOES");
+            C.Botao("Voltar", painelOpcoes.transform, () => { opcoes.UpdateOpcoes(true); painelOpcoes.SetActive(false); }, "MENU_VOLTAR");
+            painelOpcoes.SetActive(false);
             pause.SetActive(false);
             gm.menuPause = pause;
 

@@ -440,12 +440,20 @@ namespace Host
             });
         }
 
-        /// <summary>The options panel that Opcoes fills in Start; the options issue adds its other controls.</summary>
+        /// <summary>The options panel that Opcoes fills in Start.</summary>
         static void Opcoes(Cena c)
         {
-            GameObject painel = C.Ui("Opcoes", c.canvas);
+            GameObject painel = PainelOpcoes(c.opcoes, c.canvas);
             c.painelOpcoes = painel;
-            Opcoes opcoes = c.opcoes;
+            Button voltar = C.Botao("Voltar", painel.transform, () => c.opcoes.UpdateOpcoes(true), "MENU_VOLTAR");
+            Voltar(c, voltar, painel);
+            painel.SetActive(false);
+        }
+
+        /// <summary>The controls Opcoes reads and fills, on a panel "Opcoes": the menu's and the pause menu's.</summary>
+        public static GameObject PainelOpcoes(Opcoes opcoes, Transform pai)
+        {
+            GameObject painel = C.Ui("Opcoes", pai);
             C.Texto("Titulo", painel.transform, "", "OPCOES_TITULO");
             opcoes.volumeSlider = C.Slider("Volume", painel.transform, 1, 1);
             C.Texto("Texto", opcoes.volumeSlider.transform, "", "OPCOES_VOLUME");
@@ -470,10 +478,7 @@ namespace Host
                 opcoes.botoesIdiomas[i] = C.Botao(nomes[i], idiomas, () => opcoes.UpdateIdioma(idioma));
             }
             painel.Add<MenuOpcoes>();
-
-            Button voltar = C.Botao("Voltar", painel.transform, () => opcoes.UpdateOpcoes(true), "MENU_VOLTAR");
-            Voltar(c, voltar, painel);
-            painel.SetActive(false);
+            return painel;
         }
 
         static Toggle Alternar(string nome, Transform pai, string key, UnityEngine.Events.UnityAction acao)

@@ -34,6 +34,13 @@ namespace Jogo.Tests
             Assert.Equal("プレイ", Texto("Canvas/Menu/Jogar/Text"));
             Assert.False(Opcoes.Instance.toggleScreenShake.isOn);
             Assert.Null(new ScreenShake().ShakeOnce());
+
+            // The match reads the same options: no shake there either.
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Confirmar");
+            Clicar("Canvas/SelecaoMapa/Confirmar");
+            Host.Comandos.Executar("segundos 1");
+            Assert.Null(new ScreenShake().ShakeOnce());
         }
 
         [Fact]
