@@ -10,7 +10,8 @@ namespace Host
     public static partial class Prefabs
     {
         public const string Shotgun = "TriShotgun", Arco = "Besta", ArcoComum = "BestaComum", Lancador = "Lancador",
-            Bombas = "Bomba", FrascoVida = "FrascoVida", FrascoMana = "FrascoMana";
+            Bombas = "Bomba", FrascoVida = "FrascoVida", FrascoMana = "FrascoMana",
+            BombasEspeciais = "BombaEspecial", Pipocas = "Pipoca", BombasFogo = "BombaFogo", BombasGelo = "BombaGelo", BombasFenda = "BombaFenda";
 
         static void ArmasDistancia()
         {
@@ -19,6 +20,7 @@ namespace Host
             ArmaBestaComum();
             ArmaLancador();
             ArmaBomba();
+            ArmasArremessoEspeciais();
             Consumivel<ConsumivelVida>(FrascoVida, "ARMA_POCAO_VIDA").quantidade = 50;
             Consumivel<ConsumivelMana>(FrascoMana, "ARMA_POCAO_MANA").quantidade = 250;
 
@@ -116,8 +118,8 @@ namespace Host
             Registrar(go);
         }
 
-        /// <summary>A thrown bomb: a solid body that explodes on contact or at the end of its fuse.</summary>
-        static GameObject NovaBomba(string nome, string aparencia, int dano, float alcance, float pavio)
+        /// <summary>A thrown explosive's body (model, sound, solid rigid body) with its explosive <typeparamref name="T"/>.</summary>
+        static T NovoExplosivo<T>(string nome, string aparencia, int dano, float alcance) where T : Explosivo
         {
             GameObject go = Engine.Prefab(nome);
             go.Add<MeshRenderer>().sharedMaterial = Material(aparencia);
@@ -125,30 +127,88 @@ namespace Host
             Rigidbody rb = go.Add<Rigidbody>();
             rb.mass = 1f;
             go.Add<SphereCollider>().radius = 0.25f;
-            Bomba bomba = go.Add<Bomba>();
-            bomba.efeitoExplosao = Particula("Explosao" + aparencia);
-            bomba.danoExplosao = dano;
-            bomba.alcanceExplosao = alcance;
-            bomba.afetarInimigo = true;
-            bomba.autoDestruicao = true;
-            bomba.screenShake = Shake(1f);
+            T exp = go.Add<T>();
+            exp.efeitoExplosao = Particula("Explosao" + aparencia);
+            exp.danoExplosao = dano;
+            exp.alcanceExplosao = alcance;
+            exp.afetarInimigo = true;
+            exp.autoDestruicao = true;
+            exp.screenShake = Shake(1f);
+            return exp;
+        }
+
+        /// <summary>A thrown bomb: a solid body that explodes on contact or at the end of its fuse.</summary>
+        static GameObject NovaBomba(string nome, string aparencia, int dano, float alcance, float pavio)
+        {
+            Bomba bomba = NovoExplosivo<Bomba>(nome, aparencia, dano, alcance);
             bomba.matPiscando = Material(aparencia + "Piscando");
             bomba.tempoExplodir = pavio;
-            return go;
+            return bomba.gameObject;
+        }
+
+        /// <summary>A thrower of <paramref name="armamento"/>: one a use, <paramref name="municao"/> in all.</summary>
+        static void Arremessavel(string nome, string key, GameObject armamento, int municao)
+        {
+            GameObject go = NovaArma(nome);
+            ArmaArremesso arma = go.Add<ArmaArremesso>();
+            arma.armamento = armamento; // read in Awake: set before the weapon is registered and cloned
+            Campos(arma, key, 0, 0.5f);
+            arma.utilizaPente = false;
+            arma.municaoMaxima = municao;
+            Registrar(go);
         }
 
         /// <summary>The bomb thrower: one bomb a use, five in all; the bomb explodes on contact or at the end of its fuse.</summary>
         static void ArmaBomba()
         {
-            GameObject b = NovaBomba("BombaArremesso", "Bomba", 60, 4f, 4f);
+            Arremessavel(Bombas, "ARMA_BOMBA", NovaBomba("BombaArremesso", "Bomba", 60, 4f, 4f), 5);
+        }
 
-            GameObject go = NovaArma(Bombas);
-            ArmaArremesso arma = go.Add<ArmaArremesso>();
-            arma.armamento = b; // read in Awake: set before the weapon is registered and cloned
-            Campos(arma, "ARMA_BOMBA", 0, 0.5f);
-            arma.utilizaPente = false;
-            arma.municaoMaxima = 5;
-            Registrar(go);
+        /// <summary>
+        /// The other throwables: the special bombs (BombaEspecial timing a plain, burning, freezing or
+        /// rift-opening explosive on the same body) and the popcorn that draws the enemies to itself
+        /// until it explodes.
+        /// </summary>
+        static void ArmasArremessoEspeciais()
+        {
+            Arremessavel(BombasEspeciais, "ARMA_BOMBA_ESPECIAL", Especial<Explosivo>("Especial", 90, 5f).gameObject, 3);
+
+            ExplosivoFogo fogo = Especial<ExplosivoFogo>("Fogo", 30, 4f);
+            fogo.efeitoQueimando = Particula("QueimandoBomba");
+            fogo.multDanoInteracao = 0.2f;
+            Arremessavel(BombasFogo, "ARMA_BOMBA_FOGO", fogo.gameObject, 3);
+
+            ExplosivoGelo gelo = Especial<ExplosivoGelo>("Gelo", 30, 5f);
+            gelo.efeitoCongelado = Particula("CongeladoBomba");
+            gelo.tempoEfeito = 3f;
+            Arremessavel(BombasGelo, "ARMA_BOMBA_GELO", gelo.gameObject, 3);
+
+            // The rift is the pooled explosion effect itself: a trigger hurting what enters it until it closes.
+            ExplosivoFenda fenda = Especial<ExplosivoFenda>("Fenda", 40, 3f);
+            GameObject efeito = fenda.efeitoExplosao;
+            SphereCollider area = efeito.Add<SphereCollider>();
+            area.isTrigger = true;
+            area.radius = 3f;
+            Fenda rachadura = efeito.Add<Fenda>();
+            rachadura.clipIdFenda = 54;
+            rachadura.duracao = 2f;
+            efeito.Add<AutoDestroy>().delay = 3f;
+            fenda.multiplicadorDanoFenda = 0.5f;
+            Arremessavel(BombasFenda, "ARMA_BOMBA_FENDA", fenda.gameObject, 3);
+
+            global::Pipoca pipoca = NovoExplosivo<global::Pipoca>("PipocaArremesso", "Pipoca", 50, 5f);
+            pipoca.matPiscando = Material("PipocaPiscando");
+            Arremessavel(Pipocas, "ARMA_PIPOCA", pipoca.gameObject, 3);
+        }
+
+        /// <summary>A special bomb's body: its explosive <typeparamref name="T"/>, set off by BombaEspecial on contact or fuse.</summary>
+        static T Especial<T>(string tipo, int dano, float alcance) where T : Explosivo
+        {
+            T exp = NovoExplosivo<T>("Bomba" + tipo + "Arremesso", "Bomba" + tipo, dano, alcance);
+            BombaEspecial bomba = exp.gameObject.Add<BombaEspecial>();
+            bomba.explosivo = exp;
+            bomba.matPiscando = Material("Bomba" + tipo + "Piscando");
+            return exp;
         }
 
         static T Consumivel<T>(string nome, string key) where T : Consumivel

@@ -113,5 +113,55 @@ namespace Jogo.Tests
             Assert.IsType<Pistola>(inv.GetArmaAtual());
             Assert.Equal("- / -", TextoMunicao());
         }
+
+        [Fact]
+        public void APipocaAtraiOsInimigosAteExplodir()
+        {
+            GameObject jogador = Partida();
+            Inventario inv = jogador.GetComponent<Inventario>();
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Pipocas), true);
+            Exec("frames 2");
+            Exec("botao AtaqueMobile down");
+            Exec("segundos 0.5");
+            Exec("botao AtaqueMobile up");
+            Transform pipoca = GameObject.Find("PipocaArremesso(Clone)").transform;
+            Exec("segundos 1");
+            Assert.Same(pipoca, InimigoManager.Instance.perseguindo);
+            var agente = GameObject.FindGameObjectWithTag("Inimigo").GetComponent<UnityEngine.AI.NavMeshAgent>();
+            Assert.True(Vector3.Distance(agente.destination, pipoca.position) < 1f, agente.destination + " " + pipoca.position);
+            Exec("segundos 6"); // its fuse ends: the enemies go back to the player
+            Assert.True(pipoca == null);
+            Assert.False(InimigoManager.Instance.perseguindoOutro);
+        }
+
+        [Fact]
+        public void OSlotTrocaAArmaEOsDetalhesSemMunicaoNaoDisparaEACaixaRecarrega()
+        {
+            GameObject jogador = Partida();
+            foreach (var g in GameObject.FindGameObjectsWithTag("Inimigo")) g.transform.position += new Vector3(200f, 0f, 0f);
+            Inventario inv = jogador.GetComponent<Inventario>();
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.BombasEspeciais), false);
+            Exec("frames 2");
+            Assert.IsType<Pistola>(inv.GetArmaAtual());
+            Roteiro.Clicar("HUDCanvas/1_Inventario/Armas/SlotArma02");
+            Assert.IsType<ArmaArremesso>(inv.GetArmaAtual());
+            Text nome = GameObject.Find("HUDCanvas/1_Inventario/Detalhes/Info/Nome").GetComponent<Text>();
+            Text dano = GameObject.Find("HUDCanvas/1_Inventario/Detalhes/Dano").GetComponent<Text>();
+            Assert.Equal(("Special Bomb", "90"), (nome.text, dano.text));
+
+            for (int i = 0; i < 3; i++) { Exec("botao AtaqueMobile down"); Exec("botao AtaqueMobile up"); Exec("segundos 0.6"); }
+            Exec("segundos 5");
+            Assert.Contains(">0<", TextoMunicao());
+            Exec("botao AtaqueMobile down"); // the empty click: nothing in the hand
+            Assert.Null(GameObject.Find("BombaEspecialArremesso(Clone)"));
+            Exec("botao AtaqueMobile up");
+            LootManager.Instance.DropItem(Host.Prefabs.CaixaMunicao, jogador.transform.position, Quaternion.identity);
+            Exec("frames 2");
+            Assert.Equal("3", TextoMunicao());
+
+            Roteiro.Clicar("HUDCanvas/1_Inventario/Armas/SlotArma01");
+            Assert.IsType<Pistola>(inv.GetArmaAtual());
+            Assert.Equal("Pistol", nome.text);
+        }
     }
 }
