@@ -74,11 +74,8 @@ public class VidaJogador : MonoBehaviour, IPunObservable
         animatorPlayer = GetComponent<Animator>();
         rigidbodyJogador = GetComponent<Rigidbody>();
 
-        if (!PhotonNetwork.OfflineMode)
-        {
-            reviveCoop = Instantiate(reviveCoop, transform);
-            reviveCoop.SetJogadorHUD(jogadorHUD);
-        }
+        reviveCoop = Instantiate(reviveCoop, transform);
+        reviveCoop.SetJogadorHUD(jogadorHUD);
 
         photonView = GetComponent<PhotonView>();
         lootIma = GetComponent<LootIma>();
@@ -122,8 +119,7 @@ public class VidaJogador : MonoBehaviour, IPunObservable
 
         AtualizarNome();
 
-        if (!PhotonNetwork.OfflineMode)
-            reviveCoop.enabled = false;
+        reviveCoop.enabled = false;
     }
 
     void Update()

@@ -1,6 +1,6 @@
 // Local coop in the match scenes: the character picker a joining player opens
 // (GameManager.selecaoPersonagem, one PersonagemCoop button per character, Image + Button), and the
-// revive trigger the character prefabs carry for online coop (VidaJogador.reviveCoop). The join
+// revive trigger the character prefabs carry for coop (VidaJogador.reviveCoop). The join
 // prompt (msgPlayerJoin) and the HUD of players 2-4 are made by the base (Mapa.Hud).
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,8 +35,8 @@ namespace Host
     public static partial class Prefabs
     {
         /// <summary>
-        /// The revive trigger a downed online partner gets (instantiated under the player by
-        /// VidaJogador.Awake online): a trigger collider, the ground marker and the world-space
+        /// The revive trigger a downed coop partner gets (instantiated under the player by
+        /// VidaJogador.Awake): a trigger collider, the ground marker and the world-space
         /// canvas with the 5 s bar.
         /// </summary>
         static void ReviveCoopJogadores()

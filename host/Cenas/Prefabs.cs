@@ -26,7 +26,7 @@ namespace Host
             PrefabsRunas(); // PrefabsRunas.cs: the rune prefabs and icons
             ArmasDistancia(); // PrefabsArmasDistancia.cs: the guns, launcher, throwables and consumables
             PrefabsUltimates(); // PrefabsUltimates.cs: the ultimates' daggers, ice and bombs
-            ReviveCoopJogadores(); // MapaCoop.cs: the characters' online revive trigger
+            ReviveCoopJogadores(); // MapaCoop.cs: the characters' coop revive trigger
             ArmasCorpo(); // PrefabsArmasCorpo.cs: the sword's rift and blast, the staffs and their spells
         }
 

@@ -54,6 +54,29 @@ namespace Jogo.Tests
         }
 
         [Fact]
+        public void OParceiroReviveQuemCaiuEQuandoTodosCaemAbreAOfertaDoVideo()
+        {
+            Partida();
+            Host.Comandos.Executar("segundos 1");
+            Host.Comandos.Executar("botao 2_Fire1 down");
+            Host.Comandos.Executar("botao 2_Fire1 up");
+            Clicar("UI/SelecaoPersonagemCoop/Personagem01");
+            VidaJogador caido = GameManager.Instance.vidaJogadores[1];
+
+            caido.LevarDano(100); // the partner stands 2 units away, inside the revive trigger
+            Host.Comandos.Executar("frames 2");
+            Assert.True(caido.estaMorto);
+            Assert.True(caido.reviveCoop.enabled);
+            Host.Comandos.Executar("segundos 5");
+            Assert.False(caido.estaMorto);
+            Assert.False(caido.reviveCoop.enabled);
+
+            Host.Comandos.Executar("segundos 40"); // the pigeons bring both down
+            Assert.All(GameManager.Instance.vidaJogadores, v => Assert.True(v == null || v.estaMorto));
+            Assert.True(Achar("UI/DialogoAnuncio").activeSelf);
+        }
+
+        [Fact]
         public void OMultiplayerConectaCriaASalaEMostraAEsperaECancelarVoltaAoMenu()
         {
             NovosDados();
