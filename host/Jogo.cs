@@ -26,6 +26,9 @@ namespace Host
                 Engine.RegisterScene(Cenas[i], i, () => Mapa.Construir(indice));
             }
             Prefabs.Registrar();
+            // GameManager starts after the scripts of default order, so the spawned character's own Start finds its HUD
+            // before an interstitial at the match's start hides it (GameManager.OnInterstitialAberto).
+            Engine.ExecutionOrder[typeof(GameManager)] = 100;
             SceneManager.LoadScene(0, LoadSceneMode.Single);
             Engine.RunFrames(30);
         }

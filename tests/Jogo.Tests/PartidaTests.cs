@@ -44,6 +44,19 @@ namespace Jogo.Tests
             Host.Comandos.Executar("segundos 1");
             Assert.True(Distancia(inimigo.transform, jogador.transform) < antes - 3f);
             Assert.True(GameObject.FindGameObjectsWithTag("Inimigo").Length >= 2);
+
+            // Once the interstitial's interval has run, the next match opens with the ad and then plays as the first.
+            Host.Comandos.Executar("segundos 120");
+            Clicar("UI/DialogoAnuncio/Nao");
+            Host.Comandos.Executar("segundos 4");
+            Host.Comandos.Executar("tecla Mouse0");
+            Clicar("UI/MenuGameOver/Reiniciar");
+            Host.Comandos.Executar("segundos 3");
+            Assert.Contains(Engine.Log, l => l.Contains("interstitial shown"));
+            Assert.False(GameManager.jogoPausado);
+            jogador = Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
+            Assert.Contains(jogador.GetComponentsInChildren<Arma>(), a => a.gameObject.activeInHierarchy);
+            Assert.True(jogador.GetComponent<VidaJogador>().LevarDano(10));
         }
     }
 }

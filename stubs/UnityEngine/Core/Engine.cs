@@ -13,6 +13,7 @@ namespace UnityEngine
         public static bool QuitRequested; // host
         public static int Frame { get; private set; } // host
         public static event Action SceneLoaded; // host: after a scene's builder ran and its objects woke
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>(); // host: the project's Script Execution Order for Start (unlisted scripts are 0)
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
@@ -108,11 +109,19 @@ namespace UnityEngine
             return !script || (c is MonoBehaviour && c.m_Started);
         }
 
+        // Lower execution order first, then creation order; what a Start creates starts before the scripts ordered after it.
         static void RunStarts()
         {
-            foreach (var c in components.ToArray())
-                if (c is MonoBehaviour && !c.m_Started && c.m_Awoken && Runs(c, false)) { c.m_Started = true; Send(c, "Start", null); }
+            for (Component next = null; ; next = null)
+            {
+                foreach (var c in components)
+                    if (c is MonoBehaviour && !c.m_Started && c.m_Awoken && Runs(c, false) && (next == null || Order(c) < Order(next))) next = c;
+                if (next == null) return;
+                next.m_Started = true; Send(next, "Start", null);
+            }
         }
+
+        static int Order(Component c) { return ExecutionOrder.TryGetValue(c.GetType(), out int o) ? o : 0; }
 
         static void EndOfFrame()
         {
