@@ -35,6 +35,7 @@ namespace Host
             public SelecaoPersonagem selecaoPersonagem;
             public SelecaoMapa selecaoMapa;
             public Lobby lobby;
+            public bool multiplayer; // the character choice was opened by Multiplayer
         }
 
         public static void Construir()
@@ -296,11 +297,19 @@ namespace Host
 
             C.Botao("Anterior", canvas.transform, selecao.SelecionarAnterior);
             C.Botao("Proximo", canvas.transform, selecao.SelecionarProximo);
+            // Online the lobby (Jogar) comes next, where the master picks the map; alone, the map choice.
             selecao.botaoConfirmar = C.Botao("Confirmar", canvas.transform, () =>
             {
                 selecao.FecharSelecaoPersonagem();
-                c.menuPrincipal.PosicionarCamera(NavMapas);
-                c.selecaoMapa.AbrirSelecaoMapa();
+                if (c.multiplayer)
+                {
+                    c.menuPrincipal.Jogar();
+                }
+                else
+                {
+                    c.menuPrincipal.PosicionarCamera(NavMapas);
+                    c.selecaoMapa.AbrirSelecaoMapa();
+                }
             }, "MENU_CONFIRMAR").gameObject;
             selecao.botaoDesbloquear = C.Botao("Desbloquear", canvas.transform, selecao.Desbloquear, "MENU_DESBLOQUEAR").gameObject;
             Button moeda = C.Botao("DesbloquearMoeda", canvas.transform, selecao.Desbloquear);
@@ -548,12 +557,18 @@ namespace Host
             lobby.panelMapSelection = C.Ui("Mapas", painel.transform);
             lobby.maps = c.selecaoMapa.mapas;
             lobby.toggleMaps = new Toggle[lobby.maps.Length];
+            ToggleGroup grupo = lobby.panelMapSelection.Add<ToggleGroup>(); // one map on at a time
             for (int i = 0; i < lobby.maps.Length; i++)
             {
                 lobby.toggleMaps[i] = C.Toggle(lobby.maps[i].NOME_KEY, lobby.panelMapSelection.transform, i == 0);
+                lobby.toggleMaps[i].group = grupo;
                 C.Texto("Texto", lobby.toggleMaps[i].transform, "", lobby.maps[i].idiomaKey + "_NOME");
             }
-            lobby.buttonCancel = C.Botao("Cancelar", painel.transform, () => c.menu.SetActive(true), "MENU_CANCELAR");
+            lobby.buttonCancel = C.Botao("Cancelar", painel.transform, () =>
+            {
+                c.menu.SetActive(true);
+                c.menuPrincipal.PosicionarCamera(NavPrincipal); // the lobby opens from the character choice
+            }, "MENU_CANCELAR");
             painel.SetActive(false);
             c.network.lobby = lobby;
             c.menuPrincipal.lobby = lobby;
@@ -585,13 +600,16 @@ namespace Host
             c.botaoJogar.onClick.AddListener(() =>
             {
                 c.menu.SetActive(false);
+                c.multiplayer = false;
                 c.selecaoPersonagem.AbrirSelecaPersonagem();
             });
+            // The character first: its Confirmar goes on to Jogar, which connects to the lobby.
             c.botaoMultiplayer.onClick.AddListener(() =>
             {
                 c.menu.SetActive(false);
+                c.multiplayer = true;
                 menu.SetMultiplayer(true);
-                menu.Jogar();
+                c.selecaoPersonagem.AbrirSelecaPersonagem();
             });
             Abrir(c, c.botaoOpcoes, c.painelOpcoes, NavOpcoes);
             Abrir(c, c.botaoRunas, c.painelRunas, NavRunas);

@@ -58,7 +58,14 @@ namespace Jogo.Tests
         {
             NovosDados();
             Host.Jogo.Iniciar();
+            SaveManager.Instance.SalvarDesbloqueavelMapa("Cenario02", true, true);
+            Host.Jogo.Iniciar();
             Clicar("Canvas/Menu/Multiplayer");
+            Clicar("Canvas/SelecaoPersonagem/Proximo"); // the locked Mage
+            Assert.StartsWith("nao clicou", Host.Comandos.Executar("clicar Canvas/SelecaoPersonagem/Confirmar"));
+            Assert.False(PhotonNetwork.IsConnected);
+            Clicar("Canvas/SelecaoPersonagem/Anterior");
+            Clicar("Canvas/SelecaoPersonagem/Confirmar");
             Host.Comandos.Executar("segundos 2");
 
             Assert.True(PhotonNetwork.InRoom);
@@ -66,7 +73,12 @@ namespace Jogo.Tests
             Assert.Equal("Waiting for other players...", Achar("Canvas/Lobby/Partida").GetComponent<Text>().text);
             Assert.Equal(PhotonNetwork.NickName, Achar("Canvas/Lobby/Entradas/Conteudo/#0/Nome").GetComponent<Text>().text);
             Assert.True(Achar("Canvas/Lobby/Entradas/Conteudo/#0/Personagem01").activeSelf);
+            Assert.False(Achar("Canvas/Lobby/Entradas/Conteudo/#0/Personagem02").activeSelf);
             Assert.True(Achar("Canvas/Lobby/Mapas/Cenario01").GetComponent<Toggle>().interactable);
+            Clicar("Canvas/Lobby/Mapas/Cenario02");
+            Assert.False(Achar("Canvas/Lobby/Mapas/Cenario01").GetComponent<Toggle>().isOn);
+            Clicar("Canvas/Lobby/Mapas/Cenario02"); // the one on stays on
+            Assert.True(Achar("Canvas/Lobby/Mapas/Cenario02").GetComponent<Toggle>().isOn);
             Assert.False(Achar("Canvas/Lobby/Mapas/Cenario03").GetComponent<Toggle>().interactable);
             Assert.Equal("40 ms", Achar("Canvas/Lobby/Ping").GetComponent<Text>().text);
 

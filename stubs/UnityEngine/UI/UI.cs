@@ -1,6 +1,7 @@
-// Stands in for UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Toggle, Slider...) and UnityEngine's Canvas and CanvasGroup:
+// Stands in for UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Toggle, ToggleGroup, Slider...) and UnityEngine's Canvas and CanvasGroup:
 // a plain stand-in. Nothing is drawn; the controls keep their values and raise their events.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -129,12 +130,28 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
         [SerializeField] private bool m_IsOn;
         public bool isOn
         {
             get => m_IsOn;
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                // In an active group, one turning on turns the others off; the last one on stays on unless the group allows none.
+                if (group != null && group.IsActive() && IsActive() && (m_IsOn || !group.allowSwitchOff && !group.AnyTogglesOn()))
+                {
+                    m_IsOn = true;
+                    group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
+
+        // The group knows its enabled toggles, as in Unity.
+        private void OnEnable() { if (group != null) group.m_Toggles.Add(this); }
+        private void OnDisable() { if (group != null) group.m_Toggles.Remove(this); }
 
         private void InternalToggle()
         {
@@ -142,6 +159,18 @@ namespace UnityEngine.UI
         }
         public virtual void OnPointerClick(PointerEventData eventData) => InternalToggle();
         public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff = false;
+        [NonSerialized] internal readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+        internal bool AnyTogglesOn() => m_Toggles.Exists(t => t.isOn);
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in m_Toggles.ToArray()) if (t != toggle) t.isOn = false;
+        }
     }
 
     public class Slider : Selectable
