@@ -249,7 +249,7 @@ namespace Host
             }
             // The throwing charge bar sits on the third slot.
             GameObject forca = C.Ui("ForcaUI", armas.transform.Find("SlotArma03"));
-            C.Slider("Slider", forca.transform, 1, 0);
+            C.Slider("Slider", forca.transform, 4, 1).minValue = 1; // the charge ArmaArremesso writes, 1..4
             forca.transform.localScale = Vector3.zero; // hidden by its scale (ArmaArremesso.AtivarUI); kept active so its Slider is found
 
             GameObject detalhes = C.Ui("Detalhes", inventario.transform);
