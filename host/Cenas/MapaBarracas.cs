@@ -1,7 +1,8 @@
 // The match's stalls, bought by touching them (CameraTouch on the main camera casts the touch on
 // layer ItemPartida) while the player stands in their trigger: a weapon stall selling the
 // TriShotgun west of the spawn, a stall selling +50 maximum health north-east of it, one weapon
-// stall per character shown only for the chosen one (GameManager.exclusivosArmamentos) and, north
+// stall per character shown only for the chosen one (GameManager.exclusivosArmamentos), the map's
+// own weapon and upgrade stalls in a row west and east of the spawn (BarracasPorMapa) and, north
 // of them, a barrier whose opening adds the region behind it (spawn points and guard posts) to
 // InimigoManager. Each stall holds its price canvas (off until the player walks in).
 using Photon.Pun;
@@ -21,33 +22,64 @@ namespace Host
         {
             GameObject.FindWithTag("MainCamera").Add<CameraTouch>();
 
-            Armamento arma = Barraca<Armamento>("BarracaArma", PosicaoBarracaArma, "ARMA_TRISHOTGUN", 500, 5, new Vector3(4f, 3f, 4f));
-            arma.armamento = Prefabs.Carregar(Prefabs.Shotgun);
-            arma.avatarPersonagem = C.Imagem("Avatar", arma.canvasUI.transform).gameObject;
-
-            BarracaFeira vida = Barraca<BarracaFeira>("BarracaVida", PosicaoBarracaVida, "BARRACA_VIDA", 1000, 5, new Vector3(4f, 3f, 4f));
-            vida.upgrade = BarracaFeira.PowerUp.VidaMaxima;
-            GameObject incompativel = C.Ui("CanvasIncompativel", vida.transform);
-            incompativel.Add<Canvas>();
-            C.Texto("Texto", incompativel.transform, "", "BARRACA_INCOMPATIVEL");
-            incompativel.SetActive(false);
-            vida.canvasIncompativel = incompativel;
+            BarracaArmamento("BarracaArma", PosicaoBarracaArma, Prefabs.Shotgun, 500, 5);
+            Feira("BarracaVida", PosicaoBarracaVida, "BARRACA_VIDA", BarracaFeira.PowerUp.VidaMaxima);
 
             // The character-only stalls, each selling a weapon its character does not start with.
             string[] exclusivas = { "Pistola", "Espada", "Cajado" };
             c.gameManager.exclusivosArmamentos = new GameObject[Prefabs.NomesPersonagens.Length];
             for (int i = 0; i < exclusivas.Length; i++)
             {
-                Armamento exclusivo = Barraca<Armamento>("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f),
-                    "ARMA_" + exclusivas[i].ToUpperInvariant(), 800, 1, new Vector3(4f, 3f, 4f));
-                exclusivo.armamento = Prefabs.Carregar(exclusivas[i]);
+                Armamento exclusivo = BarracaArmamento("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f), exclusivas[i], 800, 1);
                 exclusivo.idPersonagem = i;
-                exclusivo.avatarPersonagem = C.Imagem("Avatar", exclusivo.canvasUI.transform).gameObject;
                 exclusivo.avatarPersonagem.GetComponent<Image>().sprite = C.Sprite("avatar_" + Prefabs.NomesPersonagens[i]);
                 c.gameManager.exclusivosArmamentos[i] = exclusivo.gameObject;
             }
 
+            // The map's own stalls, west and east of the spawn in turn, past the character-only stall and the house.
+            string[] barracas = BarracasPorMapa[c.indice - 1];
+            for (int i = 0; i < barracas.Length; i++)
+            {
+                Vector3 posicao = new Vector3((i % 2 == 0 ? -1f : 1f) * (20f + 6f * (i / 2)), 0f, 0f);
+                if (System.Enum.TryParse(barracas[i], out BarracaFeira.PowerUp upgrade))
+                    Feira("Barraca" + barracas[i], posicao, "BARRACA_" + barracas[i].ToUpperInvariant(), upgrade);
+                else
+                    BarracaArmamento("Barraca" + barracas[i], posicao, barracas[i], 500, 5);
+            }
+
             BloqueioNorte();
+        }
+
+        // Each map's own stalls: the weapons by prefab name, BarracaFeira's upgrades by name. Every
+        // map can be opened (Cenario01 from the start, the others with coins).
+        static readonly string[][] BarracasPorMapa =
+        {
+            new[] { Prefabs.CajadoExplosivo, Prefabs.CajadoFogo, Prefabs.CajadoGelo, Prefabs.CajadoEsferas, "DanoArma", "TempoDisparo" },
+            new[] { Prefabs.Arco, Prefabs.ArcoComum, Prefabs.Lancador, "Municao", "DanoArma" },
+            new[] { Prefabs.Bombas, Prefabs.BombasEspeciais, Prefabs.BombasFogo, Prefabs.BombasGelo, Prefabs.BombasFenda, Prefabs.Pipocas },
+            new[] { Prefabs.FrascoVida, Prefabs.FrascoMana, "VelocidadeJogador", "TempoDisparo", "Municao" },
+        };
+
+        /// <summary>A stall selling the weapon prefab <paramref name="arma"/> under its own name, with the buyer's portrait (coop) on its price canvas.</summary>
+        static Armamento BarracaArmamento(string nome, Vector3 posicao, string arma, int preco, int quantidade)
+        {
+            GameObject prefab = Prefabs.Carregar(arma);
+            Armamento item = Barraca<Armamento>(nome, posicao, prefab.GetComponent<Arma>().NOME_KEY, preco, quantidade, new Vector3(4f, 3f, 4f));
+            item.armamento = prefab;
+            item.avatarPersonagem = C.Imagem("Avatar", item.canvasUI.transform).gameObject;
+            return item;
+        }
+
+        /// <summary>A stall selling <paramref name="upgrade"/>, with the panel it shows instead when the held weapon does not take it.</summary>
+        static void Feira(string nome, Vector3 posicao, string key, BarracaFeira.PowerUp upgrade)
+        {
+            BarracaFeira feira = Barraca<BarracaFeira>(nome, posicao, key, 1000, 5, new Vector3(4f, 3f, 4f));
+            feira.upgrade = upgrade;
+            GameObject incompativel = C.Ui("CanvasIncompativel", feira.transform);
+            incompativel.Add<Canvas>();
+            C.Texto("Texto", incompativel.transform, "", "BARRACA_INCOMPATIVEL");
+            incompativel.SetActive(false);
+            feira.canvasIncompativel = incompativel;
         }
 
         /// <summary>A stall: tag Item on layer ItemPartida, the trigger the player stands in, its world-space price canvas.</summary>
