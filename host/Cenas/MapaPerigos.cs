@@ -19,8 +19,16 @@ namespace Host
         public static readonly Vector3 PosicaoFogueira = new Vector3(-3f, 0f, 6f), PosicaoVala = new Vector3(0f, 0f, -12f),
             PosicaoParede = new Vector3(12f, 0f, -2f), PosicaoAtrasParede = new Vector3(12f, 0f, 1f), PosicaoForaDoMapa = new Vector3(0f, -10f, 0f);
 
+        // The layer of the zones only the players use (the river's sound, the house's fade). Like the
+        // stalls' ItemPartida, it does not meet the shots' layers (Project Settings > Physics): Magia
+        // for the spells, Default for the other projectiles (the ultimates' daggers and ice).
+        static int CamadaZona => LayerMask.NameToLayer("Ignore Raycast");
+
         static void Perigos(Cena c)
         {
+            foreach (int zona in new[] { CamadaZona, LayerMask.NameToLayer("ItemPartida") })
+                foreach (string tiro in new[] { "Magia", "Default" })
+                    Physics.IgnoreLayerCollision(zona, LayerMask.NameToLayer(tiro));
             Fogueira();
             Rio();
             ForaDoMapa();
@@ -81,6 +89,7 @@ namespace Host
             leito.Add<TriggerMorte>();
 
             GameObject agua = C.Obj("Agua", rio.transform);
+            agua.layer = CamadaZona;
             agua.Add<MeshRenderer>().sharedMaterial = new Material(Shader.Find("StylizedWater/Mobile")) { name = "Agua" };
             BoxCollider perto = agua.Add<BoxCollider>();
             perto.isTrigger = true;
@@ -124,6 +133,7 @@ namespace Host
             solido.size = new Vector3(8f, 4f, 1f);
 
             GameObject atras = C.Obj("Atras", casa.transform, PosicaoAtrasParede);
+            atras.layer = CamadaZona;
             BoxCollider area = atras.Add<BoxCollider>();
             area.isTrigger = true;
             area.center = new Vector3(0f, 1.5f, 0f);

@@ -78,5 +78,33 @@ namespace Jogo.Tests
             Executar("segundos 0.5", "segundos");
             Assert.Equal("500", Score.Instance.textoPontos[0].text);
         }
+
+        [Fact]
+        public void AMagiaDoCajadoCompradoNaBarracaDoMapaAtravessaOutraBarraca()
+        {
+            Roteiro.Partida(1);
+            Executar("segundos 1", "segundos");
+            Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
+            GameObject jogador = GameObject.FindGameObjectWithTag("Player");
+            Score.Instance.AddScore(500, 1);
+            Andar("Horizontal", -1, PrecoVisivel("BarracaCajadoExplosivo"));
+            Tocar("BarracaCajadoExplosivo");
+            Executar("frames 2", "frames");
+            Assert.Equal("ARMA_CAJADO_EXPLOSIVO", jogador.GetComponent<Inventario>().GetArmaAtual().NOME_KEY);
+
+            // An enemy east of the player, past the mage's own stall: the spell starts in one stall's trigger and crosses the other's.
+            Executar("segundos 3", "segundos");
+            GameObject[] inimigos = GameObject.FindGameObjectsWithTag("Inimigo");
+            foreach (GameObject g in inimigos) g.transform.position += new Vector3(200f, 0f, 0f);
+            VidaInimigo alvo = inimigos[0].GetComponent<VidaInimigo>();
+            alvo.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+            alvo.transform.position = jogador.transform.position + new Vector3(7f, 0f, 0f);
+            Executar("segundos 0.5", "segundos"); // the player turns to it (the aim)
+            int vida = alvo.vidaAtual;
+            Executar("botao AtaqueMobile down", "botao");
+            Executar("botao AtaqueMobile up", "botao");
+            Executar("segundos 0.5", "segundos");
+            Assert.True(alvo.vidaAtual < vida, vida + " -> " + alvo.vidaAtual);
+        }
     }
 }
