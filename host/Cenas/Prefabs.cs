@@ -142,38 +142,15 @@ namespace Host
             Registrar(go);
         }
 
-        /// <summary>The mage's staff: casts a spell (Magia) from its tip, paid with the ultimate bar's mana.</summary>
+        /// <summary>
+        /// The mage's staff: casts a spell (Magia) from its tip, paid with the ultimate bar's mana; built as
+        /// the other staffs (NovoCajado), with a cheaper spell and a special of the spell's own size.
+        /// </summary>
         static void Cajado()
         {
-            GameObject go = NovaArma("Cajado");
-            Transform ponta = Filho("Ponta", go, new Vector3(0f, 0.5f, 0.3f)).transform;
-            Cajado cajado = go.Add<Cajado>();
-            Campos(cajado, "ARMA_CAJADO", 25, 0.4f);
-            cajado.utilizaPente = false;
-            cajado.utilizaMunicao = false;
-            cajado.muzzlePoint = ponta;
-            cajado.tiroScreenShake = Shake(0.2f);
-            cajado.especialScreenShake = Shake(1f);
-            cajado.clipIdAtaque = 62;
-            cajado.clipIdHit = 63;
-            cajado.clipIdSegurando = 64;
-            cajado.clipIdEspecialPronto = 55;
-            cajado.clipIdAtaqueEspecial = 65;
-            cajado.magiaProjetil = Magia("MagiaCajado", false, 1f);
-            cajado.magiaEspecialProjetil = Magia("MagiaCajadoEspecial", true, 3f);
+            Cajado cajado = NovoCajado<Cajado>("Cajado", "ARMA_CAJADO", "MagiaCajado", NovaMagia<Magia>);
+            cajado.magiaEspecialProjetil.transform.localScale = Vector3.one;
             cajado.manaMagia = 10;
-            cajado.manaMagiaEspecial = 100;
-            cajado.efeitoSegurando = Efeito("EfeitoSegurando", go);
-            cajado.efeitoEspecialPronto = Efeito("EfeitoEspecialPronto", go);
-            Registrar(go);
-        }
-
-        static GameObject Magia(string nome, bool atravessar, float multiplicador)
-        {
-            Magia magia = NovaMagia<Magia>(nome);
-            magia.atravessarInimigos = atravessar;
-            magia.multiplicadorDano = multiplicador;
-            return magia.gameObject;
         }
 
         /// <summary>The messenger's pistol: a hitscan gun with tracer, muzzle flash and impact pools; the starting one never runs dry.</summary>

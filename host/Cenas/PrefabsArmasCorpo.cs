@@ -117,7 +117,7 @@ namespace Host
             return magia;
         }
 
-        /// <summary>A staff as the base one casting the spell <paramref name="magia"/> makes; its special casts a bigger one, piercing unless it explodes.</summary>
+        /// <summary>A staff casting the spell <paramref name="magia"/> makes; its special casts a bigger one, piercing unless it explodes.</summary>
         static T NovoCajado<T>(string nome, string key, string nomeMagia, System.Func<string, Magia> magia) where T : Cajado
         {
             GameObject go = NovaArma(nome);
