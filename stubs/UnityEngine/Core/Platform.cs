@@ -63,7 +63,7 @@ namespace UnityEngine
         }
 
         public static void Quit() { Engine.QuitRequested = true; }
-        public static void OpenURL(string url) { Engine.Log.Add("OpenURL " + url); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
