@@ -16,10 +16,22 @@ public class AjudaInicial : MonoBehaviour
 
     private string KEY = "TutorialExibido";
 
-    private void Start() {
+    private void Start()
+    {
         cursor = GameObject.Find("UI").GetComponent<ToggleCursor>();
         // Once dismissed, later plays start as Dispensar left it: help closed, default close button.
-        if (PlayerPrefs.HasKey(KEY) && PlayerPrefs.GetInt(KEY) == 1) { botaoDispensarAjuda.SetActive(false); botaoFecharDefault.SetActive(true); ajudaControles.SetActive(false); }
+        if (PlayerPrefs.HasKey(KEY) && PlayerPrefs.GetInt(KEY) == 1)
+        {
+            botaoDispensarAjuda.SetActive(false);
+            botaoFecharDefault.SetActive(true);
+            ajudaControles.SetActive(false);
+        }
+        // On the first play the help holds an offline match, and Dispensar resumes it.
+        else if (GameManager.Instance.OfflineMode)
+        {
+            GameManager.jogoPausado = true;
+            Time.timeScale = 0;
+        }
     }
 
     public void Dispensar()

@@ -1,9 +1,7 @@
 /// <summary>
-/// Rune types: 0 fortified, 1 fragile, and the co-op runes that are used up in a co-op match.
+/// Rune types: 2 marks the co-op runes, which a co-op match uses up.
 /// </summary>
 public static class RunaType
 {
-    public const int TIPO_FORTIFICADA = 0;
-    public const int TIPO_FRAGIL = 1;
     public const int TIPO_COOP = 2;
 }

@@ -46,7 +46,7 @@ namespace Host
             Hud(c);
             Jogador(c);
             Inimigos(c);
-            InimigosRounds(c); // PrefabsInimigos.cs: the other enemy types by round, the screen dirt, the guard posts
+            InimigosRounds(c); // PrefabsInimigos.cs: the other enemy types by round, the screen dirt
             Loot(c);
             LootRounds(c); // PrefabsLoot.cs: the potions, ammo box, rune, gift bomb and nest in LootManager
             Controles(c);
@@ -341,12 +341,16 @@ namespace Host
             GameManager gm = c.gameManager;
             GameObject pause = C.Ui("MenuPause", c.ui);
             C.Texto("Titulo", pause.transform, "", "PAUSE_TITULO");
-            gm.botaoContinuar = C.Botao("Continuar", pause.transform, gm.DespausarJogo, "PAUSE_CONTINUAR").gameObject;
+            Button continuar = C.Botao("Continuar", pause.transform, null, "PAUSE_CONTINUAR");
+            gm.botaoContinuar = continuar.gameObject;
             // Each scene holds its Opcoes: the match reads the saved options (shake, joystick lock) from it.
+            // Open, the panel is an overlay (the pause button keeps the menu); Continuar closes it as its Voltar does.
             Opcoes opcoes = C.Obj("Opcoes").Add<Opcoes>();
             GameObject painelOpcoes = Menu.PainelOpcoes(opcoes, pause.transform);
-            C.Botao("AbrirOpcoes", pause.transform, () => painelOpcoes.SetActive(true), "MENU_OPCOES");
-            C.Botao("Voltar", painelOpcoes.transform, () => { opcoes.UpdateOpcoes(true); painelOpcoes.SetActive(false); }, "MENU_VOLTAR");
+            C.Botao("AbrirOpcoes", pause.transform, () => { painelOpcoes.SetActive(true); gm.AdicionarSobreposto(); }, "MENU_OPCOES");
+            UnityEngine.Events.UnityAction voltar = () => { opcoes.UpdateOpcoes(true); painelOpcoes.SetActive(false); gm.RemoverSobreposto(); };
+            C.Botao("Voltar", painelOpcoes.transform, voltar, "MENU_VOLTAR");
+            continuar.onClick.AddListener(() => { if (painelOpcoes.activeSelf) voltar(); gm.DespausarJogo(); });
             painelOpcoes.SetActive(false);
             pause.SetActive(false);
             gm.menuPause = pause;
@@ -382,7 +386,7 @@ namespace Host
             gm.resultado = resultado;
         }
 
-        /// <summary>The transition that covers the scene as it opens, and LoadLevel, which fades it out and loads the next scene behind it.</summary>
+        /// <summary>The transition that covers the scene as it opens, and LoadLevel, which fades it out and loads the next scene behind it (the game over's and the pause menu's buttons).</summary>
         static void Transicao(Cena c)
         {
             GameObject carregando = C.Texto("Carregando", c.ui, "", "MENU_CARREGANDO").gameObject;
@@ -402,6 +406,14 @@ namespace Host
             resultado.botaoRestart.GetComponent<Button>().onClick.AddListener(loadLevel.CarregarLevelAtual);
             resultado.botaoMenuPrincipal.GetComponent<Button>().onClick.AddListener(() => loadLevel.CarregarLevel("MenuPrincipal"));
             resultado.botaoMenuPrincipalMP.GetComponent<Button>().onClick.AddListener(() => loadLevel.CarregarLevel("MenuPrincipal"));
+            // Leaving from the pause menu credits the match's coins and bonus and saves the runes, then
+            // resumes time, which the transition's fade runs on, and loads the menu.
+            C.Botao("MenuPrincipal", c.gameManager.menuPause.transform, () =>
+            {
+                c.gameManager.SalvarProgresso();
+                c.gameManager.DespausarJogo();
+                loadLevel.CarregarLevel("MenuPrincipal");
+            }, "RESULTADO_MENU");
         }
     }
 }

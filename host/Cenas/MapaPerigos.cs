@@ -1,9 +1,10 @@
 // The map's hazards and the scene scripts that act without a menu of their own, placed as the
 // scene holds them: a fire north of the players' spawn (Fogueira, its crackle with VariacaoPitch,
-// the smoke of its lighting removed by AutoDestroy), a river across the south whose bed kills the
-// enemies that enter it (TriggerMorte), its scrolling water (UVScroller, seen by the depth buffer
-// the camera enables) and its sound turned on near it (TriggerAudio), the fall-out zone under the
-// whole level (BugZone), a house wall east of the spawn that fades while a player stands behind it
+// the smoke of its lighting removed by AutoDestroy), a river across the south, past the southern
+// spawn points and so off the enemies' way to the players, whose bed kills the enemies that enter
+// it (TriggerMorte), its scrolling water (UVScroller, seen by the depth buffer the camera enables)
+// and its sound turned on near it (TriggerAudio), the fall-out zone under the whole level
+// (BugZone), a house wall east of the spawn that fades while a player stands behind it
 // (FadeMeshes), a spinning pinwheel (RotacaoItem), the spawn gizmos and the test bot's key
 // (AddBotTest). The pistol's tracer (EffectTracer) sits on its prefab (Prefabs.Pistola).
 using StylizedWater;
@@ -14,9 +15,9 @@ namespace Host
     public static partial class Mapa
     {
         // Where the hazards are: the fire 6 units north of the first spawn point, the river's deadly
-        // bed along z = -12, the house wall east of the spawn with the space behind it, and the
+        // bed along z = -35 (10 units south of the southern enemy spawn points), the house wall east of the spawn with the space behind it, and the
         // fall-out zone 10 units under the floor (which ends 100 units out).
-        public static readonly Vector3 PosicaoFogueira = new Vector3(-3f, 0f, 6f), PosicaoVala = new Vector3(0f, 0f, -12f),
+        public static readonly Vector3 PosicaoFogueira = new Vector3(-3f, 0f, 6f), PosicaoVala = new Vector3(0f, 0f, -35f),
             PosicaoParede = new Vector3(12f, 0f, -2f), PosicaoAtrasParede = new Vector3(12f, 0f, 1f), PosicaoForaDoMapa = new Vector3(0f, -10f, 0f);
 
         // The layer of the zones only the players use (the river's sound, the house's fade). Like the

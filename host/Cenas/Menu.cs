@@ -55,7 +55,7 @@ namespace Host
             Progresso();
             LojaERecompensas(c); // MenuLoja.cs: the store's product buttons, the daily reward and the menu ad
             RunasJanelas(c); // MenuRunas.cs: the rune inventory window, its buttons, the scrolling and the tooltip
-            OpcoesEDialogos(c); // MenuOpcoes.cs: language labels, loading dialogues, the pigeon's balloon
+            OpcoesEDialogos(c); // MenuOpcoes.cs: loading dialogues, the pigeon's balloon
             Partes(c); // MenuPartes.cs: Submit/Cancel navigation, button and toggle effects, the turning characters, the console
             LobbyPing(c); // MenuLobby.cs: the lobby's ping label
         }
@@ -476,7 +476,7 @@ namespace Host
             opcoes.efeitosOnSnapshot = new AudioMixerSnapshot("EfeitosOn");
             opcoes.efeitosOffSnapshot = new AudioMixerSnapshot("EfeitosOff");
 
-            // One button per GameLanguage, in its order.
+            // One button per GameLanguage, in its order, labelled with the language's own name.
             Transform idiomas = C.Ui("Idiomas", painel.transform).transform;
             C.Texto("Titulo", idiomas, "", "OPCOES_IDIOMA");
             string[] nomes = System.Enum.GetNames(typeof(GameLanguage));
@@ -485,6 +485,7 @@ namespace Host
             {
                 int idioma = i;
                 opcoes.botoesIdiomas[i] = C.Botao(nomes[i], idiomas, () => opcoes.UpdateIdioma(idioma));
+                C.Texto("Text", opcoes.botoesIdiomas[i].transform, NomesIdiomas[i]);
             }
             painel.Add<MenuOpcoes>();
             return painel;

@@ -1,5 +1,5 @@
-// The menu's options and language parts (the panel itself is made in Menu.Opcoes): the language
-// buttons' labels, the loading dialogues that MenuPrincipal.CarregarMapa starts (DialogoManager,
+// The menu's options and language parts (the panel itself is made in Menu.PainelOpcoes): the language
+// buttons' labels (NomesIdiomas), the loading dialogues that MenuPrincipal.CarregarMapa starts (DialogoManager,
 // <KEY>.<lang>.csv in StreamingAssets) and the pigeon's balloon on the main menu (DialogoPomba).
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,15 +8,11 @@ namespace Host
 {
     public static partial class Menu
     {
-        // Each language's name in that language, in GameLanguage order, as the buttons show it.
+        // Each language's name in that language, in GameLanguage order, as the menu's and the pause menu's buttons show it.
         static readonly string[] NomesIdiomas = { "English", "Português", "简体中文", "繁體中文", "Русский", "日本語", "Español" };
 
         static void OpcoesEDialogos(Cena c)
         {
-            Button[] botoes = c.opcoes.botoesIdiomas;
-            for (int i = 0; i < botoes.Length && i < NomesIdiomas.Length; i++)
-                C.Texto("Text", botoes[i].transform, NomesIdiomas[i]);
-
             // Two speakers in front of the loading point; they start talking when a map loads.
             Transform carregando = C.Obj("DialogosCarregando", null, new Vector3(0, 8, -14)).transform;
             c.menuPrincipal.dialogosCarregando = new[]

@@ -247,9 +247,9 @@ namespace Host
     {
         /// <summary>
         /// The other enemy types in InimigoManager's list after the pigeon, with their weights by
-        /// round (Inimigo: the round each appears, its base and maximum weight), the screen dirt the
-        /// dirtying pigeon splashes (tag VisaoSuja, FadeImage) and the giants' guard posts, which a
-        /// region's barrier hands to InimigoManager when it opens (Bloqueio.parentPosicionamentos).
+        /// round (Inimigo: the round each appears, its base and maximum weight) and the screen dirt the
+        /// dirtying pigeon splashes (tag VisaoSuja, FadeImage). The giants' guard posts come with the
+        /// barrier that hands them to InimigoManager when it opens (MapaBarracas.cs, BloqueioNorte).
         /// </summary>
         static void InimigosRounds(Cena c)
         {
@@ -277,10 +277,6 @@ namespace Host
             suja.sprite = C.Sprite("visao_suja");
             suja.color = new Color(0.45f, 0.35f, 0.2f, 0f);
             suja.gameObject.Add<FadeImage>();
-
-            Transform postos = C.Obj("Posicionamentos", null, new Vector3(0f, 0f, 30f)).transform;
-            for (int i = 0; i < 3; i++)
-                C.Obj("Posicionamento" + (i + 1), postos, new Vector3(-10f + 10f * i, 0f, 30f)).Add<Posicionamento>();
         }
     }
 }

@@ -86,6 +86,7 @@ namespace Jogo.Tests
         {
             GameObject jogador = Partida();
             foreach (var g in GameObject.FindGameObjectsWithTag("Inimigo")) g.transform.position += new Vector3(200f, 0f, 0f);
+            jogador.GetComponent<VidaJogador>().FicarInvensivel(20f); // the next pigeons' pecks while the fuses burn
             Inventario inv = jogador.GetComponent<Inventario>();
             inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Bombas), true);
             Exec("frames 2");

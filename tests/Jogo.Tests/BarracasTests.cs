@@ -38,7 +38,6 @@ namespace Jogo.Tests
         {
             Roteiro.Partida();
             Executar("segundos 1", "segundos");
-            Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");
             Inventario inventario = jogador.GetComponent<Inventario>();
             Score.Instance.AddScore(3000, 1);
@@ -84,7 +83,6 @@ namespace Jogo.Tests
         {
             Roteiro.Partida(1);
             Executar("segundos 1", "segundos");
-            Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");
             Score.Instance.AddScore(500, 1);
             Andar("Horizontal", -1, PrecoVisivel("BarracaCajadoExplosivo"));

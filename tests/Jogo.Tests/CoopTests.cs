@@ -23,6 +23,7 @@ namespace Jogo.Tests
             Clicar("Canvas/SelecaoPersonagem/Confirmar");
             Clicar("Canvas/SelecaoMapa/Confirmar");
             Host.Comandos.Executar("segundos 1");
+            Clicar("UI/Ajuda/Controles/Dispensar");
 
             Host.Comandos.Executar("botao 2_Fire1 down");
             Host.Comandos.Executar("botao 2_Fire1 up");

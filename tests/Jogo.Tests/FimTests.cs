@@ -18,7 +18,6 @@ namespace Jogo.Tests
         {
             Roteiro.Partida();
             Executar("segundos 5");
-            Executar("clicar UI/Ajuda/Controles/Dispensar");
 
             // Pause stops the clock, continue starts it again.
             Executar("clicar HUDCanvas/ControlesMobile/Pause");
@@ -58,8 +57,19 @@ namespace Jogo.Tests
             Executar("segundos 3");
             Assert.Equal("89", Texto("Canvas/Moedas/Saldo"));
 
+            // Leaving the next match from the pause menu credits its coins and bonus as well.
+            foreach (string botao in new[] { "Canvas/Menu/Jogar", "Canvas/SelecaoPersonagem/Confirmar", "Canvas/SelecaoMapa/Confirmar" })
+                Executar("clicar " + botao);
+            Executar("segundos 1");
+            Score.Instance.AddScore(6000, 1);
+            MoedaManager.Instance.AddSaldoPartida(11);
+            Executar("clicar HUDCanvas/ControlesMobile/Pause");
+            Executar("clicar UI/MenuPause/MenuPrincipal");
+            Executar("segundos 3");
+            Assert.Equal("160", Texto("Canvas/Moedas/Saldo"));
+
             Host.Jogo.Iniciar();
-            Assert.Equal("89", Texto("Canvas/Moedas/Saldo"));
+            Assert.Equal("160", Texto("Canvas/Moedas/Saldo"));
             HighScore recorde = SaveManager.Instance.GetHighScore();
             Assert.Equal((1, 1, 5230), (recorde.Round, recorde.Mapa, recorde.Pontuacao));
         }

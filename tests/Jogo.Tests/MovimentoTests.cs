@@ -17,7 +17,6 @@ namespace Jogo.Tests
         {
             Roteiro.Partida();
             Executar("segundos 2", "segundos");
-            Executar("clicar UI/Ajuda/Controles/Dispensar", "clicou");
             Transform jogador = GameObject.FindGameObjectWithTag("Player").transform;
             Transform camera = Host.Comandos.Achar("CameraRig").transform;
             Assert.Equal("60", Host.Comandos.Achar("HUDCanvas/1_PlayerStats/Velocidade/VelocidadeText").GetComponent<Text>().text);

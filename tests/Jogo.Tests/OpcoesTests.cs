@@ -41,6 +41,16 @@ namespace Jogo.Tests
             Clicar("Canvas/SelecaoMapa/Confirmar");
             Host.Comandos.Executar("segundos 1");
             Assert.Null(new ScreenShake().ShakeOnce());
+
+            // The pause menu's options, closed with Continuar, are kept like the menu's.
+            Clicar("UI/Ajuda/Controles/Dispensar");
+            Clicar("HUDCanvas/ControlesMobile/Pause");
+            Clicar("UI/MenuPause/AbrirOpcoes");
+            Clicar("UI/MenuPause/Opcoes/Idiomas/Spanish");
+            Assert.Equal("Español", Texto("UI/MenuPause/Opcoes/Idiomas/Spanish/Text"));
+            Clicar("UI/MenuPause/Continuar");
+            Host.Jogo.Iniciar();
+            Assert.Equal("Jugar", Texto("Canvas/Menu/Jogar/Text"));
         }
 
         [Fact]
@@ -55,6 +65,7 @@ namespace Jogo.Tests
                 Clicar("Canvas/SelecaoMapa/Confirmar");
                 Host.Comandos.Executar("segundos 2");
                 Assert.Equal(partida == 1, Host.Comandos.Achar("UI/Ajuda/Controles").activeSelf);
+                Assert.Equal(partida == 1, GameManager.jogoPausado); // the first play's help holds the match
                 if (partida == 1) Clicar("UI/Ajuda/Controles/Dispensar");
                 Assert.False(Host.Comandos.Achar("UI/Ajuda/Controles").activeSelf);
                 Assert.True(Host.Comandos.Achar("UI/Ajuda/Controles/Fechar").activeSelf);

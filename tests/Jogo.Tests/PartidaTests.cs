@@ -29,6 +29,7 @@ namespace Jogo.Tests
             Clicar("Canvas/SelecaoPersonagem/Confirmar");
             Clicar("Canvas/SelecaoMapa/Confirmar");
             Host.Comandos.Executar("segundos 1");
+            Clicar("UI/Ajuda/Controles/Dispensar");
 
             Assert.Equal("Cenario01", SceneManager.GetActiveScene().name);
             GameObject jogador = Assert.Single(GameObject.FindGameObjectsWithTag("Player"));

@@ -13,7 +13,7 @@ namespace Jogo.Tests
 
         /// <summary>
         /// A fresh start, then Cenario01 with the character <paramref name="personagem"/>; a locked one is first
-        /// unlocked with coins saved as the game saves them.
+        /// unlocked with coins saved as the game saves them. The first play's help, which holds the match, is dismissed.
         /// </summary>
         public static void Partida(int personagem = 0)
         {
@@ -35,6 +35,8 @@ namespace Jogo.Tests
             }
             Clicar("Canvas/SelecaoPersonagem/Confirmar");
             Clicar("Canvas/SelecaoMapa/Confirmar");
+            Host.Comandos.Executar("segundos 1");
+            Clicar("UI/Ajuda/Controles/Dispensar");
         }
     }
 }

@@ -16,7 +16,6 @@ namespace Jogo.Tests
         {
             Roteiro.Partida(2);
             Executar("segundos 2");
-            Executar("clicar UI/Ajuda/Controles/Dispensar");
             return GameObject.FindGameObjectWithTag("Player");
         }
 

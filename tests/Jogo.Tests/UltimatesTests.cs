@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
@@ -31,6 +32,10 @@ namespace Jogo.Tests
             // The pigeons come; kills fill the bar, the HUD button fires it.
             Host.Comandos.Executar("segundos 3.5");
             while (ultimate.progresso < ultimate.maximo) ultimate.InimigoMorto(20);
+            VidaInimigo alvo = GameObject.FindGameObjectsWithTag("Inimigo").Select(g => g.GetComponent<VidaInimigo>()).First(v => !v.estaMorto);
+            alvo.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 0f;
+            alvo.transform.position = jogador.transform.position + jogador.transform.forward * 4f; // where the first dagger flies
+            alvo.vidaAtual = 40; // one dagger's damage
             int vidaAntes = vida.vidaAtual;
             Clicar(botao);
             Assert.Equal(0, ultimate.progresso);
