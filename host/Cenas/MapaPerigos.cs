@@ -15,8 +15,9 @@ namespace Host
     public static partial class Mapa
     {
         // Where the hazards are: the fire 6 units north of the first spawn point, the river's deadly
-        // bed along z = -35 (10 units south of the southern enemy spawn points), the house wall east of the spawn with the space behind it, and the
-        // fall-out zone 10 units under the floor (which ends 100 units out).
+        // bed along z = -35 (10 units south of the southern enemy spawn points), the house wall east
+        // of the spawn with the space behind it, and the fall-out zone 10 units under the floor
+        // (which ends 100 units out).
         public static readonly Vector3 PosicaoFogueira = new Vector3(-3f, 0f, 6f), PosicaoVala = new Vector3(0f, 0f, -35f),
             PosicaoParede = new Vector3(12f, 0f, -2f), PosicaoAtrasParede = new Vector3(12f, 0f, 1f), PosicaoForaDoMapa = new Vector3(0f, -10f, 0f);
 

@@ -1,6 +1,7 @@
-// The menu's options and language parts (the panel itself is made in Menu.PainelOpcoes): the language
-// buttons' labels (NomesIdiomas), the loading dialogues that MenuPrincipal.CarregarMapa starts (DialogoManager,
-// <KEY>.<lang>.csv in StreamingAssets) and the pigeon's balloon on the main menu (DialogoPomba).
+// The menu's options and language parts (the panel itself is made in Menu.PainelOpcoes): the
+// language buttons' labels (NomesIdiomas), the loading dialogues that MenuPrincipal.CarregarMapa
+// starts (DialogoManager, <KEY>.<lang>.csv in StreamingAssets) and the pigeon's balloon on the main
+// menu (DialogoPomba).
 using UnityEngine;
 using UnityEngine.UI;
 
