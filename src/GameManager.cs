@@ -204,9 +204,10 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
             OnInterstitialFechado();
         }
 
-        // Local co-op: the <n>_Fire1 button of the next free slot opens the character choice for it.
+        // Local co-op: the <n>_Fire1 button of the next free slot opens the character choice for it,
+        // unless the match is lost (all players down).
         int slotLivre = PlayerManager.Instance.TotalPlayers;
-        if (PhotonNetwork.OfflineMode && !jogoPausado && !PlayerManager.Instance.IsFull
+        if (PhotonNetwork.OfflineMode && !jogoPausado && !jogadorMorto && !PlayerManager.Instance.IsFull
             && UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown((slotLivre + 1) + "_Fire1"))
         {
             MostrarSelecaoPersonagem(slotLivre);

@@ -75,6 +75,9 @@ namespace Jogo.Tests
             Host.Comandos.Executar("segundos 40"); // the pigeons bring both down
             Assert.All(GameManager.Instance.vidaJogadores, v => Assert.True(v == null || v.estaMorto));
             Assert.True(Achar("UI/DialogoAnuncio").activeSelf);
+            Host.Comandos.Executar("botao 3_Fire1 down"); // no join while the match is lost
+            Host.Comandos.Executar("botao 3_Fire1 up");
+            Assert.False(Achar("UI/SelecaoPersonagemCoop").activeSelf);
         }
 
         [Fact]
