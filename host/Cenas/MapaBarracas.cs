@@ -1,7 +1,7 @@
 // The match's stalls, bought by touching them (CameraTouch on the main camera casts the touch on
 // layer ItemPartida) while the player stands in their trigger: a weapon stall selling the
-// TriShotgun west of the spawn, a stall selling +50 maximum health north-east of it, one weapon
-// stall per character shown only for the chosen one (GameManager.exclusivosArmamentos), the map's
+// TriShotgun west of the spawn, a stall selling +50 maximum health north-east of it, each
+// character's stalls shown only while it plays (GameManager.exclusivosArmamentos), the map's
 // own weapon and upgrade stalls in a row west and east of the spawn (BarracasPorMapa) and, north
 // of them, a barrier whose opening adds the region behind it (spawn points and guard posts) to
 // InimigoManager. Each stall holds its price canvas (off until the player walks in).
@@ -25,26 +25,32 @@ namespace Host
             BarracaArmamento("BarracaArma", PosicaoBarracaArma, Prefabs.Shotgun, 500, 5);
             Feira("BarracaVida", PosicaoBarracaVida, "BARRACA_VIDA", BarracaFeira.PowerUp.VidaMaxima);
 
-            // The character-only stalls, each selling a weapon its character does not start with.
-            string[] exclusivas = { "Pistola", "Espada", "Cajado" };
-            c.gameManager.exclusivosArmamentos = new GameObject[Prefabs.NomesPersonagens.Length];
-            for (int i = 0; i < exclusivas.Length; i++)
+            // Each character's own stalls under one object (GameManager.exclusivosArmamentos), shown while it
+            // plays: a weapon it does not start with, and the map's weapons only its animator fires (Donos).
+            string[] exclusivas = { "Pistola", "Espada", "Espada" };
+            Transform[] grupos = new Transform[Prefabs.NomesPersonagens.Length];
+            c.gameManager.exclusivosArmamentos = new GameObject[grupos.Length];
+            for (int i = 0; i < grupos.Length; i++)
             {
-                Armamento exclusivo = BarracaArmamento("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f), exclusivas[i], 800, 1);
-                exclusivo.idPersonagem = i;
-                exclusivo.avatarPersonagem.GetComponent<Image>().sprite = C.Sprite("avatar_" + Prefabs.NomesPersonagens[i]);
-                c.gameManager.exclusivosArmamentos[i] = exclusivo.gameObject;
+                grupos[i] = C.Obj("Exclusivos" + Prefabs.NomesPersonagens[i]).transform;
+                c.gameManager.exclusivosArmamentos[i] = grupos[i].gameObject;
+                BarracaArmamento("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f), exclusivas[i], 800, 1, grupos[i], i);
             }
 
-            // The map's own stalls, west and east of the spawn in turn, past the character-only stall and the house.
+            // The map's own stalls, west and east of the spawn in turn, past the character-only stall and the
+            // house; a weapon for two characters has a stall in each one's group, the second 5 units south.
             string[] barracas = BarracasPorMapa[c.indice - 1];
             for (int i = 0; i < barracas.Length; i++)
             {
                 Vector3 posicao = new Vector3((i % 2 == 0 ? -1f : 1f) * (20f + 6f * (i / 2)), 0f, 0f);
                 if (System.Enum.TryParse(barracas[i], out BarracaFeira.PowerUp upgrade))
+                {
                     Feira("Barraca" + barracas[i], posicao, "BARRACA_" + barracas[i].ToUpperInvariant(), upgrade);
-                else
-                    BarracaArmamento("Barraca" + barracas[i], posicao, barracas[i], 500, 5);
+                    continue;
+                }
+                int[] donos = Donos(Prefabs.Carregar(barracas[i]));
+                for (int d = 0; d < donos.Length; d++)
+                    BarracaArmamento("Barraca" + barracas[i], posicao + new Vector3(0f, 0f, -5f * d), barracas[i], 500, 5, donos[d] < 0 ? null : grupos[donos[d]], donos[d]);
             }
 
             BloqueioNorte();
@@ -60,14 +66,27 @@ namespace Host
             new[] { Prefabs.FrascoVida, Prefabs.FrascoMana, "VelocidadeJogador", "TempoDisparo", "Municao" },
         };
 
-        /// <summary>A stall selling the weapon prefab <paramref name="arma"/> under its own name, with the buyer's portrait (coop) on its price canvas.</summary>
-        static Armamento BarracaArmamento(string nome, Vector3 posicao, string arma, int preco, int quantidade)
+        /// <summary>
+        /// The characters whose animator fires <paramref name="arma"/> (-1: all): both a staff and a projectile
+        /// weapon set "atacar", whose event is the mage's IniciarAtaque and the others' UsarArmaAtual.
+        /// </summary>
+        static int[] Donos(GameObject arma) =>
+            arma.GetComponent<Cajado>() != null ? new[] { 1 } : arma.GetComponent<ArmaProjetil>() != null ? new[] { 0, 2 } : new[] { -1 };
+
+        /// <summary>
+        /// A stall selling the weapon prefab <paramref name="arma"/> under its own name, with the buyer's portrait (coop)
+        /// on its price canvas; with a character, in that character's group and sold to it alone in coop.
+        /// </summary>
+        static void BarracaArmamento(string nome, Vector3 posicao, string arma, int preco, int quantidade, Transform grupo = null, int idPersonagem = -1)
         {
             GameObject prefab = Prefabs.Carregar(arma);
             Armamento item = Barraca<Armamento>(nome, posicao, prefab.GetComponent<Arma>().NOME_KEY, preco, quantidade, new Vector3(4f, 3f, 4f));
             item.armamento = prefab;
             item.avatarPersonagem = C.Imagem("Avatar", item.canvasUI.transform).gameObject;
-            return item;
+            if (idPersonagem < 0) return;
+            item.transform.SetParent(grupo, true);
+            item.idPersonagem = idPersonagem;
+            item.avatarPersonagem.GetComponent<Image>().sprite = C.Sprite("avatar_" + Prefabs.NomesPersonagens[idPersonagem]);
         }
 
         /// <summary>A stall selling <paramref name="upgrade"/>, with the panel it shows instead when the held weapon does not take it.</summary>

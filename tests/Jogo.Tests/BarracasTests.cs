@@ -38,6 +38,7 @@ namespace Jogo.Tests
         {
             Roteiro.Partida();
             Executar("segundos 1", "segundos");
+            Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("Item"), g => g.name.StartsWith("BarracaCajado")); // the mage's alone
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");
             Inventario inventario = jogador.GetComponent<Inventario>();
             Score.Instance.AddScore(3000, 1);
@@ -85,8 +86,8 @@ namespace Jogo.Tests
             Executar("segundos 1", "segundos");
             GameObject jogador = GameObject.FindGameObjectWithTag("Player");
             Score.Instance.AddScore(500, 1);
-            Andar("Horizontal", -1, PrecoVisivel("BarracaCajadoExplosivo"));
-            Tocar("BarracaCajadoExplosivo");
+            Andar("Horizontal", -1, PrecoVisivel("ExclusivosMago/BarracaCajadoExplosivo"));
+            Tocar("ExclusivosMago/BarracaCajadoExplosivo");
             Executar("frames 2", "frames");
             Assert.Equal("ARMA_CAJADO_EXPLOSIVO", jogador.GetComponent<Inventario>().GetArmaAtual().NOME_KEY);
 
@@ -103,6 +104,21 @@ namespace Jogo.Tests
             Executar("botao AtaqueMobile up", "botao");
             Executar("segundos 0.5", "segundos");
             Assert.True(alvo.vidaAtual < vida, vida + " -> " + alvo.vidaAtual);
+
+            // Held 2 s, the staff casts its special on release for 100; the next tap costs the plain 15.
+            Ultimate ultimate = jogador.GetComponent<Ultimate>();
+            Executar("botao AtaqueMobile down", "botao");
+            Executar("segundos 2", "segundos");
+            int pontos = ultimate.progresso;
+            Executar("botao AtaqueMobile up", "botao");
+            Executar("segundos 0.2", "segundos"); // the attack's animation event casts it
+            Assert.NotNull(GameObject.Find("MagiaExplosivaEspecial(Clone)"));
+            Assert.Equal(pontos - 100, ultimate.progresso);
+            Executar("segundos 0.5", "segundos");
+            pontos = ultimate.progresso;
+            Executar("botao AtaqueMobile down", "botao");
+            Executar("botao AtaqueMobile up", "botao");
+            Assert.Equal(pontos - 15, ultimate.progresso);
         }
     }
 }
