@@ -34,7 +34,7 @@ namespace Host
             {
                 grupos[i] = C.Obj("Exclusivos" + Prefabs.NomesPersonagens[i]).transform;
                 c.gameManager.exclusivosArmamentos[i] = grupos[i].gameObject;
-                BarracaArmamento("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f), exclusivas[i], 800, 1, grupos[i], i);
+                BarracaArmamento("BarracaExclusiva" + Prefabs.NomesPersonagens[i], new Vector3(-14f, 0f, 0f), exclusivas[i], 800, 1, grupos, i);
             }
 
             // The map's own stalls, west and east of the spawn in turn, past the character-only stall and the
@@ -50,7 +50,7 @@ namespace Host
                 }
                 int[] donos = Donos(Prefabs.Carregar(barracas[i]));
                 for (int d = 0; d < donos.Length; d++)
-                    BarracaArmamento("Barraca" + barracas[i], posicao + new Vector3(0f, 0f, -5f * d), barracas[i], 500, 5, donos[d] < 0 ? null : grupos[donos[d]], donos[d]);
+                    BarracaArmamento("Barraca" + barracas[i], posicao + new Vector3(0f, 0f, -5f * d), barracas[i], 500, 5, grupos, donos[d]);
             }
 
             BloqueioNorte();
@@ -75,16 +75,16 @@ namespace Host
 
         /// <summary>
         /// A stall selling the weapon prefab <paramref name="arma"/> under its own name, with the buyer's portrait (coop)
-        /// on its price canvas; with a character, in that character's group and sold to it alone in coop.
+        /// on its price canvas; with a character, in that character's group (of <paramref name="grupos"/>) and sold to it alone in coop.
         /// </summary>
-        static void BarracaArmamento(string nome, Vector3 posicao, string arma, int preco, int quantidade, Transform grupo = null, int idPersonagem = -1)
+        static void BarracaArmamento(string nome, Vector3 posicao, string arma, int preco, int quantidade, Transform[] grupos = null, int idPersonagem = -1)
         {
             GameObject prefab = Prefabs.Carregar(arma);
             Armamento item = Barraca<Armamento>(nome, posicao, prefab.GetComponent<Arma>().NOME_KEY, preco, quantidade, new Vector3(4f, 3f, 4f));
             item.armamento = prefab;
             item.avatarPersonagem = C.Imagem("Avatar", item.canvasUI.transform).gameObject;
             if (idPersonagem < 0) return;
-            item.transform.SetParent(grupo, true);
+            item.transform.SetParent(grupos[idPersonagem], true);
             item.idPersonagem = idPersonagem;
             item.avatarPersonagem.GetComponent<Image>().sprite = C.Sprite("avatar_" + Prefabs.NomesPersonagens[idPersonagem]);
         }
