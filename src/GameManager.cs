@@ -295,7 +295,7 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
 
             // Chama os anúncios
             // OFFLINE - Se é a primeira vez e há vídeo, mostra a opção do player continuar jogando (apenas modo single)
-            if (PhotonNetwork.OfflineMode && !usouRewardedVideo && AdManager.Instance.IsRewardedVideoLoaded())
+            if (PhotonNetwork.OfflineMode && !coop && !usouRewardedVideo && AdManager.Instance.IsRewardedVideoLoaded())
             {
                 // This is set before the dialog appears, so a second death in the same match
                 // always leads to game over, even if the player declined the video.

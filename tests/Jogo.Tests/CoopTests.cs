@@ -55,7 +55,7 @@ namespace Jogo.Tests
         }
 
         [Fact]
-        public void OParceiroReviveQuemCaiuEQuandoTodosCaemAbreAOfertaDoVideo()
+        public void OParceiroReviveQuemCaiuEQuandoTodosCaemAPartidaAcabaSemAOfertaDoVideo()
         {
             Partida();
             Host.Comandos.Executar("segundos 1");
@@ -74,7 +74,8 @@ namespace Jogo.Tests
 
             Host.Comandos.Executar("segundos 40"); // the pigeons bring both down
             Assert.All(GameManager.Instance.vidaJogadores, v => Assert.True(v == null || v.estaMorto));
-            Assert.True(Achar("UI/DialogoAnuncio").activeSelf);
+            Assert.False(Achar("UI/DialogoAnuncio").activeSelf); // the video revives one player: offered alone only
+            Assert.True(Achar("UI/MenuGameOver").activeSelf);
             Host.Comandos.Executar("botao 3_Fire1 down"); // no join while the match is lost
             Host.Comandos.Executar("botao 3_Fire1 up");
             Assert.False(Achar("UI/SelecaoPersonagemCoop").activeSelf);
