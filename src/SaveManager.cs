@@ -42,7 +42,7 @@ public class SaveManager : MonoBehaviour
         
         for (int i = 0; i < runaData.Count; i++)
         {
-            save.inventario.Add(new RunaDataTO(runaData[i].runa, runaData[i].quantidade, runaData[i].slot));
+            save.inventario.Add(new RunaDataTO(new Runa(runaData[i].runa), runaData[i].quantidade, runaData[i].slot));
             // Sprites are cleared because the save goes through JSON and a sprite cannot be stored
             // there.
             save.inventario[i].Runa.Sprite = null;
