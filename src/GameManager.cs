@@ -626,9 +626,10 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
             return;
         }
 
-        // Each added player adds 0.5 to the coop factor. For example, a single player gives 1.0,
-        // and a host with two joined players gives 2.0. RemovePlayer subtracts the same 0.5.
-        fatorCoop += 0.5f;
+        // Each added player but the local one adds 0.5 to the coop factor. For example, a single
+        // player gives 1.0, and a host with two joined players gives 2.0. RemovePlayer subtracts
+        // the same 0.5.
+        if (!player.IsLocal) fatorCoop += 0.5f;
         coop = true;
 
         jogadores[index] = vidaJogador.gameObject;
