@@ -193,7 +193,8 @@ public class Resultado : MonoBehaviour {
 	}
 
 	private void ListarRunas() {
-		for(int i = 0; i < runasColetadas.Count; i++) {
+		// Starts after the runes that the animation has already placed in the panel.
+		for(int i = panelRunas.transform.childCount; i < runasColetadas.Count; i++) {
 			GameObject runa = Instantiate(runaResultado, Vector3.zero, Quaternion.identity, panelRunas.transform);
 			runa.GetComponent<Image>().sprite = runasColetadas[i].GetSprite();
 		}

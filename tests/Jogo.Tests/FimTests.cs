@@ -31,6 +31,7 @@ namespace Jogo.Tests
             // The match's points and coins, as kills and pickups add them; then a deadly hit.
             Score.Instance.AddScore(5230, 1);
             MoedaManager.Instance.AddSaldoPartida(37);
+            for (int id = 0; id < 4; id++) RunaManager.Instance.ColetarRuna(id);
             VidaJogador vida = GameManager.Instance.vidaJogadores[0];
             vida.LevarDano(1000);
             Executar("segundos 2.5");
@@ -46,7 +47,10 @@ namespace Jogo.Tests
             Executar("segundos 2.5");
             Assert.False(Achar("UI/DialogoAnuncio").activeSelf);
             Assert.True(Achar("UI/MenuGameOver").activeSelf);
+            Transform runas = Achar("UI/MenuGameOver/Runas").transform;
+            for (int i = 0; i < 300 && runas.childCount == 0; i++) Executar("frames 1"); // the count-up done, the first rune shown
             Executar("tecla Mouse0");
+            Assert.Equal(4, runas.childCount);
             Assert.Equal("5230", Texto("UI/MenuGameOver/Pontos"));
             Assert.Equal("1", Texto("UI/MenuGameOver/Rounds"));
             Assert.Equal("37", Texto("UI/MenuGameOver/Moedas"));
