@@ -201,8 +201,9 @@ public class BarracaFeira : ItemPartida
                 }
         }
 
-        // As a side effect, chooses whether the purchase UI or the "incompatible" UI is shown.
-        canvasUI.SetActive(compativel);
+        // As a side effect, chooses whether the purchase UI or the "incompatible" UI is shown; a
+        // sold-out stall shows no purchase UI.
+        canvasUI.SetActive(compativel && quantidade > 0);
         canvasIncompativel.SetActive(!compativel);
 
         return compativel;

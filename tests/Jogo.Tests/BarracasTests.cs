@@ -67,6 +67,12 @@ namespace Jogo.Tests
             Tocar("BarracaVida");
             Assert.Equal(150, jogador.GetComponent<VidaJogador>().vidaMaxima);
             Assert.Contains("sfx_24", AudioSource.Played);
+
+            // The last of its five upgrades sells it out: no purchase prompt stays.
+            Score.Instance.AddScore(14000, 1);
+            for (int i = 0; i < 4; i++) Tocar("BarracaVida");
+            Assert.Equal(350, jogador.GetComponent<VidaJogador>().vidaMaxima);
+            Assert.False(PrecoVisivel("BarracaVida")());
             Andar("Vertical", 1, PrecoVisivel("Bloqueio"));
             Assert.Equal("1000 pts", Preco("Bloqueio"));
             Tocar("Bloqueio");
