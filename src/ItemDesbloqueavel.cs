@@ -70,11 +70,9 @@ public abstract class ItemDesbloqueavel : Item
 
     protected override void OnEnable()
     {
-        base.OnEnable();
-
         // The saved state is read only on the first enable, and only if nothing has unlocked the
-        // item already. It is read after base.OnEnable, so that first RefreshUI uses the flag
-        // value from before the load.
+        // item already. It is read before base.OnEnable, so that first RefreshUI uses the loaded
+        // flag.
         if (primeiroOnEnable)
         {
             if (!desbloqueado)
@@ -83,6 +81,8 @@ public abstract class ItemDesbloqueavel : Item
             }
             primeiroOnEnable = false;
         }
+
+        base.OnEnable();
     }
 
     public abstract void DesbloquearVisual();

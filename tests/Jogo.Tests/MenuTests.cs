@@ -48,6 +48,7 @@ namespace Jogo.Tests
 
             Host.Jogo.Iniciar();
             Assert.True(SaveManager.Instance.GetDesbloqueavelPersonagem("Personagem02"));
+            Assert.False(Host.Comandos.Achar("Personagens/Personagem02/Preco").activeSelf); // owned: no price shown
             Assert.Equal("1000", Texto("Canvas/Moedas/Saldo"));
         }
     }
