@@ -19,6 +19,9 @@ public class TransitionEffect : MonoBehaviour
 
             if(gameObject.activeSelf != true)
                 gameObject.SetActive(true);
+
+            // The fade still running is killed, so a fade-out's completion does not hide this transition.
+            canvasGroup.DOKill();
         }
         else
         {

@@ -15,6 +15,9 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration)
             => DOScale(target, new Vector3(endValue, endValue, endValue), duration);
 
+        // Stops the target's running tweens where they are; their OnComplete is not called.
+        public static int DOKill(this Component target) => DOTween.Kill(target);
+
         // randomness is accepted but the directions are simply random.
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f)
             => new ShakeTweener(target, duration, strength, vibrato);

@@ -37,6 +37,15 @@ namespace DG.Tweening
 
         internal static void Unregister(Tween t) { active.Remove(t); }
 
+        // Kills the stand-alone tweens of the target (those inside a sequence play on with it).
+        internal static int Kill(UnityEngine.Object target)
+        {
+            int killed = 0;
+            foreach (var t in active.ToArray())
+                if (t is Tweener tw && ReferenceEquals(tw.target, target)) { t.done = true; active.Remove(t); killed++; }
+            return killed;
+        }
+
         // The runner lives on a hidden GameObject kept across scene loads; a new one (after an
         // engine reset) starts with an empty list.
         static void EnsureRunner()

@@ -26,6 +26,8 @@ namespace Jogo.Tests
         {
             Clicar("Canvas/Menu/Opcoes");
             Clicar("Canvas/Opcoes/ExcluirProgresso");
+            Host.Comandos.Executar("frames 5");
+            Assert.True(Ativo("Canvas/Transicao"));
             Host.Comandos.Executar("segundos 2");
         }
 
@@ -36,7 +38,12 @@ namespace Jogo.Tests
             string arquivo = Path.Combine(dados, "save.data");
             Host.Jogo.Iniciar();
             Assert.False(Ativo("Canvas/Menu/Recorde"));
-            ExcluirProgresso(); // nothing saved yet
+            // Nothing saved yet; deleted again while the reloaded menu's transition fades out, the fade-in
+            // that reloads it stays shown.
+            Clicar("Canvas/Menu/Opcoes");
+            Clicar("Canvas/Opcoes/ExcluirProgresso");
+            Host.Comandos.Executar("frames 12");
+            ExcluirProgresso();
             MoedaManager.Instance.AddSaldoJogador(700, true);
             SaveManager.Instance.SalvarDesbloqueavelMapa("Cenario02", true, true);
             SaveManager.Instance.SalvarHighscore(new HighScore(1, 12, 2, 3400), true);
