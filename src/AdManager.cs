@@ -131,6 +131,7 @@ public class AdManager : MonoBehaviour
     {
         if (bannerView != null)
             bannerView.Destroy();
+        bannerView = null;
         bannerDisplayed = false;
     }
 
@@ -384,7 +385,8 @@ public class AdManager : MonoBehaviour
 
     public void HandleOnInterstitialClosed(object sender, System.EventArgs args)
     {
-        GameManager.Instance.interstitialFechado = true;
+        if (GameManager.Instance != null)
+            GameManager.Instance.interstitialFechado = true;
         // The next interstitial waits a full interval from this close.
         ResetInterstitialTimer();
         RequestInterstitial();
