@@ -140,12 +140,11 @@ public class DialogoManager : MonoBehaviour
 
     void LoadLocalizedDialog(string fileName)
     {
-        // Stops the old loop before the list is replaced, because it indexes into that list.
-        if (coroutine != null) StopCoroutine(coroutine);
+        // Stops the old loop before the list is replaced, because it indexes into that list, and
+        // any earlier load still running, so only this language's lines reach the new list.
+        StopAllCoroutines();
 
         sentencas = new List<Sentenca>();
-        // The previous load coroutine is not stopped, so quick repeated changes can both append to
-        // the new list.
         StartCoroutine( LoadLocalizedDialogAndroid(fileName));
     }
 
@@ -175,13 +174,13 @@ public class DialogoManager : MonoBehaviour
             {
                 continue;
             }
-            // Missing fields throw an index error; float.Parse uses the current culture, so "1.5"
-            // can fail where the decimal separator is a comma.
+            // Missing fields throw an index error; the numbers are read with a dot as the decimal
+            // separator, whatever the device's culture.
             string[] parts = line.Split(';');
             sentenca = new Sentenca();
             sentenca.texto = parts[0];
-            sentenca.duracao = float.Parse(parts[1]);
-            sentenca.pausa = float.Parse(parts[2]);
+            sentenca.duracao = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+            sentenca.pausa = float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture);
 
             sentencas.Add(sentenca);
         }            
