@@ -23,7 +23,7 @@ public class RunaLojaSlot : MonoBehaviour, ISelectHandler {
     private LojaRunas loja;
     private Color corDinheiroDefault;
 
-    private GameLanguage ultimoIdiomaSelecionado;
+    private GameLanguage? ultimoIdiomaSelecionado;
 
     //keys de tradução
     private const string KEY_RUNA_FORTIFICADA = "RUNA_FORTIFICADA";
@@ -95,7 +95,7 @@ public class RunaLojaSlot : MonoBehaviour, ISelectHandler {
 
     void OnEnable() {
         // runa is null before InitRunaLojaSlot, so inactive slots are refreshed only after init
-        // and only if the language changed meanwhile.
+        // and only if the language changed meanwhile or none was applied yet.
         if(runa != null && ultimoIdiomaSelecionado != Opcoes.Instance.idioma) {
             AtualizarTexto();
         }
