@@ -89,7 +89,7 @@ public class BarracaFeira : ItemPartida
     // Compra o power up
     public override void TentarComprar(int indexJogador)
     {
-        if (!jogadorDentro || quantidade <= 0)
+        if (!EstaDentro(indexJogador) || quantidade <= 0)
             return;
 
         // The buyer is taken from the index passed in, not from who entered the trigger, so the

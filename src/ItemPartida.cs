@@ -98,7 +98,7 @@ public abstract class ItemPartida : MonoBehaviour
     /// </summary>
     public virtual void TentarComprar(int indexJogador)
     {
-        if (!jogadorDentro || quantidade <= 0)
+        if (!EstaDentro(indexJogador) || quantidade <= 0)
             return;
 
         jogador = GameManager.Instance.jogadores[indexJogador];
@@ -153,7 +153,7 @@ public abstract class ItemPartida : MonoBehaviour
             preco += Mathf.RoundToInt(precoInicial * GameManager.Instance.reajuste);
     }
 
-    private bool EstaDentro(int idJogador)
+    protected bool EstaDentro(int idJogador)
     {
         GameObject jogador = GameManager.Instance.jogadores[idJogador];
         if (jogador != null)
