@@ -189,6 +189,7 @@ public class SaveManager : MonoBehaviour
         if (saveMaisAtual == 1) //Save da nuvem é mais recente
         {
             save = saveNuvem;
+            Gravar(SaveToJson(save));
 
             MenuPrincipal menuPrincipal = FindObjectOfType<MenuPrincipal>();
             if (menuPrincipal != null)

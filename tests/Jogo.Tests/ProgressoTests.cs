@@ -82,11 +82,12 @@ namespace Jogo.Tests
             SaveManager.Instance.SalvarDesbloqueavelPersonagem("Personagem02", true, true);
 
             File.Delete(Path.Combine(dados, "save.data"));
-            Host.Jogo.Iniciar(); // the start restores the cloud copy (not written to the local file)
+            Host.Jogo.Iniciar(); // the start restores the cloud copy (written to the local file too)
             Assert.Equal("300", Texto("Canvas/Moedas/Saldo"));
             Assert.True(Host.Comandos.Achar("Mapas/Cenario02").GetComponent<Mapa>().desbloqueado);
 
             UnityEngine.PlayerPrefs.SetInt("cancelouLoginPlayGames", 1); // no sign-in at start
+            File.Delete(Path.Combine(dados, "save.data"));
             Host.Jogo.Iniciar();
             Assert.Equal("0", Texto("Canvas/Moedas/Saldo"));
             PlayGamesPlatform.SimulateConflict(System.Text.Encoding.UTF8.GetBytes(SaveManager.Instance.SaveToJson(outro)));
