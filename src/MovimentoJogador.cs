@@ -39,7 +39,9 @@ public class MovimentoJogador : MonoBehaviour
     private int mascaraChao;
 
     private string sBotaoDash;
+    private bool dashPressionado;
     private bool efeitoMultiplicador;
+    private GameObject efeitoInstancia;
 
     private float speedAnim = 1f;
     private Camera cam;
@@ -72,7 +74,8 @@ public class MovimentoJogador : MonoBehaviour
 
     /// <summary>
     /// Online, the owning client always uses slot 1 for its input axes and HUD, whatever its
-    /// IdJogador; offline each local player keeps its own id.
+    /// IdJogador; offline each local player keeps its own id. Slot 1 moves with the plain axes,
+    /// the others with their id's ("2_Horizontal").
     /// </summary>
     private void SetReferenciasIdentificador() {
         int i = identificador.IdJogador;
@@ -91,6 +94,11 @@ public class MovimentoJogador : MonoBehaviour
             txtInfoVelocidade = tPlayerStats.Find("Velocidade/VelocidadeText").GetComponent<Text>();
         }
         sBotaoDash = i + "_Dash";
+        if (i != 1)
+        {
+            sAxisHorizontal = i + "_" + sAxisHorizontal;
+            sAxisVertical = i + "_" + sAxisVertical;
+        }
     }
 
     void Start()
@@ -104,6 +112,13 @@ public class MovimentoJogador : MonoBehaviour
         AtualizarUIVelocidade();
     }
 
+    void Update()
+    {
+        // The press is kept until the next physics step, which a frame may not run.
+        if (!GameManager.jogoPausado && CrossPlatformInputManager.GetButtonDown(sBotaoDash))
+            dashPressionado = true;
+    }
+
     void FixedUpdate()
     {
         if (GameManager.jogoPausado) { return; }
@@ -112,10 +127,10 @@ public class MovimentoJogador : MonoBehaviour
         float h = 0f;
         float v = 0f;
 
-        if (dashHabilitado)
+        if (dashHabilitado || isDashing)
         {
-            // The timer measures both the cooldown and the dash length, and it only advances while
-            // dashing is enabled, so a dash begun before it is disabled never ends.
+            // The timer measures both the cooldown and the dash length. It advances while dashing
+            // is enabled, and while a dash lasts, so a dash begun before it is disabled still ends.
             timerDash += Time.deltaTime;
         }
         
@@ -126,9 +141,8 @@ public class MovimentoJogador : MonoBehaviour
         if (!isDashing)
         {
             Movimentar(h, v);
-            // GetButtonDown is read in FixedUpdate, so a press can be missed on a frame that runs
-            // no physics step.
-            if (dashHabilitado && CrossPlatformInputManager.GetButtonDown(sBotaoDash) && timerDash >= cooldownDash)
+            // The press comes from Update, so one on a frame that runs no physics step is not missed.
+            if (dashHabilitado && dashPressionado && timerDash >= cooldownDash)
             {
                 isDashing = true;
                 timerDash = 0f;
@@ -148,6 +162,7 @@ public class MovimentoJogador : MonoBehaviour
             rigidbodyJogador.velocity = Vector3.zero;
             timerDash = 0f;
         }
+        dashPressionado = false;
     }
 
     private void Dash()
@@ -281,7 +296,7 @@ public class MovimentoJogador : MonoBehaviour
         // During the effect the animation speed follows speed times multiplier; it returns to
         // speed over 5 at the end.
         speedAnim = (velocidade * multiplicador) / 5f;
-        GameObject efeitoInstancia = Instantiate(efeito, transform.position, efeito.transform.rotation, transform);
+        efeitoInstancia = Instantiate(efeito, transform.position, efeito.transform.rotation, transform);
         yield return new WaitForSeconds(tempo);
         speedAnim = velocidade / 5f;
         multiplicadorVelocidade = 1f;
@@ -298,6 +313,14 @@ public class MovimentoJogador : MonoBehaviour
     void OnDisable()
     {
         sombraMobile.SetActive(false);
+        // Deactivating the object stops the temporary effect's coroutine, so its end is applied here.
+        if (efeitoMultiplicador && !gameObject.activeInHierarchy)
+        {
+            speedAnim = velocidade / 5f;
+            multiplicadorVelocidade = 1f;
+            Destroy(efeitoInstancia);
+            efeitoMultiplicador = false;
+        }
     }
 
     void OnEnable()

@@ -280,7 +280,9 @@ public class VidaJogador : MonoBehaviour, IPunObservable
             if (!GameManager.Instance.Coop)
                 GameManager.Instance.ComunicarJogadorMorto(false);
 
-            IniciarReviver(true);
+            // This runs on every client; only the owner starts the revive, which reaches all.
+            if (photonView.IsMine)
+                IniciarReviver(true);
         }
         else
         {

@@ -45,6 +45,15 @@ namespace Jogo.Tests
             Assert.True(Achar("HUDCanvas/2_PlayerStats").activeSelf);
             Assert.True(Achar("HUDCanvas/MsgPlayerJoin").activeSelf);
 
+            // The second player steps with its own axis (0.12 a frame), the first stays; it is put back.
+            Vector3 p1 = gm.jogadores[0].transform.position, p2 = gm.jogadores[1].transform.position;
+            Host.Comandos.Executar("eixo 2_Vertical 1");
+            Host.Comandos.Executar("frames 5");
+            Host.Comandos.Executar("eixo 2_Vertical 0");
+            Assert.Equal(p2.z + 0.6f, gm.jogadores[1].transform.position.z, 2);
+            Assert.Equal(p1.z, gm.jogadores[0].transform.position.z, 2);
+            gm.jogadores[1].transform.position = p2;
+
             Host.Comandos.Executar("segundos 12");
             Assert.NotEqual(gm.vidaJogadores[0].vidaAtual, gm.vidaJogadores[1].vidaAtual);
             Host.Comandos.Executar("botao AtaqueMobile down");

@@ -43,5 +43,39 @@ namespace Jogo.Tests
             direcao.y = 0f;
             Assert.True(Vector3.Angle(jogador.forward, direcao) < 10f, "angulo " + Vector3.Angle(jogador.forward, direcao));
         }
+
+        [Fact]
+        public void UmDashDesabilitadoNoMeioTerminaEUmEfeitoDeVelocidadeAcabaSeOJogadorSaiDeCena()
+        {
+            Roteiro.Partida();
+            Executar("segundos 2", "segundos");
+            GameObject jogador = GameObject.FindGameObjectWithTag("Player");
+            MovimentoJogador movimento = jogador.GetComponent<MovimentoJogador>();
+            Action<float> andar = dx =>
+            {
+                Vector3 inicio = jogador.transform.position;
+                Executar("eixo Horizontal 1", "eixo");
+                Executar("segundos 1", "segundos");
+                Executar("eixo Horizontal 0", "eixo");
+                Assert.Equal(dx, jogador.transform.position.x - inicio.x, 1);
+            };
+
+            // Dashing, turned on as the dash rune does, is turned off while a dash lasts: the dash still ends.
+            movimento.dashHabilitado = true;
+            Vector3 antes = jogador.transform.position;
+            Executar("botao 1_Dash down", "botao");
+            Executar("botao 1_Dash up", "botao");
+            movimento.dashHabilitado = false;
+            Executar("segundos 0.2", "segundos");
+            Assert.True(Vector3.Distance(antes, jogador.transform.position) > 2f);
+            andar(6f);
+
+            // A slowing effect is running when the player is deactivated: it does not outlive it.
+            movimento.SetMultiplicadorTemporario(0.5f, 1f, new GameObject("Gelo"));
+            jogador.SetActive(false);
+            jogador.SetActive(true);
+            Executar("segundos 1.5", "segundos");
+            andar(6f);
+        }
     }
 }
