@@ -373,7 +373,9 @@ public abstract class Arma : MonoBehaviour
 
     private void HandleOnControleAlterado()
     {
-        crosshairJoystick.gameObject.SetActive(ControleManager.usandoJoystick);
+        // Remote and not yet initialised weapons have no crosshair.
+        if (crosshairJoystick != null)
+            crosshairJoystick.gameObject.SetActive(ControleManager.usandoJoystick);
     }
 
     protected virtual void OnEnable()

@@ -77,12 +77,13 @@ public class Inventario : MonoBehaviour
     public void TrocarArma()
     {
         // Cycles forward to the next non-null slot, wrapping around. If the only weapon is the
-        // current one, the loop comes back to it and TrocarArma ignores the call.
+        // current one, or no weapon is left, the loop comes back to it and TrocarArma ignores the
+        // call.
         int newIdx = armaAtual;
         do
         {
             newIdx = (newIdx + 1) % armas.Length;
-        } while (armas[newIdx] == null);
+        } while (armas[newIdx] == null && newIdx != armaAtual);
 
         TrocarArma(newIdx);
     }
@@ -211,7 +212,8 @@ public class Inventario : MonoBehaviour
             InstanciarArma(slot, novaArma);
         }
 
-        if (ativarArma)
+        // A weapon put in the current slot is shown even without ativarArma, as it is now in hand.
+        if (ativarArma || slot == armaAtual)
         {
             SoundManager.Instance.PlaySFX(2, 0.2f, 1f, 0f);
             AtivarArma(slot);
@@ -233,7 +235,7 @@ public class Inventario : MonoBehaviour
         {
             InstanciarArma(0, novaArma, true);
 
-            if (ativarArma)
+            if (ativarArma || armaAtual == 0)
             {
                 AtivarArma(0);
             }

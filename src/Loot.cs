@@ -120,6 +120,8 @@ public class Loot : MonoBehaviour
 
     private void OnEnable()
     {
+        // Cleared for every pickup, so one that does not vanish can be collected again after reuse.
+        jaPegou = false;
         if (!sumirAposTempo)
             return;
 
@@ -132,9 +134,9 @@ public class Loot : MonoBehaviour
         else
         {
             timer = 0f;
-            jaPegou = false;
             imaAtivado = false;
             piscando = false;
+            tempoPiscando = 5f;
             meshRenderer.enabled = true;
             // Adds the first-enable position to the current one and composes the rotations, so the
             // result depends on where it is placed before re-enabling.

@@ -35,7 +35,8 @@ public class MagiaEsfera : MagiaExplosiva
 
     protected override void AposOnTriggerEnter(Collider other)
     {
-        base.AposOnTriggerEnter(other);
+        // A sphere always explodes on an enemy, as online, whatever its piercing flag.
+        explosivo.Explodir();
         gameObject.SetActive(false);
     }
 

@@ -111,7 +111,7 @@ public class Projetil : MonoBehaviour
             dano /= 2;
             Destroy(gameObject, delayDestruicao);
             // Backdated so the first bounce after the hit is not muted by the 0.4 s limit.
-            lastBounce = Time.time - 0.2f;
+            lastBounce = Time.time - 0.4f;
         }
         else
         {

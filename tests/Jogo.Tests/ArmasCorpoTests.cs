@@ -89,5 +89,20 @@ namespace Jogo.Tests
             Assert.True(mana.progresso >= resto, resto + " -> " + mana.progresso);
             Assert.Equal(vida, alvo.vidaAtual);
         }
+
+        [Fact]
+        public void AEsferaDoCajadoExplodeNoInimigoQueToca()
+        {
+            GameObject jogador = Partida(1);
+            jogador.GetComponent<Inventario>().SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.CajadoEsferas), true);
+            Exec("frames 2");
+            MagiaEsfera esfera = UnityEngine.Object.FindObjectOfType<MagiaEsfera>();
+            esfera.atravessarInimigos = true; // the spell's default
+            VidaInimigo alvo = Alvos(jogador, 30f)[0];
+            alvo.transform.position = esfera.transform.position;
+            Exec("frames 2");
+            Assert.False(esfera.gameObject.activeSelf);
+            Assert.True(alvo.vidaAtual < 500 - 20, "vida " + alvo.vidaAtual); // the touch (20) and the explosion
+        }
     }
 }

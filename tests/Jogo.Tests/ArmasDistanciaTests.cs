@@ -113,6 +113,12 @@ namespace Jogo.Tests
             Assert.Null(inv.GetArmasInventario()[1]);
             Assert.IsType<Pistola>(inv.GetArmaAtual());
             Assert.Equal("- / -", TextoMunicao());
+
+            // With the last weapon gone, cycling the weapons finds none and stops.
+            inv.RemoverArmaAtual();
+            var troca = new System.Threading.Thread(inv.TrocarArma) { IsBackground = true };
+            troca.Start();
+            Assert.True(troca.Join(5000));
         }
 
         [Fact]
@@ -163,6 +169,13 @@ namespace Jogo.Tests
             Roteiro.Clicar("HUDCanvas/1_Inventario/Armas/SlotArma01");
             Assert.IsType<Pistola>(inv.GetArmaAtual());
             Assert.Equal("Pistol", nome.text);
+
+            // With every slot taken, a weapon added without switching replaces the one in hand, and shows.
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Bombas), false);
+            inv.SetNovaArma(Host.Prefabs.Carregar(Host.Prefabs.Shotgun), false);
+            Exec("frames 2");
+            Assert.IsType<TriShotgun>(inv.GetArmaAtual());
+            Assert.True(inv.GetArmaAtual().gameObject.activeInHierarchy);
         }
     }
 }

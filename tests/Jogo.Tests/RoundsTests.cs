@@ -79,6 +79,16 @@ namespace Jogo.Tests
             LootManager.Instance.DropItem(Host.Prefabs.PocaoVida, jogador.transform.position, Quaternion.identity);
             Executar("frames 2");
             Assert.Equal(vida.vidaMaxima, vida.vidaAtual);
+
+            // A pickup that does not vanish is collected again when its pool hands it out anew.
+            Loot[] pocoes = GameObject.Find("ObjectPool: " + Host.Prefabs.PocaoMana).GetComponentsInChildren<Loot>(true);
+            foreach (Loot l in pocoes) l.sumirAposTempo = false;
+            for (int i = 0; i < 2; i++)
+            {
+                LootManager.Instance.DropItem(Host.Prefabs.PocaoMana, jogador.transform.position, Quaternion.identity);
+                Executar("frames 2");
+                Assert.All(pocoes, l => Assert.False(l.gameObject.activeSelf));
+            }
         }
     }
 }
