@@ -133,7 +133,8 @@ public class RunaManager : MonoBehaviour
         }
         else
         {
-            // If every slot is taken, index stays -1 and the slots write below throws.
+            // If every slot is taken, index stays -1 and the rune is not kept, as in the menu's
+            // inventory.
             for (int i = 0; i < slots.Length; i++)
             {
                 if(slots[i] == -1)
@@ -142,6 +143,8 @@ public class RunaManager : MonoBehaviour
                     break;
                 }
             }
+            if (index == -1)
+                return;
 
             RunaDataTO runaData = new RunaDataTO();
             runaData.Runa = runa;

@@ -193,14 +193,15 @@ public class Score : MonoBehaviour
     [PunRPC]
     void SetMultiplicadorPUN(int fator, bool multiplicar)
     {
-        // Multiplying only applies while the multiplier is 1, so a second boost is ignored.
+        // Multiplying only applies while the multiplier is 1, so a second boost is ignored, and
+        // dividing only while it is above 1, so the end of an ignored boost cannot make it 0.
         // Division is integer: 2 / 2 gives 1.
         if (multiplicar && multiplicador > 1)
             return;
 
         if (multiplicar)
             multiplicador *= fator;
-        else
+        else if (multiplicador > 1)
             multiplicador /= fator;
     }
 

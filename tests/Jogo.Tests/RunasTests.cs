@@ -95,5 +95,32 @@ namespace Jogo.Tests
             Assert.Equal("RunaVida", NoInventario(0).Referencia);
             Assert.All(SaveManager.Instance.GetRunasSelecionadas(), r => Assert.Equal(-1, r.ID));
         }
+
+        [Fact]
+        public void NaPartidaUmaRunaNovaComOInventarioCheioNaoEGuardadaEUmBonusIgnoradoNaoZeraOsPontos()
+        {
+            Roteiro.NovosDados();
+            Iniciar();
+            Runa dash = new Runa(2, 1500, 0, false, new[] { -1 }, "RunaDash");
+            SaveManager.Instance.SalvarInventario(Enumerable.Range(0, InventarioRunas.numeroSlots).Select(s => new RunaDataTO(dash, 1, s)).ToList(), true);
+            Clicar("Canvas/Menu/Jogar");
+            Clicar("Canvas/SelecaoPersonagem/Confirmar");
+            Clicar("Canvas/SelecaoMapa/Confirmar");
+            Executar("segundos 1", "segundos");
+            Clicar("UI/Ajuda/Controles/Dispensar");
+
+            RunaManager.Instance.ColetarRuna(0);
+            Assert.Equal(InventarioRunas.numeroSlots, SaveManager.Instance.GetInventario().Count);
+            Assert.All(SaveManager.Instance.GetInventario(), r => Assert.Equal(2, r.Runa.ID));
+
+            // A second doubling while one runs is ignored; both ends leave the points as they were.
+            int pontos = Score.Instance.PontosAcumulados;
+            Score.Instance.SetMultiplicador(2, true);
+            Score.Instance.SetMultiplicador(2, true);
+            Score.Instance.SetMultiplicador(2, false);
+            Score.Instance.SetMultiplicador(2, false);
+            Score.Instance.AddScore(10, 1);
+            Assert.Equal(pontos + 10, Score.Instance.PontosAcumulados);
+        }
     }
 }
