@@ -1,4 +1,5 @@
 using Photon.Pun;
+using System.Collections.Generic;
 using UnityEngine;
 
 using DG.Tweening;
@@ -13,6 +14,7 @@ public class AtaqueInimigo : MonoBehaviour
     public int dano = 10;
     
     private GameObject jogador;
+    private List<GameObject> jogadoresDentro = new List<GameObject>();
     private VidaJogador vidaJogador;
     private bool jogadorDentroAlcance = false;
     private float tempoDecorrido = 0.0f;
@@ -110,6 +112,11 @@ public class AtaqueInimigo : MonoBehaviour
 
         if (other.CompareTag("Player"))
         {
+            // A player entering while another is attacked is kept for when that one leaves.
+            jogadoresDentro.Add(other.gameObject);
+            if (jogadorDentroAlcance)
+                return;
+
             jogador = other.gameObject;
             vidaJogador = jogador.GetComponent<VidaJogador>();
 
@@ -131,9 +138,17 @@ public class AtaqueInimigo : MonoBehaviour
         if (!PhotonNetwork.IsMasterClient)
             return;
 
+        jogadoresDentro.Remove(other.gameObject);
         if (other.gameObject == jogador)
         {
-            SetDentroAlcance(false);
+            // Another player still inside becomes the target.
+            if (jogadoresDentro.Count > 0)
+            {
+                jogador = jogadoresDentro[0];
+                vidaJogador = jogador.GetComponent<VidaJogador>();
+            }
+            else
+                SetDentroAlcance(false);
         }
     }
 
@@ -153,6 +168,7 @@ public class AtaqueInimigo : MonoBehaviour
         if (RoundManager.Instance != null)
         {
             dano = danoBase + RoundManager.Instance.DanoInimigoAdicional;
+            jogadoresDentro.Clear();
             // Re-enables the script and collider for enemies taken from the pool.
             this.enabled = true;
             colisor.enabled = true;

@@ -25,6 +25,7 @@ public class Bomba : Explosivo
     private AudioClip clipVaiExplodir;
 
     private float lastBounce;
+    private float defaultTempoPiscando;
 
     protected override void Awake()
     {
@@ -37,6 +38,7 @@ public class Bomba : Explosivo
         matOriginal = meshRenderer.material;
 
         clipVaiExplodir = SoundManager.Instance.GetSFXClip(28);
+        defaultTempoPiscando = tempoPiscando;
     }
 
     void Update()
@@ -110,8 +112,8 @@ public class Bomba : Explosivo
             meshRenderer.material = matOriginal;
             float espera = 0.02f + (aux / i);
             yield return new WaitForSeconds(espera);
-            // tempoPiscando itself is consumed here, and only the off-phase is subtracted. Later
-            // activations of this bomb therefore start with a smaller value.
+            // tempoPiscando itself is consumed here, and only the off-phase is subtracted; OnDisable
+            // restores it for the next activation.
             tempoPiscando -= espera;
             i++;
         }
@@ -128,6 +130,7 @@ public class Bomba : Explosivo
             timer = 0;
             jaExplodiu = false;
             piscando = false;
+            tempoPiscando = defaultTempoPiscando;
             somExplosao.Stop();
             meshRenderer.material = matOriginal;
         }

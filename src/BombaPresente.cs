@@ -120,15 +120,14 @@ public class BombaPresente : Explosivo
             // enables relaunch the bomb with a random velocity.
             if (!enableInicial)
             {
-                // Position and rotation are combined with the recorded pose rather than replaced
-                // by it.
-                transform.position += defaultPosition;
-                transform.rotation *= defaultRotation;
+                // Position and rotation go back to the recorded pose.
+                transform.position = defaultPosition;
+                transform.rotation = defaultRotation;
                 // The horizontal components are random in eixoH range and the vertical is fixed at
-                // 2, all scaled by a random force. For example, (0.5, 2, -1) times 150 gives (75,
-                // 300, -150).
+                // 2, all scaled by a random force. For example, (0.5, 2, -1) times 150 gives a force
+                // of (75, 300, -150), about (1.5, 6, -3) m/s for one physics step of the 1 kg bomb.
                 Vector3 toQuaternion = new Vector3(Random.Range(eixoHMin, eixoHMax), 2f, Random.Range(eixoHMin, eixoHMax)) * Random.Range(forcaMin, forcaMax);
-                rigidbodyBomba.velocity = toQuaternion;
+                rigidbodyBomba.AddForce(toQuaternion);
             }
             else
             {

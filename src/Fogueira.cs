@@ -1,4 +1,5 @@
 using Photon.Pun;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,18 +9,19 @@ public class Fogueira : MonoBehaviour
 {
     public int dano = 5;
     public float tempoDano = 1;
-    private float tempoUltimoDano;
+    private Dictionary<GameObject, float> tempoUltimoDano = new Dictionary<GameObject, float>();
 
     private void OnTriggerStay(Collider other)
     {
         if (!PhotonNetwork.IsMasterClient)
             return;
 
-        // One timestamp for all players, so players inside together share the cooldown.
-        if (other.CompareTag("Player") && Time.time - tempoUltimoDano >= tempoDano)
+        // One timestamp per player, so players inside together each take their own damage.
+        tempoUltimoDano.TryGetValue(other.gameObject, out float ultimoDano);
+        if (other.CompareTag("Player") && Time.time - ultimoDano >= tempoDano)
         {
             other.GetComponent<VidaJogador>().LevarDano(dano);
-            tempoUltimoDano = Time.time;
+            tempoUltimoDano[other.gameObject] = Time.time;
         }
     }
 }

@@ -143,10 +143,10 @@ public class InimigoHUD : MonoBehaviour
 
     void MostrarDialogo(bool atualizarRotacao, float duracao)
     {
-        // Also taken for the null slots in the line arrays.
+        // Also taken for the null slots in the line arrays; the bubble goes back to the pool.
         if (string.IsNullOrEmpty(falaAtual))    //caso nenhuma falaDerrota seja definida, desabilita
         {
-            gameObject.SetActive(false);
+            Desabilitar();
             return;
         }
 
@@ -196,6 +196,7 @@ public class InimigoHUD : MonoBehaviour
         gameObject.SetActive(false);
         textoDialogo.text = null;
         atualizarRotacao = false;
+        atualizarPosicao = false;
         transform.SetParent(poolTransform);
     }
 

@@ -100,8 +100,7 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
             }
         }
 
-        // Runs even when regiaoInicial is null, in which case pontosSpawn is null and the foreach
-        // in AddSpawns throws.
+        // Runs even when regiaoInicial is null; AddSpawns then adds nothing.
         AddSpawns(pontosSpawn);
 
         // Sized from PlayerManager.MaxPlayers, so PlayerManager must have run Awake before this
@@ -191,7 +190,7 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
             } while (Vector3.Distance(pontoSpawn.transform.position, jogadorRefSpawn.position) > 84
                      && tentativas < 50);
 
-            if (tentativas >= 50)
+            if (tentativas >= 50 && Vector3.Distance(pontoSpawn.transform.position, jogadorRefSpawn.position) > 84)
             {
                 pontoSpawn = listaSpawn[Random.Range(0, listaSpawn.Count)];
             }
@@ -256,6 +255,7 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
 
     public void AddSpawns(Transform[] novosPontos)
     {
+        if (novosPontos == null) return; // a region left unassigned has no points
         foreach (Transform pontoSpawn in novosPontos)
         {
             if (!listaSpawn.Contains(pontoSpawn)) //add se não for repetido

@@ -193,8 +193,9 @@ public class MovimentoGuarda : MovimentoInimigo, IPunObservable
 
         if (inimigoMorto)
         {
-            // -1 means no post was ever picked, so there is nothing to release.
-            if (idPosicionamentoAtual != -1)
+            // Only a guard in position holds its post; otherwise the index may be a post it released
+            // or only picked, which another guard may hold now. -1 means no post was ever picked.
+            if (idPosicionamentoAtual != -1 && estado == Estados.EmPosicao)
             {
                 InimigoManager.Instance.posicionamentos[idPosicionamentoAtual].ocupado = false;
             }
@@ -216,9 +217,9 @@ public class MovimentoGuarda : MovimentoInimigo, IPunObservable
         }
 
         // base.OnEnable sets nav.speed from the round settings, so velocidadePadrao must be read
-        // after it.
+        // after it, without the velocidadeMult that SetVelocidade applies again.
         base.OnEnable();
-        velocidadePadrao = nav.speed;
+        velocidadePadrao = nav.speed / velocidadeMult;
         SetVelocidade(velocidadePadrao * velPosicionandoMult);        
     }
 

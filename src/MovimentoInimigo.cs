@@ -194,9 +194,9 @@ public class MovimentoInimigo : MonoBehaviour
 
         yield return new WaitForSeconds(tempo);
 
-        // The value passed in already includes velocidadeMult, so it is applied once more by
-        // SetVelocidade.
-        SetVelocidade(velocidadeAnt);
+        // The saved speed already includes velocidadeMult, which SetVelocidade applies again, so it
+        // is taken out first.
+        SetVelocidade(velocidadeAnt / velocidadeMult);
         Destroy(efeitoInstancia);
         efeitoMultiplicador = false;
     }
@@ -305,8 +305,9 @@ public class MovimentoInimigo : MonoBehaviour
 
                 // Desativa o NavMeshAgent e subscribe os eventos de troca/falta de um Client Master
                 nav.enabled = PhotonNetwork.IsMasterClient;
-                // Subscribes on every enable but unsubscribes only on destroy, so a reused pooled
-                // enemy can get OnMasterChanged more than once.
+                // Subscribes on every enable, so the earlier subscription of a reused pooled enemy
+                // is removed first.
+                InimigoManager.OnMasterChanged -= OnMasterChanged;
                 InimigoManager.OnMasterChanged += OnMasterChanged;
             }
 
@@ -329,6 +330,8 @@ public class MovimentoInimigo : MonoBehaviour
             {
                 Destroy(efeitoInstancia);
             }
+            // A speed effect cut short by the disable never cleared its flag.
+            efeitoMultiplicador = false;
         }
     }
 

@@ -428,6 +428,8 @@ public class VidaInimigo : MonoBehaviour
             {
                 Destroy(efeitoInstancia);
             }
+            // The damage-over-time coroutine stopped with the disable, before clearing its flag.
+            efeitoDanoTempo = false;
         }
 
         if (PhotonNetwork.OfflineMode)

@@ -83,8 +83,6 @@ namespace Host
             b.afetarInimigo = true;
             b.desabilitarAoExplodir = true;
             b.screenShake = Shake(1f);
-            b.forcaMin = 2f;
-            b.forcaMax = 4f;
             Registrar(go);
         }
 
