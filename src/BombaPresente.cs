@@ -120,9 +120,10 @@ public class BombaPresente : Explosivo
             // enables relaunch the bomb with a random velocity.
             if (!enableInicial)
             {
-                // Position and rotation go back to the recorded pose.
-                transform.position = defaultPosition;
-                transform.rotation = defaultRotation;
+                // Position and rotation are combined with the recorded pose rather than replaced
+                // by it: that is the prefab's own pose, an offset to the drop point as online.
+                transform.position += defaultPosition;
+                transform.rotation *= defaultRotation;
                 // The horizontal components are random in eixoH range and the vertical is fixed at
                 // 2, all scaled by a random force. For example, (0.5, 2, -1) times 150 gives a force
                 // of (75, 300, -150), about (1.5, 6, -3) m/s for one physics step of the 1 kg bomb.
