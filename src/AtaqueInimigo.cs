@@ -112,11 +112,8 @@ public class AtaqueInimigo : MonoBehaviour
 
         if (other.CompareTag("Player"))
         {
-            // A player entering while another is attacked is kept for when that one leaves.
+            // Every player inside is kept, for when the attacked one leaves.
             jogadoresDentro.Add(other.gameObject);
-            if (jogadorDentroAlcance)
-                return;
-
             jogador = other.gameObject;
             vidaJogador = jogador.GetComponent<VidaJogador>();
 

@@ -96,6 +96,45 @@ namespace Jogo.Tests
         }
 
         [Fact]
+        public void OFogoEOGeloAgemDeNovoNoInimigoReusadoEOGeloDevolveASuaVelocidade()
+        {
+            GameObject jogador = Partida();
+            GameObject efeito = new GameObject("Efeito");
+            GameObject Tirar(string tipo, float x)
+            {
+                Assert.True(GameObject.Find("ObjectPool: " + tipo).GetComponent<EZObjectPools.EZObjectPool>()
+                    .TryGetNextObject(jogador.transform.position + new Vector3(x, 0f, 30f), Quaternion.identity, out GameObject g));
+                return g;
+            }
+
+            // Killed while burning and slowed, then taken again from its pool: both act on it anew.
+            GameObject pomba = Tirar(Host.Prefabs.Pomba, 0f);
+            VidaInimigo vida = pomba.GetComponent<VidaInimigo>();
+            var nav = pomba.GetComponent<UnityEngine.AI.NavMeshAgent>();
+            vida.LevarDanoPorTempo(0, 5, 2, 1f, efeito, 1);
+            pomba.GetComponent<MovimentoInimigo>().SetMultiplicadorTemporario(0.5f, 5f, efeito);
+            Exec("frames 2");
+            vida.LevarDano(1000, 1);
+            for (int f = 0; f < 500 && pomba.activeSelf; f++) Exec("frames 1");
+            Assert.False(pomba.activeSelf);
+            pomba.SetActive(true);
+            int cheia = vida.vidaAtual;
+            float velocidade = nav.speed;
+            vida.LevarDanoPorTempo(0, 5, 2, 1f, efeito, 1);
+            pomba.GetComponent<MovimentoInimigo>().SetMultiplicadorTemporario(0.5f, 5f, efeito);
+            Exec("segundos 1.2");
+            Assert.Equal(cheia - 10, vida.vidaAtual);
+            Assert.Equal(velocidade * 0.5f, nav.speed, 3);
+
+            // The exploding pigeon runs 1.2 times as fast; after the slow it has its own speed again.
+            nav = Tirar(Host.Prefabs.PombaExplosiva, 5f).GetComponent<UnityEngine.AI.NavMeshAgent>();
+            velocidade = nav.speed;
+            nav.GetComponent<MovimentoInimigo>().SetMultiplicadorTemporario(0.5f, 0.5f, efeito);
+            Exec("segundos 1");
+            Assert.Equal(velocidade, nav.speed, 3);
+        }
+
+        [Fact]
         public void OFrascoDeVidaCuraESaiDoInventario()
         {
             GameObject jogador = Partida();

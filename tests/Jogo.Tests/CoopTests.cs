@@ -81,6 +81,30 @@ namespace Jogo.Tests
         }
 
         [Fact]
+        public void OInimigoSegueBicandoQuemFicaQuandoOutroJogadorPassaPeloAlcance()
+        {
+            Partida();
+            Host.Comandos.Executar("botao 2_Fire1 down");
+            Host.Comandos.Executar("botao 2_Fire1 up");
+            Clicar("UI/SelecaoPersonagemCoop/Personagem01");
+            VidaJogador fica = GameManager.Instance.vidaJogadores[0], passa = GameManager.Instance.vidaJogadores[1];
+            Vector3 longe = fica.transform.position + new Vector3(10f, 0f, 0f);
+            passa.transform.position = longe;
+            Assert.True(GameObject.Find("ObjectPool: Pomba").GetComponent<EZObjectPools.EZObjectPool>()
+                .TryGetNextObject(fica.transform.position + new Vector3(0f, 0f, 1.5f), Quaternion.identity, out GameObject pomba));
+            Host.Comandos.Executar("segundos 1");
+            Assert.True(fica.vidaAtual < 100);
+
+            passa.transform.position = pomba.transform.position + new Vector3(0f, 0f, 1f); // into the peck's range and out
+            Host.Comandos.Executar("frames 5");
+            passa.transform.position = longe;
+            Host.Comandos.Executar("frames 5");
+            int vida = fica.vidaAtual;
+            Host.Comandos.Executar("segundos 1.5");
+            Assert.True(fica.vidaAtual < vida);
+        }
+
+        [Fact]
         public void OMultiplayerConectaCriaASalaEMostraAEsperaECancelarVoltaAoMenu()
         {
             NovosDados();

@@ -52,5 +52,17 @@ namespace Jogo.Tests
             Assert.InRange(morto.transform.position.z, -37.5f, -32.5f);
             Assert.Equal(0, morto.vidaAtual);
         }
+
+        [Fact]
+        public void AFogueiraFereCadaJogadorQueEstaNela()
+        {
+            Roteiro.Partida();
+            X("botao 2_Fire1 down"); X("botao 2_Fire1 up");
+            Roteiro.Clicar("UI/SelecaoPersonagemCoop/Personagem01");
+            VidaJogador[] vidas = GameManager.Instance.vidaJogadores.Take(2).ToArray();
+            for (int i = 0; i < 2; i++) vidas[i].transform.position = Host.Mapa.PosicaoFogueira + new Vector3(i - 0.5f, 0f, 0f);
+            X("segundos 2.5");
+            Assert.All(vidas, v => Assert.InRange(v.vidaAtual, 85, 95));
+        }
     }
 }

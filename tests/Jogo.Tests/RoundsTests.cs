@@ -79,6 +79,45 @@ namespace Jogo.Tests
             LootManager.Instance.DropItem(Host.Prefabs.PocaoVida, jogador.transform.position, Quaternion.identity);
             Executar("frames 2");
             Assert.Equal(vida.vidaMaxima, vida.vidaAtual);
+
+            // The gift bomb jumps out where it drops, and stays near.
+            Vector3 queda = jogador.transform.position + new Vector3(0f, 0f, 10f);
+            LootManager.Instance.DropItem(Host.Prefabs.BombaPresente, queda, Quaternion.identity);
+            Transform presente = GameObject.Find("ObjectPool: " + Host.Prefabs.BombaPresente).GetComponentsInChildren<BombaPresente>().Single().transform;
+            Executar("segundos 0.5");
+            Assert.True(Vector3.Distance(queda, presente.position) < 6f, presente.position.ToString());
+        }
+
+        [Fact]
+        public void OGuardaAndaComSeuMultiplicadorEAoMorrerSoLiberaOPostoQueOcupa()
+        {
+            GameObject jogador = Partida();
+            jogador.GetComponent<VidaJogador>().FicarInvensivel(30f);
+            Posicionamento posto = GameObject.Find("PosicionamentosNorte").GetComponentsInChildren<Posicionamento>()[0];
+            InimigoManager.Instance.AddPosicionamentos(new[] { posto });
+            var pool = GameObject.Find("ObjectPool: " + Host.Prefabs.PombaGigante).GetComponent<EZObjectPools.EZObjectPool>();
+            MovimentoGuarda Guarda()
+            {
+                Assert.True(pool.TryGetNextObject(posto.transform.position, Quaternion.identity, out GameObject g));
+                return g.GetComponent<MovimentoGuarda>();
+            }
+
+            // Going to its post: the round's speed, times its 0.8 and 1.5 when placing (up to 1/14 more offline).
+            MovimentoGuarda primeiro = Guarda();
+            float esperada = RoundManager.Instance.VelocidadeInimigo * 0.8f * 1.5f;
+            Assert.InRange(primeiro.GetComponent<UnityEngine.AI.NavMeshAgent>().speed, esperada * 0.999f, esperada * 1.08f);
+            Executar("frames 10");
+            Assert.Equal(MovimentoGuarda.Estados.EmPosicao, primeiro.estado);
+
+            // Pushed off its post, it leaves it; a second guard takes it, and the first one's death leaves it held.
+            primeiro.transform.position += new Vector3(12f, 0f, 0f);
+            Executar("frames 10");
+            MovimentoGuarda segundo = Guarda();
+            Executar("frames 10");
+            Assert.Equal(MovimentoGuarda.Estados.EmPosicao, segundo.estado);
+            Assert.Equal(MovimentoGuarda.Estados.Perseguindo, primeiro.estado);
+            primeiro.GetComponent<VidaInimigo>().LevarDano(10000, 1);
+            Assert.True(posto.ocupado);
         }
     }
 }
