@@ -37,12 +37,13 @@ namespace DG.Tweening
 
         internal static void Unregister(Tween t) { active.Remove(t); }
 
-        // Kills the stand-alone tweens of the target (those inside a sequence play on with it).
+        // Kills the stand-alone tweens of the target (those inside a sequence play on with it): marked
+        // done, they are dropped by the next Update without completing.
         internal static int Kill(UnityEngine.Object target)
         {
             int killed = 0;
-            foreach (var t in active.ToArray())
-                if (t is Tweener tw && ReferenceEquals(tw.target, target)) { t.done = true; active.Remove(t); killed++; }
+            foreach (var t in active)
+                if (t is Tweener tw && !t.done && ReferenceEquals(tw.target, target)) { t.done = true; killed++; }
             return killed;
         }
 
