@@ -22,9 +22,9 @@ public class DardoExplosivo : Explosivo
             photonView = GetComponent<Photon.Pun.PhotonView>();
             // Spawn data slot 0 holds the owning player's id; this throws if the dart is spawned
             // without instantiation data.
-            var idNiv = photonView.InstantiationData[0];
-            this.idJogador = (int)idNiv;
-            this.isMine = IdentificadorPlayer.IsMine((int)idNiv);
+            var idDono = photonView.InstantiationData[0];
+            this.idJogador = (int)idDono;
+            this.isMine = IdentificadorPlayer.IsMine((int)idDono);
         }
     }
 
