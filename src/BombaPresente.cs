@@ -127,8 +127,8 @@ public class BombaPresente : Explosivo
                 // The horizontal components are random in eixoH range and the vertical is fixed at
                 // 2, all scaled by a random force. For example, (0.5, 2, -1) times 150 gives a force
                 // of (75, 300, -150), about (1.5, 6, -3) m/s for one physics step of the 1 kg bomb.
-                Vector3 toQuaternion = new Vector3(Random.Range(eixoHMin, eixoHMax), 2f, Random.Range(eixoHMin, eixoHMax)) * Random.Range(forcaMin, forcaMax);
-                rigidbodyBomba.AddForce(toQuaternion);
+                Vector3 forca = new Vector3(Random.Range(eixoHMin, eixoHMax), 2f, Random.Range(eixoHMin, eixoHMax)) * Random.Range(forcaMin, forcaMax);
+                rigidbodyBomba.AddForce(forca);
             }
             else
             {
