@@ -6,11 +6,11 @@ public class TriggerMorte : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Any entering collider with VidaInimigo dies; colliders without one are ignored.
-        VidaInimigo VidaInimigo = other.GetComponent<VidaInimigo>();
+        VidaInimigo vidaInimigo = other.GetComponent<VidaInimigo>();
 
-        if (VidaInimigo != null)
+        if (vidaInimigo != null)
         {
-            VidaInimigo.Morrer(true, -1);
+            vidaInimigo.Morrer(true, -1);
         }
     }
 }
