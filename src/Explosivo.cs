@@ -58,12 +58,12 @@ public class Explosivo : MonoBehaviour
         screenShake.ShakeOnce();
         SoundManager.Instance.PlaySFXAt(clipIdExplosao, transform.position, 1, 1, 0.1f, 1, minDistance);
 
-        Quaternion quaternion = transform.rotation;
+        Quaternion rotacao = transform.rotation;
         // Uses the prefab's own rotation so the effect ignores the explosive's facing.
-        if (usarRotacaoParticula) quaternion = efeitoExplosao.transform.rotation;
+        if (usarRotacaoParticula) rotacao = efeitoExplosao.transform.rotation;
 
         // Needs efeitoExplosao set, since the pool is created only when it is.
-        efeitoExplosaoPool.TryGetNextObject(transform.position, quaternion, out GameObject explosao);
+        efeitoExplosaoPool.TryGetNextObject(transform.position, rotacao, out GameObject explosao);
         OnExplosao(explosao);
 
         var colisores = Physics.OverlapSphere(transform.position, alcanceExplosao, mascaraAtiravel);
