@@ -286,9 +286,7 @@ public class VidaInimigo : MonoBehaviour
 
         if (coco != null && RoundManager.Instance.Cagar) //Quando a pomba morre ela deixa cocô (Se a variavel cagar estiver true no roundManager)
         {
-            Vector3 placerSpawnPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-
-            PhotonNetwork.InstantiateSceneObject(coco.name, placerSpawnPos, Quaternion.identity);
+            PhotonNetwork.InstantiateSceneObject(coco.name, transform.position, Quaternion.identity);
         }
     }
 
