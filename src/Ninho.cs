@@ -108,7 +108,7 @@ public class Ninho : MonoBehaviour
     {
         if (vida.vidaAtual > 0)
         {
-            vidaSlider.value = (float)vida.vidaAtual;
+            vidaSlider.value = vida.vidaAtual;
         }
         else
         {
