@@ -96,7 +96,7 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
             for (int i = 0; i < pontosSpawn.Length; i++)
             {
                 //pontos de spawn a partir do filho um
-                pontosSpawn[i] = regiaoInicial.GetChild(i + 1).GetComponent<Transform>();
+                pontosSpawn[i] = regiaoInicial.GetChild(i + 1);
             }
         }
 
