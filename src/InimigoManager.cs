@@ -548,11 +548,9 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
 
     public object[] GetInstantiateData()
     {
-        object[] instantiateData = new object[]{
+        return new object[]{
             GetRandomSpeed(), //velocidade aleatória
         GetNextId() };
-
-        return instantiateData;
     }
 
     public object[] GetInstantiateBombData()
@@ -563,9 +561,7 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
                             new Vector3(Random.Range(-2, 2), 2, Random.Range(-2, 2)) //pra cima
                             * Random.Range(3, 6); //força ~
 
-        object[] instantiateData = new object[]{directionImpulse};
-
-        return instantiateData;
+        return new object[]{directionImpulse};
     }
 
     //Metodos do MonoBehaviour Callback
