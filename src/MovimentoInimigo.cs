@@ -154,12 +154,12 @@ public class MovimentoInimigo : MonoBehaviour
 
         // Essas contas são para atualizar os valores baseados na velocidade, isso faz com que na 1ª horda, que possui inimigos lentos, eles não travem em algum ângulo de
         // rotação e nem na aceleração, isso ocorre no OfflineMode por causa das velocidades
-        float a = 0.03f * Mathf.Pow(v, 3) + 0.01f * Mathf.Pow(v, 2) + 0.01f * v + 5;
-        nav.acceleration = a < 20 ? a * velocidadeMult : 20 * velocidadeMult;
+        float aceleracao = 0.03f * Mathf.Pow(v, 3) + 0.01f * Mathf.Pow(v, 2) + 0.01f * v + 5;
+        nav.acceleration = aceleracao < 20 ? aceleracao * velocidadeMult : 20 * velocidadeMult;
 
         // For v = 2 this gives 2.4 + 0.2 + 0.04 + 100 = 102.64, capped at 360.
-        float b = 0.3f * Mathf.Pow(v, 3) + 0.05f * Mathf.Pow(v, 2) + 0.02f * v + 100;
-        nav.angularSpeed = b < 360 ? b * velocidadeMult : 360 * velocidadeMult;
+        float velocidadeAngular = 0.3f * Mathf.Pow(v, 3) + 0.05f * Mathf.Pow(v, 2) + 0.02f * v + 100;
+        nav.angularSpeed = velocidadeAngular < 360 ? velocidadeAngular * velocidadeMult : 360 * velocidadeMult;
 
         // Uses the un-multiplied v times velocidadeMult, so the animation follows nav.speed; v = 4
         // at multiplier 1 plays at normal speed.
