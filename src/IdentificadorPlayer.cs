@@ -73,7 +73,7 @@ public class IdentificadorPlayer : MonoBehaviour
             return true;
 
         // -1 and -2 mean ownerless objects, which the master client owns.
-        if (idJogador == -2 || idJogador == -1)
+        if (idJogador == Score.TODOS || idJogador == Score.NINGUEM)
             return PhotonNetwork.IsMasterClient;
 
         return idJogador == PhotonNetwork.LocalPlayer.ActorNumber;
