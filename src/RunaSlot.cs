@@ -106,9 +106,9 @@ public class RunaSlot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                         inv.AddRuna(runaData.runa);
                     }
 
-                    int slotSelecao = runaData.slot;
+                    int slotOrigem = runaData.slot;
                     sel.RemoverRuna(runaData);
-                    sel.AddRuna(copia, slotSelecao);
+                    sel.AddRuna(copia, slotOrigem);
                 }
             }
         }else if(slotSelecao && !runaData.runaSelecao) {
