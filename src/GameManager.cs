@@ -689,8 +689,7 @@ public class GameManager : MonoBehaviourPunCallbacks, IOnEventCallback
         // alone, because they belong to the scene itself.
         if (PhotonNetwork.OfflineMode) { return; }
 
-        GameObject[] jogo = jogadores;
-        foreach (GameObject player in jogo)
+        foreach (GameObject player in jogadores)
         {
             if (player != null)
             {
