@@ -153,12 +153,12 @@ public abstract class ItemPartida : MonoBehaviour
             preco += Mathf.RoundToInt(precoInicial * GameManager.Instance.reajuste);
     }
 
-    protected bool EstaDentro(int idJogador)
+    protected bool EstaDentro(int indexJogador)
     {
-        GameObject jogador = GameManager.Instance.jogadores[idJogador];
+        GameObject jogador = GameManager.Instance.jogadores[indexJogador];
         if (jogador != null)
         {
-            return jogadoresDentro.IndexOf(GameManager.Instance.jogadores[idJogador].transform) != -1;
+            return jogadoresDentro.IndexOf(GameManager.Instance.jogadores[indexJogador].transform) != -1;
         }
         return false;
     }
