@@ -175,7 +175,7 @@ public class Lobby : MonoBehaviourPunCallbacks
         }
         playerProperties.Add("maps", maps);
 
-        playerProperties.Add("playerReadySpawn", false);
+        playerProperties.Add(RoundManager.READY_TO_SPAWN, false);
 
         PhotonNetwork.LocalPlayer.SetCustomProperties(playerProperties);
     }
