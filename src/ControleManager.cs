@@ -71,15 +71,13 @@ public class ControleManager : MonoBehaviour
 
         joystick.UpdateStartPosition();
 
-        PointerEventData pointer = data;
-
         GameObject jObj = joystick.gameObject;
         
         // Redirecting press, enter and drag to the joystick makes the event system send the rest
         // of this drag to the joystick instead of the screen area that got the touch.
         data.pointerPress = jObj;
         data.pointerEnter = jObj;
-        pointer.pointerDrag = jObj;
+        data.pointerDrag = jObj;
 
         joystick.OnBeginDrag(data);
     }
