@@ -161,7 +161,7 @@ public class SaveManager : MonoBehaviour
         string conteudoJson = SaveToJson(save);
 
         // The encrypted copy goes to the local file; the cloud receives plain JSON.
-        Gravar(string.Copy(conteudoJson));
+        Gravar(conteudoJson);
 
         PlayGamesManager.Instance.SaveData(conteudoJson);
     }
