@@ -49,7 +49,7 @@ public class Bloqueio : ItemPartida
             pontosSpawnRegiao = new Transform[regiao.childCount - 1];
             for (int i = 0; i < pontosSpawnRegiao.Length; i++)
             {
-                pontosSpawnRegiao[i] = regiao.GetChild(i + 1).GetComponent<Transform>();
+                pontosSpawnRegiao[i] = regiao.GetChild(i + 1);
             }
         }
 
@@ -58,7 +58,7 @@ public class Bloqueio : ItemPartida
             pontosSpawnAlternativo = new Transform[regiaoAlternativa.childCount - 1];
             for (int i = 0; i < pontosSpawnAlternativo.Length; i++)
             {
-                pontosSpawnAlternativo[i] = regiaoAlternativa.GetChild(i + 1).GetComponent<Transform>();
+                pontosSpawnAlternativo[i] = regiaoAlternativa.GetChild(i + 1);
             }
         }
 
