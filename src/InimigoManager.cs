@@ -632,6 +632,6 @@ public class InimigoManager : MonoBehaviourPunCallbacks, IPunObservable
     public override void OnLeftRoom()
     {
         // Disables this component so Update stops pulling positions after leaving the room.
-        base.enabled = false;
+        enabled = false;
     }
 }
