@@ -7,8 +7,8 @@ using UnityEngine;
 /// </summary>
 public class BombaEspecial : MonoBehaviour
 {
-    [Tooltip("Tempo ate que a bomba exploda depois de ativada")]
     public Explosivo explosivo;
+    [Tooltip("Tempo ate que a bomba exploda depois de ativada")]
     public float tempoExplodir = 4f;
     public bool explodirAoColidir = true;
     public float tempoPiscando = 2f;
@@ -104,8 +104,8 @@ public class BombaEspecial : MonoBehaviour
             meshRenderer.material = matOriginal;
             float espera = 0.02f + (aux / i);
             yield return new WaitForSeconds(espera);
-            // Decrementing tempoPiscando changes the field itself. OnDisable restores it from
-            // defaultTempoPiscando when this object can be reused.
+            // Decrementing tempoPiscando changes the field itself; unlike Bomba, this class has no
+            // OnDisable that restores it.
             tempoPiscando -= espera;
             i++;
         }
