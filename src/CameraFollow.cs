@@ -26,7 +26,7 @@ public class CameraFollow : MonoBehaviour
     void Start()
     {
         // Assumes at least one "Player" object exists at Start; an empty array throws here.
-        alvo = GameObject.FindGameObjectsWithTag("Player")[0].GetComponent<Transform>();
+        alvo = GameObject.FindGameObjectsWithTag("Player")[0].transform;
         // Only the horizontal offset is kept, so the camera height stays fixed at its value in the
         // scene.
         offset = transform.position - playersParent.position; // Calcula a diferença entre a camera e o personagem inicialmente
